@@ -1,0 +1,7 @@
+namespace Obvavo.admin
+{
+    public partial class LocalAreamanage
+    {
+        protected global::System.Web.UI.WebControls.Literal menuli;
+    }
+}

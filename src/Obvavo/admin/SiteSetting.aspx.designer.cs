@@ -1,0 +1,39 @@
+namespace Obvavo.admin {
+    public partial class SiteSetting {
+        protected global::System.Web.UI.WebControls.Literal Literal1;
+        protected global::System.Web.UI.WebControls.TextBox sitename_txt;
+        protected global::System.Web.UI.WebControls.TextBox sitedom_txt;
+        protected global::System.Web.UI.WebControls.DropDownList e_type_txt;
+        protected global::Obvavo.admin.controls.Oneselect e_style_txt;
+        protected global::System.Web.UI.WebControls.Literal mobandes_txt;
+        protected global::Obvavo.admin.controls.Oneselect m_style_txt;
+        protected global::System.Web.UI.WebControls.CheckBox isuserstyle_txt;
+        protected global::System.Web.UI.WebControls.DropDownList logotype_txt;
+        protected global::Obvavo.admin.controls.Upmappic Upmappic1;
+        protected global::System.Web.UI.WebControls.TextBox pwidth_txt;
+        protected global::System.Web.UI.WebControls.TextBox pheight_txt;
+        protected global::System.Web.UI.WebControls.TextBox mwidth_txt;
+        protected global::System.Web.UI.WebControls.TextBox qualitynum_txt;
+        protected global::System.Web.UI.WebControls.TextBox defaultpage_txt;
+        protected global::System.Web.UI.WebControls.TextBox icp_txt;
+        protected global::System.Web.UI.WebControls.TextBox declaration_txt;
+        protected global::System.Web.UI.WebControls.DropDownList editor_txt;
+        protected global::System.Web.UI.WebControls.CheckBox iscopy_txt;
+        protected global::System.Web.UI.WebControls.CheckBox isping_txt;
+        protected global::System.Web.UI.WebControls.CheckBox isshen_txt;
+        protected global::System.Web.UI.WebControls.CheckBox isdatesort_txt;
+        protected global::System.Web.UI.WebControls.CheckBox ispage_txt;
+        protected global::System.Web.UI.WebControls.CheckBox isuserlogin_txt;
+        protected global::System.Web.UI.WebControls.CheckBox ismobile_txt;
+        protected global::System.Web.UI.WebControls.CheckBox isfee_txt;
+        protected global::System.Web.UI.WebControls.CheckBox ismaster_txt;
+        protected global::System.Web.UI.WebControls.CheckBox isintime_txt;
+        protected global::System.Web.UI.WebControls.CheckBox iscms_txt;
+        protected global::System.Web.UI.WebControls.CheckBox isCC_txt;
+        protected global::System.Web.UI.WebControls.CheckBox isAllowIP_txt;
+        protected global::System.Web.UI.WebControls.CheckBox isNoAgent_txt;
+        protected global::System.Web.UI.WebControls.HiddenField id_txt;
+        protected global::System.Web.UI.WebControls.Button Add;
+        protected global::System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Obvavo.admin.controls
+{
+    public partial class Yearselect
+    {
+        protected global::System.Web.UI.WebControls.DropDownList DropDownList1;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Obvavo.admin.jquery
+{
+    public partial class Orderdel
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Obvavo.admin
+{
+    public partial class CmsIntimeUpdate
+    {
+        protected global::System.Web.UI.WebControls.Literal Literal1;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Obvavo.admin.jquery
+{
+    public partial class Pageclass
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Obvavo.admin
+{
+    public partial class Update_60
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}
