@@ -1,0 +1,14 @@
+namespace Mvcmode
+{
+    /// <summary>
+    /// 页面的标题, 关键字, 描述 (mvc_seo); classid 0 为首页
+    /// </summary>
+    public class Mvc_seo
+    {
+        public int Id { get; set; }
+        public int Classid { get; set; }
+        public string Title { get; set; }
+        public string Keywords { get; set; }
+        public string Description { get; set; }
+    }
+}
