@@ -4,7 +4,7 @@ using System.Web.UI.WebControls;
 
 
 using System.Data;
-using ObreLiaLibrary;
+using FeiShareLibrary;
 
 namespace Obvavo.admin
 {

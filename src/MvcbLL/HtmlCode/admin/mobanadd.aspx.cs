@@ -1,7 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.Web.UI.WebControls;
-using ObreLiaLibrary;
+using FeiShareLibrary;
 using System.Data;
 using Mvcbll;
 
@@ -86,9 +86,9 @@ namespace Obvavo.admin
         {
             Mvc_adminjbbll.Verifi("adminadd", "Mobanmanage.aspx");
             
-            string classname=ObreLiaLibrary.Fun.userrep(classname_txt.Text);
-            string classen=ObreLiaLibrary.Fun.userrep(classen_txt.Text);
-            string classdes = ObreLiaLibrary.Fun.haorep(classdes_txt.Text);
+            string classname=FeiShareLibrary.Fun.userrep(classname_txt.Text);
+            string classen=FeiShareLibrary.Fun.userrep(classen_txt.Text);
+            string classdes = FeiShareLibrary.Fun.haorep(classdes_txt.Text);
 
             int sortid = 0; if (sortid_txt.Text != "") { sortid = int.Parse(sortid_txt.Text); }
             string sql = "insert into e_moban (typeid,classname,classen,classdes,sortid)";
@@ -116,9 +116,9 @@ namespace Obvavo.admin
         {
             Mvc_adminjbbll.Verifi("adminedit", "Mobanmanage.aspx");
             int id = int.Parse(id_txt.Value);
-            string classname = ObreLiaLibrary.Fun.userrep(classname_txt.Text);
-            string classen = ObreLiaLibrary.Fun.userrep(classen_txt.Text);
-            string classdes = ObreLiaLibrary.Fun.haorep(classdes_txt.Text);
+            string classname = FeiShareLibrary.Fun.userrep(classname_txt.Text);
+            string classen = FeiShareLibrary.Fun.userrep(classen_txt.Text);
+            string classdes = FeiShareLibrary.Fun.haorep(classdes_txt.Text);
             string action = action_txt.Value;
             int sortid = 0; if (sortid_txt.Text != "") { sortid = int.Parse(sortid_txt.Text); }
             if (action == "edit")

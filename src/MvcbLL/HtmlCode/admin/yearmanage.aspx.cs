@@ -2,7 +2,7 @@ using System;
 using System.Data.SqlClient;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using ObreLiaLibrary;
+using FeiShareLibrary;
 using System.Data;
 using Mvcbll;
 
