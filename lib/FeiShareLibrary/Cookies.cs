@@ -65,6 +65,19 @@ namespace FeiShareLibrary
     }
 
     /// <summary>
+    /// 前台会员登录信息 cookie
+    /// </summary>
+    public static class Usercookie
+    {
+        private static readonly Ck ck = new Ck("User_");
+
+        public static string Getcookie(string name, bool encrypt)
+        {
+            return ck.Get(name, encrypt);
+        }
+    }
+
+    /// <summary>
     /// 后台登录页 "记住我" 的 cookie
     /// </summary>
     public static class AdminPasscookie
