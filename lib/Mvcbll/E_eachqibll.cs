@@ -15,6 +15,14 @@ namespace Mvcbll
         }
 
         /// <summary>
+        /// 一期的日期 yyyy-MM-dd, 没有时为 ""
+        /// </summary>
+        public static string Issuedate(int qi)
+        {
+            return Issuedate("select issuedate from e_eachqi where id=" + qi);
+        }
+
+        /// <summary>
         /// 最新一期 (已发布) 的日期 yyyy-MM-dd, 没有时为 ""
         /// </summary>
         public static string Maxissuedate()
