@@ -39,7 +39,6 @@ namespace Obvavo.admin
 
 
             Imgroot = Fun.Webdirectory + Fun.Savedata;
-            Imgroot = Regex.Replace(Imgroot, "/", "\\", RegexOptions.IgnoreCase);
             string curpath = "";
             string selpath = "";
             if (Request.QueryString["fpath"] != null)
@@ -120,7 +119,7 @@ namespace Obvavo.admin
             {
                 //往父目录移动
                 string tt = System.IO.Directory.GetParent(Server.MapPath(curpath)).FullName;
-                tt = (tt + "\\").Replace("\\\\", "\\");
+                tt = (tt + "/").Replace("//", "/");
 
                 string webmap = Server.MapPath(Fun.Webdirectory);
                 string ccc = tt.Substring(webmap.Length - 1, tt.Length - webmap.Length + 1);
@@ -244,7 +243,7 @@ namespace Obvavo.admin
 
                 tr = new TableRow();
                 string mams = path;
-                mams = (mams + "\\").Replace("\\\\", "\\");
+                mams = (mams + "/").Replace("//", "/");
                 if (fs is System.IO.DirectoryInfo)
                 {//如果是文件夹
 

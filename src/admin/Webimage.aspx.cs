@@ -110,7 +110,7 @@ namespace Obvavo.admin
                             continue;
                     }
 
-                    string nianfendir = path + "\\";//控制上下文目录
+                    string nianfendir = path + "/";//控制上下文目录
                     nianfendir = nianfendir.Replace("\\\\", "\\");
                     nianfendir = nianfendir + Ctitle;
                     string mappath = Server.MapPath(nianfendir);
@@ -131,7 +131,7 @@ namespace Obvavo.admin
                     string Ctitle = subDir.Name;
 
                     //执行 遍历文件目录
-                    string nianfendir = path + "\\";//控制上下文目录
+                    string nianfendir = path + "/";//控制上下文目录
                     nianfendir = nianfendir.Replace("\\\\", "\\");
                     nianfendir = nianfendir + Ctitle;
 

@@ -22,7 +22,6 @@ namespace Obvavo.admin
             Mvcbll.Checklogin lc = new Mvcbll.Checklogin();
             lc.Admincheck();
             Imgroot = FeiShareLibrary.Fun.Webdirectory + FeiShareLibrary.Fun.Savedata;
-            Imgroot = Regex.Replace(Imgroot, "/", "\\", RegexOptions.IgnoreCase);
             string curpath = "";
             string curfile = "";
             if (Request.QueryString["fpath"] != null)
@@ -84,7 +83,7 @@ namespace Obvavo.admin
             if (curpath != Imgroot)
             {
                 string strReturn = System.IO.Directory.GetParent(Server.MapPath(curpath)).FullName;
-                strReturn = (strReturn + "\\").Replace("\\\\", "\\");
+                strReturn = (strReturn + "/").Replace("//", "/");
                 string ftpHome = Server.MapPath(FeiShareLibrary.Fun.Webdirectory);
                 string toCur = strReturn.Substring(ftpHome.Length - 1, strReturn.Length - ftpHome.Length + 1);
 
@@ -189,7 +188,7 @@ namespace Obvavo.admin
                 }
                 td_tr1 = new TableRow();
                 curp = path;
-                curp = (curp + "\\").Replace("\\\\", "\\");
+                curp = (curp + "/").Replace("//", "/");
                 if (Fsi is System.IO.DirectoryInfo)
                 {
                     //名称
