@@ -2,7 +2,7 @@
 <%-- 单页栏目的多张图片: 上传的图片 id 记在 picid_txt (逗号分隔), 可删除; 有编辑器时图片插入编辑器 --%>
 <asp:HiddenField ID="picid_txt" runat="server" />
 <iframe src="<%= FeiShareLibrary.Fun.Webdirectory %>editors/UphtmlDoc.aspx?pictype=jpg&amp;input=<%= picid_txt.ClientID %>&amp;save=<%= Server.UrlEncode(FeiShareLibrary.Fun.Webdirectory + "editors/uploadinc/CorpUp.aspx") %>" style="width:420px;height:28px;border:0;vertical-align:middle" scrolling="no"></iframe>
-<iframe name="up_<%= picid_txt.ClientID %>" style="display:none"></iframe>
+<iframe name="up_<%= picid_txt.ClientID %>" src="<%= FeiShareLibrary.Fun.Webdirectory %>editors/UphtmlDoc.aspx" style="display:none"></iframe>
 <ul id="upconlist"></ul>
 <script type="text/javascript">
     function showeditpic(ids) {

@@ -2,7 +2,7 @@
 <%-- 小图 (或 Extname 类型的文件): 上传后路径写入 picsmall_txt --%>
 <input type="text" id="picsmall_txt" runat="server" size="50" />
 <iframe src="<%= FeiShareLibrary.Fun.Webdirectory %>editors/UphtmlDoc.aspx?pictype=<%= Extname %>&amp;input=<%= picsmall_txt.ClientID %>&amp;save=<%= Server.UrlEncode(Webd + "editors/uploadinc/Uplit.aspx?extname=" + Extname) %>" style="width:420px;height:28px;border:0;vertical-align:middle" scrolling="no"></iframe>
-<iframe name="up_<%= picsmall_txt.ClientID %>" style="display:none"></iframe>
+<iframe name="up_<%= picsmall_txt.ClientID %>" src="<%= FeiShareLibrary.Fun.Webdirectory %>editors/UphtmlDoc.aspx" style="display:none"></iframe>
 <div id="showsmall"></div>
 <script type="text/javascript">
     function showsmall(s) { document.getElementById("showsmall").innerHTML = s == "" ? "" : /\.(jpe?g|gif|png)$/i.test(s) ? "<img src='<%= Webd %>" + s + "' style='max-width:200px' />" : "<a href='<%= Webd %>" + s + "' target='_blank'>" + s + "</a>"; }
