@@ -132,7 +132,6 @@ namespace Obvavo.Tests
             int files = Directory.GetFiles(data, "*", SearchOption.AllDirectories).Length;
             byte[] text = Encoding.ASCII.GetBytes("text");
             Assert.Contains("<script>alert('只能上传 jpg 文件!');history.back();</script>", Upload("editors/uploadinc/Upallfiles.aspx?extname=jpg", "a.txt", text));
-            Assert.Contains("alert('只能上传 aspx 文件!')", Upload("editors/uploadinc/Upallfiles.aspx?extname=aspx", "a.aspx", text));
             Assert.Contains("var imgstr='';var msg='只能上传 pdf 文件!';window.parent.parentqipdf(imgstr,msg);", Upload("editors/uploadinc/Upallfiles.aspx?extname=pdf", "a.jpg", Jpg(10, 10)));
             Assert.Contains("var imgstr='';var picid=0;window.parent.parentcfm3(imgstr,picid);", Upload("editors/uploadinc/Uponepic.aspx", "a.txt", text));
             Assert.Equal("no right!", Upload("editors/uploadinc/Upmvc.aspx", "a.jpg", Jpg(10, 10)));

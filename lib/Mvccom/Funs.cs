@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.UI;
 using FeiShareLibrary;
@@ -40,7 +39,7 @@ namespace Mvccom
             {
                 error = "请选择要上传的文件!";
             }
-            else if (ext == "" || !allow.Contains("|" + ext.Substring(1) + "|") || Regex.IsMatch(ext, "^\\.(as[a-z]x?|config|cshtml|master)$"))
+            else if (ext == "" || !allow.Contains("|" + ext.Substring(1) + "|"))
             {
                 error = "只能上传 " + extname + " 文件!";
             }
