@@ -1,0 +1,58 @@
+using System.Data;
+using System.Data.SqlClient;
+using FeiShareLibrary;
+
+namespace Mvcbll
+{
+    /// <summary>
+    /// 友情链接 (e_link)
+    /// </summary>
+    public class E_linkbll
+    {
+        private static SqlParameter[] Parms(string linkname, string linkurl, string linklogo, int linktype, int linkpage, int id)
+        {
+            SqlParameter[] parms = {
+                new SqlParameter("@linkname", SqlDbType.NVarChar, 100),
+                new SqlParameter("@linkurl", SqlDbType.NVarChar, 255),
+                new SqlParameter("@linklogo", SqlDbType.NVarChar, 255),
+                new SqlParameter("@linktype", SqlDbType.Int),
+                new SqlParameter("@linkpage", SqlDbType.Int),
+                new SqlParameter("@id", SqlDbType.Int) };
+            parms[0].Value = linkname;
+            parms[1].Value = linkurl;
+            parms[2].Value = linklogo;
+            parms[3].Value = linktype;
+            parms[4].Value = linkpage;
+            parms[5].Value = id;
+            return parms;
+        }
+
+        /// <summary>
+        /// 添加链接: ordercode 为链接类型, showpage 为显示页面
+        /// </summary>
+        public void Insert(string name, string url, string pic, int ordercode, int showpage)
+        {
+            DB.ExecuteNonQuery("insert into e_link (linkname,linkurl,linklogo,linktype,linkpage,addtime) values (@linkname,@linkurl,@linklogo,@linktype,@linkpage,getdate())",
+                Parms(name, url, pic, ordercode, showpage, 0));
+        }
+
+        /// <summary>
+        /// 修改链接
+        /// </summary>
+        public void Update(string linkname, string linkurl, string linklogo, int linktype, int linkpage, int id)
+        {
+            DB.ExecuteNonQuery("update e_link set linkname=@linkname,linkurl=@linkurl,linklogo=@linklogo,linktype=@linktype,linkpage=@linkpage where id=@id",
+                Parms(linkname, linkurl, linklogo, linktype, linkpage, id));
+        }
+
+        /// <summary>
+        /// 删除链接
+        /// </summary>
+        public void Del(int id)
+        {
+            SqlParameter[] parms = { new SqlParameter("@id", SqlDbType.Int) };
+            parms[0].Value = id;
+            DB.ExecuteNonQuery("delete from e_link where id=@id", parms);
+        }
+    }
+}
