@@ -30,6 +30,14 @@ namespace FeiShareLibrary
         }
 
         /// <summary>
+        /// 程序版本
+        /// </summary>
+        public static string AppVersion
+        {
+            get { return "6.0.5"; }
+        }
+
+        /// <summary>
         /// 配置文件中的授权码 (SN)
         /// </summary>
         public static string Key

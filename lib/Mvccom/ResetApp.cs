@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using System.Web;
 
 namespace Mvccom
@@ -7,9 +8,12 @@ namespace Mvccom
     /// </summary>
     public class ResetApp
     {
+        /// <summary>
+        /// 1 秒后卸载应用程序域 (本次请求先完成), 下一个请求时重新启动
+        /// </summary>
         public void ResetApplication()
         {
-            HttpRuntime.UnloadAppDomain();
+            Task.Delay(1000).ContinueWith(t => HttpRuntime.UnloadAppDomain());
         }
     }
 }

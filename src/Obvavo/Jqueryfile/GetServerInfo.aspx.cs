@@ -84,7 +84,7 @@ namespace Obvavo.Jqueryfile
 
             string mybro = Request.Headers["User-Agent"];
 
-            string iisrequest = Fun.GetCache("iisrequest").ToString();
+            string iisrequest = Convert.ToString(Fun.GetCache("iisrequest"));
 
                          
             Response.Write("<html><title>服务器信息</title><body>");

@@ -78,7 +78,7 @@ namespace Obvavo.admin
 
             string getfile = "Logmanage.aspx";
 
-            Mvc_logbll.Pagelist(0, getfile, logtype, ref li, ref this.total, ref pagemsg);
+            Mvc_logbll.Pagelist(pgap, getfile, logtype, ref li, ref this.total, ref pagemsg);
 
   
 

@@ -1,0 +1,67 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using FeiShareLibrary;
+
+namespace Mvcbll
+{
+    /// <summary>
+    /// 充值卡 (e_card); orderid 为使用该卡的订单, 0 为未使用
+    /// </summary>
+    public class E_cardbll
+    {
+        private static readonly Random random = new Random();
+
+        /// <summary>
+        /// 新的 8 位卡号 (大写字母和数字)
+        /// </summary>
+        public static string Cardnum
+        {
+            get
+            {
+                char[] num = new char[8];
+                lock (random)
+                {
+                    for (int i = 0; i < 8; i++)
+                    {
+                        num[i] = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789"[random.Next(32)];
+                    }
+                }
+                return new string(num);
+            }
+        }
+
+        /// <summary>
+        /// 卡号是否已有
+        /// </summary>
+        public bool Ishaveadd(string cardnum)
+        {
+            SqlParameter[] parms = { new SqlParameter("@cardnum", SqlDbType.VarChar, 50) };
+            parms[0].Value = cardnum;
+            return DB.ExecuteScalar("select count(id) from e_card where cardnum=@cardnum", parms) > 0;
+        }
+
+        /// <summary>
+        /// 添加充值卡, 返回 1
+        /// </summary>
+        public int Insert(string cardnum, decimal cardfee, int orderid)
+        {
+            SqlParameter[] parms = {
+                new SqlParameter("@cardnum", SqlDbType.VarChar, 50),
+                new SqlParameter("@cardfee", SqlDbType.Decimal),
+                new SqlParameter("@orderid", SqlDbType.Int)};
+            parms[0].Value = cardnum;
+            parms[1].Value = cardfee;
+            parms[2].Value = orderid;
+            return DB.ExecuteNonQuery("insert into e_card (cardnum,cardfee,orderid) values (@cardnum,@cardfee,@orderid)", parms);
+        }
+
+        /// <summary>
+        /// 删除未使用的充值卡, 删除了返回 1
+        /// </summary>
+        public int Del(int id)
+        {
+            return DB.ExecuteNonQuery("delete from e_card where id=" + id + " and isnull(orderid,0)=0");
+        }
+    }
+}
