@@ -65,8 +65,11 @@ namespace Obvavo.Tests
             string html = browser.Html("admin/Adminmanage.aspx");
             Assert.Contains(">t3_tom<", html);
 
-            Assert.Contains("alert('你没有添加管理员权限!')", Text(browser.Postback("admin/Adminmanage.aspx", html, Fields("adminuser_txt", "t3_new", "adminname_txt", "新",
-                "jbid_txt", "2", "adminpass_txt", Fun.Md5("new12345"), "adminpassI_txt", Fun.Md5("new12345"), "Add", "添加"))));
+            var refused = browser.Postback("admin/Adminmanage.aspx", html, Fields("adminuser_txt", "t3_new", "adminname_txt", "新",
+                "jbid_txt", "2", "adminpass_txt", Fun.Md5("new12345"), "adminpassI_txt", Fun.Md5("new12345"), "Add", "添加"));
+            Assert.Contains("alert('你没有添加管理员权限!')", Text(refused));
+            // 只有脚本的回答也要带 charset, 浏览器才能正确显示提示
+            Assert.Equal("utf-8", refused.Content.Headers.ContentType.CharSet);
             Assert.Equal(0, DB.ExecuteScalar("select count(*) from mvc_admin where adminuser='t3_new'"));
             Assert.Contains("alert('当前版本不支持管理员管理!')", Text(browser.Postback("admin/Adminmanage.aspx", html, Row(html, "t3_tom", "Delete"))));
             Assert.Equal(1, DB.ExecuteScalar("select count(*) from mvc_admin where adminuser='t3_tom'"));

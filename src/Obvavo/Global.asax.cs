@@ -1,3 +1,4 @@
+using System;
 using System.Web;
 
 namespace Obvavo
@@ -7,5 +8,12 @@ namespace Obvavo
     /// </summary>
     public class Global : HttpApplication
     {
+        /// <summary>
+        /// Content-Type 带上 charset (与 IIS 相同): Mono 只在读过 Response.Charset 之后才写出 charset
+        /// </summary>
+        protected void Application_PreSendRequestHeaders(object sender, EventArgs e)
+        {
+            string charset = Response.Charset;
+        }
     }
 }

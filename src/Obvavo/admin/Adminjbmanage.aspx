@@ -1,5 +1,6 @@
 <%@ Page Language="C#" MasterPageFile="~/admin/Admin.Master" AutoEventWireup="true" Inherits="Obvavo.admin.Adminjbmanage" Title="管理级别" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+    <style type="text/css">table.list td table td { border: 0; padding: 0; }</style>
     <h3>管理级别</h3>
     <asp:GridView ID="GridView1" runat="server" CssClass="list" AutoGenerateColumns="false" DataKeyNames="id" AllowPaging="true" PageSize="20"
         OnPageIndexChanging="haopage" OnRowEditing="haoedit" OnRowDeleting="Haodel">

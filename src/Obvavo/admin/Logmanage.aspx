@@ -9,7 +9,7 @@
         }
     </script>
     <h3>日志管理: <a href="Logmanage.aspx?logtype=">全部</a> <a href="Logmanage.aspx?logtype=1">登录日志</a>
-        <% if (Logtype != "") { %><a href="javascript:dellog({logtype:'<%= Logtype %>'});">删除本类日志</a><% } %> <a href="javascript:dellog({delaction:'all'});">删除全部日志</a></h3>
+        <% if (Logtype != "") { %><a href="javascript:dellog({logtype:'<%= Logtype %>'});">删除本类日志</a> <% } %> <a href="javascript:dellog({delaction:'all'});">删除全部日志</a></h3>
     <table class="list">
         <tr><th>ID</th><th>用户</th><th>内容</th><th>时间</th><th>操作</th></tr>
         <asp:Repeater ID="Repeater1" runat="server"><ItemTemplate>
