@@ -71,9 +71,14 @@ namespace FeiShareLibrary
     {
         private static readonly Ck ck = new Ck("User_");
 
-        public static string Getcookie(string name, bool encrypt)
+        public static string Getcookie(string name, bool encrypt = true)
         {
             return ck.Get(name, encrypt);
+        }
+
+        public static void Savecookie(string name, string value, string domain, int days, bool encrypt)
+        {
+            ck.Save(name, value, domain, days, encrypt);
         }
     }
 

@@ -32,5 +32,13 @@ namespace Mvcbll
                 HttpContext.Current.Response.Redirect(Fun.Webdirectory + Fun.ManageDirectory + "/login/Default.aspx", true);
             }
         }
+
+        /// <summary>
+        /// 前台: 会员是否已登录
+        /// </summary>
+        public bool Usercheck()
+        {
+            return Usercookie.Getcookie("user_en", true) != "";
+        }
     }
 }

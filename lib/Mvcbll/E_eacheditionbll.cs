@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using FeiShareLibrary;
+using Mvcmode;
 
 namespace Mvcbll
 {
@@ -20,6 +22,125 @@ namespace Mvcbll
             parms[0].Value = pagemap;
             parms[1].Value = id;
             DB.ExecuteNonQuery("update e_eachedition set pagemap=@pagemap where id=@id", parms);
+        }
+
+        /// <summary>
+        /// 一期的版面, 按版序; 版面名称取自版面分类, 网址用刊期的日期
+        /// </summary>
+        private static List<E_eachedition> List(int qiid)
+        {
+            string sql = "select a.*,b.classname as pagename,q.issuedate from e_eachedition as a left join e_pageclass as b on a.pageid=b.id inner join e_eachqi as q on a.qiid=q.id where a.qiid=" + qiid + " order by a.numberid,a.id";
+            List<E_eachedition> list = new List<E_eachedition>();
+            foreach (DataRow dr in DB.ExecuteReader(sql).Rows)
+            {
+                E_eachedition m = new E_eachedition { Id = Fun.Toint(dr["id"]), Numberid = Fun.Toint(dr["numberid"]), Pagename = dr["pagename"].ToString(), Pagetitle = dr["pagetitle"].ToString() };
+                m.Pagepic = dr["pagepic"].ToString();
+                m.Pagepdf = dr["pagepdf"].ToString();
+                m.Pagemap = dr["pagemap"].ToString();
+                m.Ismany = Fun.Toint(dr["ismany"]);
+                m.Prelink = dr["prelink"].ToString();
+                m.Nextlink = dr["nextlink"].ToString();
+                m.Pagelink = Linkeachedition.eachedition_d(dr["issuedate"].ToString(), m.Id + "_" + m.Pagename, 0);
+                list.Add(m);
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// 最新一期 (已发布) 和它的第一版
+        /// </summary>
+        public static void Lastedition(ref E_eachqi eqi, ref E_eachedition qi)
+        {
+            E_eachqi last = E_eachqibll.Lastqi(1);
+            if (last != null)
+            {
+                eqi = last;
+                List<E_eachedition> list = List(last.Id);
+                qi = list.Count > 0 ? list[0] : qi;
+            }
+        }
+
+        /// <summary>
+        /// 某天的刊期 (已发布) 和它的第一版; 没有刊期时 qi 为 null
+        /// </summary>
+        public static void qi_edition(string yyyy, string mm, string dd, ref E_eachqi qi, ref E_eachedition pageinfo)
+        {
+            qi = E_eachqibll.getqi(yyyy, mm, dd);
+            List<E_eachedition> list = List(qi.Id);
+            pageinfo = list.Count > 0 ? list[0] : pageinfo;
+            qi = qi.Id == 0 ? null : qi;
+        }
+
+        /// <summary>
+        /// 某天的刊期和它的一版 (pageen: 版面id_版面名称); 找不到时 qi 为 null
+        /// </summary>
+        public static void each_edition(string yyyy, string mm, string dd, string pageen, ref E_eachqi qi, ref E_eachedition pageinfo)
+        {
+            qi = E_eachqibll.getqi(yyyy, mm, dd);
+            int id = Fun.Toint(pageen.Split('_')[0]);
+            E_eachedition page = List(qi.Id).Find(e => e.Id == id);
+            pageinfo = page ?? pageinfo;
+            qi = page == null ? null : qi;
+        }
+
+        /// <summary>
+        /// 文章所在的刊期 (已发布) 和版面 (找不到版面时为第一版); 没有刊期时 qi 为 null
+        /// </summary>
+        public static void view_edition(int Qiid, int editionid_sigle, ref E_eachqi qi, ref E_eachedition pageinfo)
+        {
+            DataRow dr = DB.ExeDataRow("select * from e_eachqi where isshow=1 and id=" + Qiid, null);
+            qi = dr == null ? null : E_eachqibll.Model(dr);
+            List<E_eachedition> list = List(Qiid);
+            pageinfo = list.Find(e => e.Id == editionid_sigle) ?? (list.Count > 0 ? list[0] : pageinfo);
+        }
+
+        /// <summary>
+        /// 版面的热点图; pagepic 为版面图片的网址
+        /// </summary>
+        public static string Pagemap(E_eachedition pageinfo, int Id, ref string pagepic)
+        {
+            pagepic = pageinfo.Pagepic.Contains("http://") ? pageinfo.Pagepic : Fun.Webdirectory + pageinfo.Pagepic;
+            return pageinfo.Pagemap;
+        }
+
+        /// <summary>
+        /// 上一版和下一版的网址 (相对网站目录), 没有时为 no
+        /// </summary>
+        public static void EditionNext(int qiid, int editionid, string pubdate, ref string shref, ref string whref)
+        {
+            List<E_eachedition> list = List(qiid);
+            int i = list.FindIndex(e => e.Id == editionid);
+            int n = Fun.Webdirectory.Length;
+            shref = i > 0 ? list[i - 1].Pagelink.Substring(n) : "no";
+            whref = i >= 0 && i < list.Count - 1 ? list[i + 1].Pagelink.Substring(n) : "no";
+        }
+
+        /// <summary>
+        /// 一期的所有版面
+        /// </summary>
+        public static List<E_eachedition> Editionlist(int qiid, string issuedate)
+        {
+            return List(qiid);
+        }
+
+        public static List<E_eachedition> Geteditions(int qiid)
+        {
+            return List(qiid);
+        }
+
+        /// <summary>
+        /// 几期 (id 逗号分隔) 各自的第一版
+        /// </summary>
+        public static void Threeedition(string qiids, ref List<E_eachedition> threeeditons)
+        {
+            foreach (string id in qiids.Split(','))
+            {
+                List<E_eachedition> list = List(Fun.Toint(id));
+                if (list.Count > 0)
+                {
+                    threeeditons.Add(list[0]);
+                }
+            }
         }
     }
 }

@@ -1,5 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.Text;
 using FeiShareLibrary;
+using Mvcmode;
 
 namespace Mvcbll
 {
@@ -36,6 +41,148 @@ namespace Mvcbll
         public static string Minissuedate()
         {
             return Issuedate("select min(issuedate) from e_eachqi where isshow=1");
+        }
+
+        internal static E_eachqi Model(DataRow dr)
+        {
+            return new E_eachqi { Id = Fun.Toint(dr["id"]), Totalqi = Fun.Toint(dr["totalqi"]), Issuedate = Fun.Totime(dr["issuedate"]), Qiname = dr["qiname"].ToString() };
+        }
+
+        private static List<E_eachqi> List(string sql, SqlParameter[] parms)
+        {
+            List<E_eachqi> list = new List<E_eachqi>();
+            foreach (DataRow dr in DB.ExecuteReader(sql, parms).Rows)
+            {
+                list.Add(Model(dr));
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// 一天的已发布刊期的条件 (参数 @y @m @d)
+        /// </summary>
+        internal static SqlParameter[] Dayparms(string yyyy, string mm, string dd)
+        {
+            SqlParameter[] parms = {
+                new SqlParameter("@y", SqlDbType.Int),
+                new SqlParameter("@m", SqlDbType.Int),
+                new SqlParameter("@d", SqlDbType.Int)};
+            parms[0].Value = Fun.Toint(yyyy);
+            parms[1].Value = Fun.Toint(mm);
+            parms[2].Value = Fun.Toint(dd);
+            return parms;
+        }
+
+        internal const string Daywhere = "isshow=1 and year(issuedate)=@y and month(issuedate)=@m and day(issuedate)=@d";
+
+        /// <summary>
+        /// 某天的已发布刊期, 没有时 Id 为 0
+        /// </summary>
+        public static E_eachqi getqi(string yyyy, string mm, string dd)
+        {
+            List<E_eachqi> list = List("select top 1 * from e_eachqi where " + Daywhere, Dayparms(yyyy, mm, dd));
+            return list.Count > 0 ? list[0] : new E_eachqi();
+        }
+
+        public static E_eachqi getqi(string issuedate)
+        {
+            DateTime d = Fun.Totime(issuedate);
+            return getqi(d.Year.ToString(), d.Month.ToString(), d.Day.ToString());
+        }
+
+        /// <summary>
+        /// 最新一期, isshow 为 1 时只找已发布的; 没有时为 null
+        /// </summary>
+        public static E_eachqi Lastqi(int isshow)
+        {
+            List<E_eachqi> list = List("select top 1 * from e_eachqi" + (isshow == 1 ? " where isshow=1" : "") + " order by issuedate desc,id desc", null);
+            return list.Count > 0 ? list[0] : null;
+        }
+
+        /// <summary>
+        /// 最新的 topnum 期已发布刊期 (0 为全部)
+        /// </summary>
+        public static List<E_eachqi> qilist(int topnum, int mode)
+        {
+            return List("select " + (topnum > 0 ? "top " + topnum : "") + " * from e_eachqi where isshow=1 order by issuedate desc,id desc", null);
+        }
+
+        /// <summary>
+        /// 本期和以前各期 (共 count 期) 的 id, 逗号分隔
+        /// </summary>
+        public static string threeqiids(int qiid, int count)
+        {
+            List<string> ids = List("select top " + count + " * from e_eachqi where isshow=1 and issuedate<=(select issuedate from e_eachqi where id=" + qiid + ") order by issuedate desc", null).ConvertAll(q => q.Id.ToString());
+            return string.Join(",", ids);
+        }
+
+        /// <summary>
+        /// 上一期和下一期的网址, 没有时为 ""
+        /// </summary>
+        public static void QiNext(int Qiid, ref string preqihref, ref string nextqihref)
+        {
+            string sql = "select top 1 * from e_eachqi where isshow=1 and issuedate{0}(select issuedate from e_eachqi where id=" + Qiid + ") order by issuedate {1}";
+            List<E_eachqi> pre = List(string.Format(sql, "<", "desc"), null);
+            List<E_eachqi> next = List(string.Format(sql, ">", "asc"), null);
+            preqihref = pre.Count > 0 ? Linkeachqi.eachqi(pre[0].Issuedate.ToString()) : "";
+            nextqihref = next.Count > 0 ? Linkeachqi.eachqi(next[0].Issuedate.ToString()) : "";
+        }
+
+        /// <summary>
+        /// 刊期名称: yyyy年MM月dd日, totalqi 大于 0 时加 第N期
+        /// </summary>
+        public static string eachqiname(string issuedate, int totalqi, int mode)
+        {
+            return Mvccom.Datetimeshow.Dateshow(Fun.Totime(issuedate), 4) + (totalqi > 0 ? " 第" + totalqi + "期" : "");
+        }
+
+        /// <summary>
+        /// 刊期名称, issuedate 为它的日期 yyyy-MM-dd; 没有时都为 ""
+        /// </summary>
+        public static string Eachqin_year(int Qiid, ref string Eachclass_issuedate)
+        {
+            List<E_eachqi> list = List("select * from e_eachqi where id=" + Qiid, null);
+            if (list.Count == 0)
+            {
+                return "";
+            }
+            Eachclass_issuedate = list[0].Issuedate.ToString("yyyy-MM-dd");
+            return eachqiname(Eachclass_issuedate, list[0].Totalqi, 0);
+        }
+
+        /// <summary>
+        /// 某年某月有已发布刊期的日, 逗号分隔
+        /// </summary>
+        public static string Getdays(int year, int month)
+        {
+            SqlParameter[] parms = Dayparms(year.ToString(), month.ToString(), "0");
+            return string.Join(",", List("select * from e_eachqi where isshow=1 and year(issuedate)=@y and month(issuedate)=@m order by issuedate", parms).ConvertAll(q => q.Issuedate.Day.ToString()));
+        }
+
+        /// <summary>
+        /// 已发布刊期的分页列表, 页码参数 y; natimeorder 1 为按日期降序
+        /// </summary>
+        public static void Qipagelist(int type, int pagesize, string pagepath, int pageindex, int natimeorder, out List<E_eachqi> list, out int total, out string strpagemap)
+        {
+            total = DB.ExecuteScalar("select count(*) from e_eachqi where isshow=1");
+            int pagecount = Math.Max(1, (total + pagesize - 1) / pagesize);
+            pageindex = Math.Max(1, Math.Min(pageindex, pagecount));
+            DataTable dt = new DataTable();
+            using (SqlDataReader dr = DB.mfpagedr("e_eachqi", "*", "issuedate", pagesize, pageindex, natimeorder, "isshow=1", "id"))
+            {
+                dt.Load(dr);
+            }
+            list = new List<E_eachqi>();
+            foreach (DataRow row in dt.Rows)
+            {
+                list.Add(Model(row));
+            }
+            StringBuilder sb = new StringBuilder("共 " + total + " 期 ");
+            for (int i = 1; i <= pagecount; i++)
+            {
+                sb.Append(i == pageindex ? "<b>" + i + "</b> " : "<a href=\"" + pagepath + "?y=" + i + "\">" + i + "</a> ");
+            }
+            strpagemap = sb.ToString();
         }
     }
 }

@@ -1,6 +1,10 @@
+using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Web;
 using FeiShareLibrary;
+using Mvcmode;
 
 namespace Mvcbll
 {
@@ -18,6 +22,133 @@ namespace Mvcbll
             parms[0].Value = newsid;
             DataRow dr = DB.ExeDataRow("select b.title from e_news as a inner join mvc_info as b on a.infoid=b.id where a.id=@id", parms);
             return dr == null ? "" : dr[0].ToString();
+        }
+
+        private const string Fields = "b.*,a.id as newsid,a.qiid,a.editionids,a.issuedate as qidate";
+        private const string Tables = "e_news as a inner join mvc_info as b on a.infoid=b.id";
+
+        private static E_news Model(DataRow dr)
+        {
+            E_news m = new E_news { Id = Fun.Toint(dr["newsid"]), Infoid = Fun.Toint(dr["id"]), Qiid = Fun.Toint(dr["qiid"]), Editionids = dr["editionids"].ToString(), Issuedate = Fun.Totime(dr["qidate"]) };
+            m.Jiantitle = dr["jiantitle"].ToString();
+            m.Title = dr["title"].ToString();
+            m.SubTitle = dr["subtitle"].ToString();
+            m.Content = dr["content"].ToString();
+            m.Author = dr["author"].ToString();
+            m.Reporter = dr["reporter"].ToString();
+            m.Editer = dr["editer"].ToString();
+            m.Auditor = dr["auditor"].ToString();
+            m.Keywords = dr["keywords"].ToString();
+            m.Hits = Fun.Toint(dr["hits"]);
+            m.Goods = Fun.Toint(dr["goods"]);
+            m.Edittime = Fun.Totime(dr["edittime"]);
+            m.Tvurl = dr["tvurl"].ToString();
+            m.Isrefer = E_settingbll.Int(dr["isrefer"]) == 1;
+            m.Referurl = dr["referurl"].ToString();
+            m.Prelink = dr["prelink"].ToString();
+            m.Nextlink = dr["nextlink"].ToString();
+            m.Pretitle = dr["pretitle"].ToString();
+            m.Nexttitle = dr["nexttitle"].ToString();
+            return m;
+        }
+
+        /// <summary>
+        /// 显示的文章 (where 为其他条件, 参数 @id)
+        /// </summary>
+        private static List<E_news> List(string where, int id, int topnum = 0)
+        {
+            SqlParameter[] parms = { new SqlParameter("@id", SqlDbType.Int) };
+            parms[0].Value = id;
+            List<E_news> list = new List<E_news>();
+            foreach (DataRow dr in DB.ExecuteReader("select " + (topnum > 0 ? "top " + topnum + " " : "") + Fields + " from " + Tables + " where b.isshow=1 and " + where, parms).Rows)
+            {
+                list.Add(Model(dr));
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// 一个版面的文章
+        /// </summary>
+        public static List<E_news> Contentlist(int editionid, string issuedate)
+        {
+            return List("a.id in (select newsid from e_newsban where editionid=@id) order by b.sortid,a.id", editionid);
+        }
+
+        /// <summary>
+        /// 点击最多的 topnum 篇文章: qiid 为 0 时不限刊期, classid 为 0 时不限分类, istj 为 1 时只要推荐的
+        /// </summary>
+        public static List<E_news> Newslist(int topnum, int qiid, int classid, int istj)
+        {
+            return List("(a.qiid=@id or @id=0)" + (classid > 0 ? " and a.classid=" + classid : "") + (istj == 1 ? " and b.istj=1" : "") + " order by b.hits desc,a.id desc", qiid, topnum);
+        }
+
+        /// <summary>
+        /// 一个分类 (含下级分类) 的文章分页列表; pagesize 为 0 时每页 20 篇, pageindex 为 0 时用参数 pg
+        /// </summary>
+        public static void Newspagelist(string parentpath, int pagesize, string pageurl, int pageindex, ref List<E_news> ENewsList, ref int rowTotalCount, ref string pagemsg)
+        {
+            pagesize = pagesize > 0 ? pagesize : 20;
+            pageindex = pageindex > 0 ? pageindex : Math.Max(1, Fun.Toint(HttpContext.Current.Request["pg"]));
+            parentpath = parentpath.Replace("'", "");
+            string where = "b.isshow=1 and a.classid in (select id from e_class where parentpath='" + parentpath + "' or parentpath like '" + parentpath + ",%')";
+            rowTotalCount = DB.ExecuteScalar("select count(*) from " + Tables + " where " + where);
+            DataTable dt = new DataTable();
+            using (SqlDataReader dr = DB.mfpagedr(Tables, Fields, "a.id", pagesize, pageindex, 1, where, ""))
+            {
+                dt.Load(dr);
+            }
+            foreach (DataRow row in dt.Rows)
+            {
+                ENewsList.Add(Model(row));
+            }
+            pagemsg = new Mvccom.Showpage().morepages(pageurl, (rowTotalCount + pagesize - 1) / pagesize, rowTotalCount, pageindex, pagesize, "");
+        }
+
+        /// <summary>
+        /// 一篇文章; pagename 为标题, keywords 为关键字, description 为内容的开头; 没有时为 null
+        /// </summary>
+        public static E_news GetNews(int newsid, ref string pagemap, ref string pagename, ref string NewKeywords, ref string NewDescription)
+        {
+            List<E_news> list = List("a.id=@id", newsid);
+            if (list.Count == 0)
+            {
+                return null;
+            }
+            pagename = list[0].Title;
+            NewKeywords = list[0].Keywords;
+            NewDescription = Fun.left(Fun.Htmlno(list[0].Content).Trim(), 100);
+            return list[0];
+        }
+
+        /// <summary>
+        /// 列表中文章的上一篇和下一篇的网址和标题, 没有时为 ""
+        /// </summary>
+        private static void Near(List<E_news> list, int newsid, ref string prelink, ref string nextlink, ref string pretitle, ref string nexttitle)
+        {
+            int i = list.FindIndex(n => n.Id == newsid);
+            E_news pre = i > 0 ? list[i - 1] : null;
+            E_news next = i >= 0 && i < list.Count - 1 ? list[i + 1] : null;
+            prelink = pre == null ? "" : Linknews.detail(pre.Id, pre.Issuedate.ToString(), 1, 0);
+            pretitle = pre == null ? "" : pre.Title;
+            nextlink = next == null ? "" : Linknews.detail(next.Id, next.Issuedate.ToString(), 1, 0);
+            nexttitle = next == null ? "" : next.Title;
+        }
+
+        /// <summary>
+        /// 同一版面上的上一篇和下一篇
+        /// </summary>
+        public static void EnewsNext(int editionid, int newsid, string pubdate, ref string prelink, ref string nextlink, ref string pretitle, ref string nexttitle)
+        {
+            Near(Contentlist(editionid, pubdate), newsid, ref prelink, ref nextlink, ref pretitle, ref nexttitle);
+        }
+
+        /// <summary>
+        /// 同一期的上一篇和下一篇
+        /// </summary>
+        public static void EnewsNext_Qi(int qiid, int newsid, string issuedate, ref string prenewslink, ref string nextnewslink, ref string pretitle, ref string nexttitle)
+        {
+            Near(List("a.qiid=@id order by b.sortid,a.id", qiid), newsid, ref prenewslink, ref nextnewslink, ref pretitle, ref nexttitle);
         }
     }
 }

@@ -31,5 +31,14 @@ namespace Mvcbll
             }
             return sb.ToString();
         }
+
+        /// <summary>
+        /// 栏目的路径: 从第一级到本栏目的 id, 逗号分隔
+        /// </summary>
+        public string Classpath(int corpid)
+        {
+            DataRow dr = DB.ExeDataRow("select parentpath from mvc_corp where id=" + corpid, null);
+            return dr == null || dr[0].ToString() == "" ? corpid.ToString() : dr[0].ToString();
+        }
     }
 }

@@ -19,6 +19,19 @@ namespace Obvavo
             RouteCollection routes = RouteTable.Routes;
             routes.IgnoreRoute("{resource}.axd/{*pathInfo}");
             routes.IgnoreRoute("{resource}.aspx/{*pathInfo}");
+            // 阅读: 刊期, 版面, 版面导航, 文章 (Linkeachqi, Linkeachedition, Linknews), 分类列表 (Linkclass); 电子杂志版的 content/ 由 Magazine 显示, magazine/ 总是由 Magazine 显示
+            string reader = Data.PriceType == 5 || Data.PriceType == 6 ? "Magazine" : "Content";
+            foreach (string[] r in new[] { new[] { "content/", "catalog/", reader }, new[] { "magazine/", "magazine/catalog/", "Magazine" } })
+            {
+                routes.MapRoute(null, r[0] + "{yyyy}-{mm}/{dd}", new { controller = r[2], action = "Eachqi" });
+                routes.MapRoute(null, r[0] + "{yyyy}-{mm}/{dd}/node_{pageen}.html", new { controller = r[2], action = "Edition" });
+                routes.MapRoute(null, r[0] + "{yyyy}-{mm}/{dd}/menu.html", new { controller = r[2], action = "Menu" });
+                routes.MapRoute(null, r[0] + "{yyyy}-{mm}/{dd}/{id}_{page}.html", new { controller = r[2], action = "View" });
+                routes.MapRoute(null, r[0] + "{yyyy}-{mm}/{dd}/{id}.html", new { controller = r[2], action = "View" });
+                routes.MapRoute(null, r[1] + "{classen}/{id}", new { controller = r[2], action = "Catalog" });
+            }
+            routes.MapRoute(null, "content/topnews/{issuedate}", new { controller = "Content", action = "Topnews" });
+            routes.MapRoute(null, "about/{enname}.html", new { controller = "About", action = "Index" });
             routes.MapRoute("Default", "{controller}/{action}/{id}", new { controller = "Main", action = "Index", id = UrlParameter.Optional }, new[] { "Obvavo.Controllers" });
         }
 

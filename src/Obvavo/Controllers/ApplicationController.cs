@@ -22,5 +22,18 @@ namespace Obvavo.Controllers
             ViewData["Keywords"] = seo.Keywords;
             ViewData["Description"] = seo.Description;
         }
+
+        /// <summary>
+        /// 页面框架: 顶部菜单, 日期, 页脚菜单, 友情链接, 制作单位
+        /// </summary>
+        protected void Appview()
+        {
+            ViewData["topmenu"] = Fun.Isnews == "1" ? new E_classbll().Con(0, "0", 0) : "";
+            ViewData["ishome"] = "0";
+            ViewData["today"] = new Mvccom.Datetimeshow().nowstr(0);
+            ViewData["footmenu"] = Mvc_corp.Con_About(0);
+            ViewData["links"] = new E_linkbll().linklist(100, 0, 0);
+            ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.epaper-vendor.example/\" target=\"blank\">epaper-vendor.example</a></span>";
+        }
     }
 }

@@ -184,7 +184,7 @@ namespace Obvavo.Controllers
                 return new EmptyResult();
             }
 
-            string qitotal = eachqi.Totalqi;
+            string qitotal = eachqi.Totalqi.ToString();
             issuedate = eachqi.Issuedate.ToString();
             ViewData["eachqi"] = eachqi;
 
@@ -623,7 +623,7 @@ namespace Obvavo.Controllers
             E_eachqi myqi = new E_eachqi();
             E_eachedition myedition = new E_eachedition();
             Mvcbll.E_eacheditionbll.qi_edition(yyyy, mm, dd, ref myqi, ref myedition);
-            string pagetotal = myqi.Totalqi;
+            string pagetotal = myqi.Totalqi.ToString();
 
             issuedate = myqi.Issuedate.ToString();
             ViewData["eachqi"] = myqi;

@@ -121,7 +121,7 @@ namespace Obvavo.Controllers {
             list = E_eachqibll.qilist(20, 3);
             E_eachqi qimodel = new E_eachqi();
             E_eachedition pagemodel = new E_eachedition();
-            E_eacheditionbll.Lastedition(out qimodel, out pagemodel);
+            E_eacheditionbll.Lastedition(ref qimodel, ref pagemodel);
             int qiid = qimodel.Totalqi;
             string issuedate = qimodel.Issuedate.ToString();
             ViewData["editionlist"] = E_eacheditionbll.Editionlist(qimodel.Id, issuedate);
