@@ -16,7 +16,7 @@ namespace Obvavo.admin.controls
         private string _editionid = "";
         private string _pagename = "";
         private int _isadd = 1;
-        private int _isnews = 1;
+        private int _isnews = 0;
         public int Year
         {
             get { return _year; }

@@ -1,0 +1,31 @@
+<%@ Page Language="C#" MasterPageFile="~/admin/Admin.Master" AutoEventWireup="true" Inherits="Obvavo.admin.Termadd" Title="添加期数" %>
+<%@ Register TagPrefix="uc" TagName="Yearselect" Src="~/admin/controls/Yearselect.ascx" %>
+<%@ Register TagPrefix="uc" TagName="Monthselect" Src="~/admin/controls/Monthselect.ascx" %>
+<%@ Register TagPrefix="uc" TagName="Dayselect" Src="~/admin/controls/Dayselect.ascx" %>
+<%@ Register TagPrefix="uc" TagName="Upmappic" Src="~/admin/controls/Upmappic.ascx" %>
+<%@ Register TagPrefix="uc" TagName="Upqipdf" Src="~/admin/controls/Upqipdf.ascx" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+    <h3><asp:Literal ID="Literal1" runat="server" /></h3>
+    <table class="list">
+        <tr><td>出版日期</td><td><uc:Yearselect ID="year_txt" runat="server" /> <uc:Monthselect ID="month_txt" runat="server" /> <uc:Dayselect ID="day_txt" runat="server" /></td></tr>
+        <tr><td>总期号</td><td>第 <asp:TextBox ID="totalqi_txt" runat="server" Width="60" /> 期
+            <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="totalqi_txt" ErrorMessage="请输入总期号" Display="None" />
+            <asp:CompareValidator ID="comparevalidator2" runat="server" ControlToValidate="totalqi_txt" Operator="DataTypeCheck" Type="Integer" ErrorMessage="总期号须为数字" Display="None" />
+            年内期号 <asp:TextBox ID="y_qi_txt" runat="server" Width="60" /></td></tr>
+        <tr><td>起止日期</td><td><asp:TextBox ID="startdate_txt" runat="server" /> 至 <asp:TextBox ID="enddate_txt" runat="server" />
+            <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="startdate_txt" ErrorMessage="请输入开始日期" Display="None" />
+            <asp:RequiredFieldValidator ID="RequiredFieldValidator3" runat="server" ControlToValidate="enddate_txt" ErrorMessage="请输入结束日期" Display="None" /></td></tr>
+        <tr><td>期名称</td><td><asp:TextBox ID="qiname_txt" runat="server" Width="300" /> <asp:CheckBox ID="isshow_txt" runat="server" Text="前台显示" Checked="true" /></td></tr>
+        <tr><td>封面图片</td><td><uc:Upmappic ID="Upmappic1" runat="server" /></td></tr>
+        <tr><td>下载图片</td><td><label><input type="radio" name="downpic" value="0" checked="checked" />无</label>
+            <label><input type="radio" name="downpic" value="1" />图片地址</label> <input type="text" name="downpic_txt2" />
+            <label><input type="radio" name="downpic" value="2" />外部网址</label> <input type="text" name="downpicurl_txt" /></td></tr>
+        <tr><td>本期 PDF</td><td><label><input type="radio" name="downpdf" value="0" checked="checked" />上传</label> <uc:Upqipdf ID="downpdf_txt" runat="server" />
+            <label><input type="radio" name="downpdf" value="1" />PDF 地址</label> <input type="text" name="downpdf_txt2" />
+            <label><input type="radio" name="downpdf" value="2" />外部网址</label> <input type="text" name="downpdfurl_txt" /></td></tr>
+        <tr><td>期链接</td><td><asp:TextBox ID="qilink_txt" runat="server" Width="300" /></td></tr>
+    </table>
+    <asp:HiddenField ID="id_txt" runat="server" />
+    <p><asp:Button ID="Add" runat="server" Text="添加" OnClick="Add_Click" /></p>
+    <asp:ValidationSummary ID="ValidationSummary1" runat="server" ShowMessageBox="true" ShowSummary="false" />
+</asp:Content>
