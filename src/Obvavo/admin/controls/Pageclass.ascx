@@ -10,7 +10,10 @@
                 if (d.classtable.length == 0) return;
                 var s = $("<select name='selpage" + level + "'><option value=''>选择版面</option></select>").appendTo(box);
                 $.each(d.classtable, function (i, o) { s.append($("<option/>").val(o.id).text(o.classname).attr("data-sortid", o.sortid).prop("selected", o.id == path[level])); });
-                s.change(function () { $("[id='<%= Number_id %>']").val(s.find(":selected").attr("data-sortid")); if (s.val()) load(level + 1, s.val()); else box.find("select").slice(level + 1).remove(); });
+                s.change(function () {
+                    if (s.val()) { $("[id='<%= Number_id %>']").val(s.find(":selected").attr("data-sortid")); load(level + 1, s.val()); }
+                    else box.find("select").slice(level + 1).remove();
+                });
                 if (path[level]) load(level + 1, path[level]);
             }, "json");
         }
