@@ -22,5 +22,13 @@ namespace Mvcbll
             }
             return list;
         }
+
+        /// <summary>
+        /// 加入年份 (已有时不加)
+        /// </summary>
+        public void Insert(int nowyear)
+        {
+            DB.ExecuteNonQuery("insert into e_allyear (cyear) select " + nowyear + " where not exists (select id from e_allyear where cyear=" + nowyear + ")");
+        }
     }
 }

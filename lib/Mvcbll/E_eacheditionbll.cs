@@ -142,5 +142,74 @@ namespace Mvcbll
                 }
             }
         }
+
+        private const string Fields = "qiid,pageid,numberid,pagetitle,pagepic,pagepdf,pdfbig,zoompic,isurl,pdfurl,pagepath,ismany";
+
+        private static SqlParameter[] Parms(object[] values)
+        {
+            string[] names = (Fields + ",id").Split(',');
+            SqlParameter[] parms = new SqlParameter[values.Length];
+            for (int i = 0; i < values.Length; i++)
+            {
+                parms[i] = new SqlParameter("@" + names[i], values[i]);
+            }
+            return parms;
+        }
+
+        /// <summary>
+        /// 添加版面: 本期已有该版面时不添加, 返回 0; 成功为 1
+        /// </summary>
+        public static int Insert(int qiid, int pageid, int numberid, string pagetitle, string pagepic, string pagepdf, string pdfbig, string zoompic, int isurl, string pdfurl, string pagepath, int ismany)
+        {
+            if (DB.ExecuteScalar("select count(id) from e_eachedition where qiid=" + qiid + " and pageid=" + pageid) > 0)
+            {
+                return 0;
+            }
+            return DB.ExecuteNonQuery("insert into e_eachedition (" + Fields + ") values (@" + Fields.Replace(",", ",@") + ")",
+                Parms(new object[] { qiid, pageid, numberid, pagetitle, pagepic, pagepdf, pdfbig, zoompic, isurl, pdfurl, pagepath, ismany }));
+        }
+
+        /// <summary>
+        /// 修改版面
+        /// </summary>
+        public static void Update(int qiid, int pageid, int numberid, string pagetitle, string pagepic, string pagepdf, string pdfbig, string zoompic, int isurl, string pdfurl, string pagepath, int ismany, int id)
+        {
+            string set = "";
+            foreach (string f in Fields.Split(','))
+            {
+                set += (set == "" ? "" : ",") + f + "=@" + f;
+            }
+            DB.ExecuteNonQuery("update e_eachedition set " + set + " where id=@id",
+                Parms(new object[] { qiid, pageid, numberid, pagetitle, pagepic, pagepdf, pdfbig, zoompic, isurl, pdfurl, pagepath, ismany, id }));
+        }
+
+        /// <summary>
+        /// 删除版面: 版面上还有文章时不删除, 返回 0; 成功为 1
+        /// </summary>
+        public static int Deledition(int id)
+        {
+            if (DB.ExecuteScalar("select count(id) from e_newsban where editionid=" + id) > 0)
+            {
+                return 0;
+            }
+            return DB.ExecuteNonQuery("delete from e_eachedition where id=" + id);
+        }
+
+        /// <summary>
+        /// 是否有版面用了该版面分类
+        /// </summary>
+        public static bool Isedition_pageid(int id)
+        {
+            return DB.ExecuteScalar("select count(id) from e_eachedition where pageid=" + id) > 0;
+        }
+
+        /// <summary>
+        /// 保存版面的上一版和下一版网址
+        /// </summary>
+        public static void Update_Edition_Href(int editionid, string shref, string whref)
+        {
+            DB.ExecuteNonQuery("update e_eachedition set prelink=@prelink,nextlink=@nextlink where id=" + editionid,
+                new SqlParameter[] { new SqlParameter("@prelink", shref), new SqlParameter("@nextlink", whref) });
+        }
     }
 }

@@ -150,5 +150,29 @@ namespace Mvcbll
         {
             Near(List("a.qiid=@id order by b.sortid,a.id", qiid), newsid, ref prenewslink, ref nextnewslink, ref pretitle, ref nexttitle);
         }
+
+        /// <summary>
+        /// 修改期的发行日期后, 修改本期文章的发行日期
+        /// </summary>
+        public static void UpdateIssuedate(DateTime issuedate, int id)
+        {
+            DB.ExecuteNonQuery("update e_news set issuedate=@issuedate where qiid=" + id, new SqlParameter[] { new SqlParameter("@issuedate", issuedate) });
+        }
+
+        /// <summary>
+        /// 版面 id 改到另一期时, 版面上的文章随之改到新的一期
+        /// </summary>
+        public void Update_Qi(int id, int qiid, int oldqiid)
+        {
+            DB.ExecuteNonQuery("update e_news set qiid=" + qiid + ",issuedate=(select issuedate from e_eachqi where id=" + qiid + ") where qiid=" + oldqiid + " and id in (select newsid from e_newsban where editionid=" + id + ")");
+        }
+
+        /// <summary>
+        /// 期目录下是否有文章
+        /// </summary>
+        public static bool Isnews_qiclassid(int id)
+        {
+            return DB.ExecuteScalar("select count(id) from e_news where qiclid=" + id) > 0;
+        }
     }
 }
