@@ -54,6 +54,14 @@ namespace FeiShareLibrary
         }
 
         /// <summary>
+        /// 默认图片 (没有上传图片时的标志图, 相对网站目录): 不转换, 不删除
+        /// </summary>
+        public static string Defautlogo
+        {
+            get { return "images/logo.png"; }
+        }
+
+        /// <summary>
         /// 授权码在缓存中的名称
         /// </summary>
         public static string ProductCachename

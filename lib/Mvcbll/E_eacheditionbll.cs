@@ -211,5 +211,13 @@ namespace Mvcbll
             DB.ExecuteNonQuery("update e_eachedition set prelink=@prelink,nextlink=@nextlink where id=" + editionid,
                 new SqlParameter[] { new SqlParameter("@prelink", shref), new SqlParameter("@nextlink", whref) });
         }
+
+        /// <summary>
+        /// 本期是否已有版面
+        /// </summary>
+        public static bool Isedition(int qiid)
+        {
+            return DB.ExecuteScalar("select count(id) from e_eachedition where qiid=" + qiid) > 0;
+        }
     }
 }

@@ -265,5 +265,14 @@ namespace Mvcbll
         {
             DB.ExecuteNonQuery("update e_eachqi set downpic=@downpic where id=" + qiid, new SqlParameter[] { new SqlParameter("@downpic", pagemap) });
         }
+
+        /// <summary>
+        /// 用第一版的图片设置本期的封面图 (qipic) 和缩略图 (downpic)
+        /// </summary>
+        public static void UpdateDown_Qipic(string pcname, string mobiletname, int qiid)
+        {
+            DB.ExecuteNonQuery("update e_eachqi set qipic=@qipic,downpic=@downpic where id=" + qiid,
+                new SqlParameter[] { new SqlParameter("@qipic", pcname), new SqlParameter("@downpic", mobiletname) });
+        }
     }
 }

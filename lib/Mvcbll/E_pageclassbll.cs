@@ -126,5 +126,19 @@ namespace Mvcbll
             DB.ExecuteNonQuery("update " + table + " set parentpath=@parentpath where id=" + id,
                 new SqlParameter[] { new SqlParameter("@parentpath", dr == null ? "0" : dr[0] + "," + parentid) });
         }
+
+        /// <summary>
+        /// 整期 PDF 的第 pagenumcount 页对应的版面分类: bigpageid 下按排序的第 pagenumcount 个; language 为它的名称. 没有时为 0
+        /// </summary>
+        public static int PageidFromNum(int pagenumcount, int bigpageid, ref string language)
+        {
+            DataTable dt = DB.ExecuteReader("select id,classname from e_pageclass where parentid=" + bigpageid + " order by sortid,id");
+            if (pagenumcount > dt.Rows.Count)
+            {
+                return 0;
+            }
+            language = dt.Rows[pagenumcount - 1][1].ToString();
+            return Fun.Toint(dt.Rows[pagenumcount - 1][0]);
+        }
     }
 }
