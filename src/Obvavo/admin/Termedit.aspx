@@ -22,9 +22,19 @@
         <tr><td>本期 PDF</td><td><label><input type="radio" name="downpdf" value="0"<%= ispdfurl ? "" : " checked=\"checked\"" %> />上传</label> <uc:Upqipdf ID="downpdf_txt" runat="server" />
             <label><input type="radio" name="downpdf" value="1" />PDF 地址</label> <input type="text" name="downpdf_txt2" />
             <label><input type="radio" name="downpdf" value="2"<%= ispdfurl ? " checked=\"checked\"" : "" %> />外部网址</label> <input type="text" name="downpdfurl_txt" value="<%= downpdfurl %>" /></td></tr>
+        <tr><td>按本期 PDF 生成版面</td><td>版面分类 <select name="bigpageid" id="bigpageid"><option value="0">一级分类</option></select> 之下按顺序
+            <label><input type="checkbox" id="qipdf_page" />每版另存 PDF</label> <input type="button" value="生成版面" onclick="makeqiphoto(this)" /></td></tr>
         <tr><td>期链接</td><td><asp:TextBox ID="qilink_txt" runat="server" Width="300" /></td></tr>
     </table>
     <asp:HiddenField ID="id_txt" runat="server" /><asp:HiddenField ID="action_txt" runat="server" /><asp:HiddenField ID="fromrefer" runat="server" />
     <p><asp:Button ID="Add" runat="server" Text="修改" OnClick="Edit_Click" /></p>
     <asp:ValidationSummary ID="ValidationSummary1" runat="server" ShowMessageBox="true" ShowSummary="false" />
+    <script type="text/javascript">
+        // 整期 PDF 每页生成一个版面 (jquery/MakeqiPhoto.aspx), 版面名称取所选分类下的分类
+        $(function () { $.post("jquery/Pageclass.aspx", { p: 0 }, function (d) { $.each(d.classtable, function (i, o) { $("#bigpageid").append($("<option/>").val(o.id).text(o.classname)); }); }, "json"); });
+        function makeqiphoto(b) {
+            b.disabled = true;
+            $.post("jquery/MakeqiPhoto.aspx", { p: $("[id$=qipdf_txt]").val(), id: <%= Qiid %>, bigpageid: $("#bigpageid").val(), pdf: $("#qipdf_page").prop("checked") ? 1 : 0 }, function (d) { alert(d.msg); b.disabled = false; }, "json");
+        }
+    </script>
 </asp:Content>
