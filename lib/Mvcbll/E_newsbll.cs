@@ -19,5 +19,13 @@ namespace Mvcbll
             DataRow dr = DB.ExeDataRow("select b.title from e_news as a inner join mvc_info as b on a.infoid=b.id where a.id=@id", parms);
             return dr == null ? "" : dr[0].ToString();
         }
+
+        /// <summary>
+        /// 新闻分类下是否有文章
+        /// </summary>
+        public static bool Isnews_classid(int id)
+        {
+            return DB.ExecuteScalar("select count(id) from e_news where classid=" + id) > 0;
+        }
     }
 }

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Data.SqlClient;
+using System.Linq;
 using System.Web;
 using FeiShareLibrary;
 
@@ -92,6 +95,28 @@ namespace Mvcbll
         public static bool Issetup
         {
             get { return Sitesetting == null; }
+        }
+
+        /// <summary>
+        /// 后台修改网站设置; mulattr 中的 iscms, isintime, isuserlogin, isdatesort 同时写入各自的列. 清除缓存
+        /// </summary>
+        public void Update_admin(string sitename, string sitedom, int e_type, int mwidth, string e_style, string m_style, string logo, int logotype, int issort, string icp, string declaration, int iscopy, int copytype, int isping, int isshen, int ismobile, int isfee, int pwidth, int pheight, string defaultpage, string editor, int qualitynum, string mulattr, int id)
+        {
+            Dictionary<string, object> set = new Dictionary<string, object> {
+                { "sitename", sitename }, { "sitedom", sitedom }, { "e_type", e_type }, { "mwidth", mwidth }, { "e_style", e_style }, { "m_style", m_style },
+                { "logo", logo }, { "logotype", logotype }, { "issort", issort }, { "icp", icp }, { "declaration", declaration }, { "iscopy", iscopy },
+                { "copytype", copytype }, { "isping", isping }, { "isshen", isshen }, { "ismobile", ismobile }, { "isfee", isfee }, { "pwidth", pwidth },
+                { "pheight", pheight }, { "defaultpage", defaultpage }, { "editor", editor }, { "qualitynum", qualitynum }, { "mulattr", mulattr } };
+            foreach (string[] attr in mulattr.Split(',').Select(a => a.Split(':')))
+            {
+                if (attr.Length > 1 && (attr[0] == "iscms" || attr[0] == "isintime" || attr[0] == "isuserlogin" || attr[0] == "isdatesort"))
+                {
+                    set[attr[0]] = Fun.Toint(attr[1]);
+                }
+            }
+            DB.ExecuteNonQuery("update e_setting set " + string.Join(",", set.Keys.Select(k => k + "=@" + k)) + " where id=" + id,
+                set.Select(kv => new SqlParameter("@" + kv.Key, kv.Value ?? "")).ToArray());
+            HttpRuntime.Cache.Remove(Cachename);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Data;
 using System.Data.SqlClient;
+using System.Linq;
 using System.Text;
 using FeiShareLibrary;
 
@@ -30,6 +31,63 @@ namespace Mvcbll
                 sb.Append("<a href=\"" + url + "\"" + (isrefer ? " target=\"_blank\"" : "") + ">" + dr["classname"] + "</a>");
             }
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// 栏目的路径: 从第一级到本栏目的 id, 逗号分隔
+        /// </summary>
+        public string Classpath(int corpid)
+        {
+            DataRow dr = DB.ExeDataRow("select parentpath from mvc_corp where id=" + corpid, null);
+            return dr == null || dr[0].ToString() == "" ? corpid.ToString() : dr[0].ToString();
+        }
+
+        /// <summary>
+        /// 最大级数
+        /// </summary>
+        public int Depth()
+        {
+            return DB.ExecuteScalar("select max(depth) from mvc_corp");
+        }
+
+        /// <summary>
+        /// 最后添加的栏目 id
+        /// </summary>
+        public int Topid()
+        {
+            return DB.ExecuteScalar("select max(id) from mvc_corp");
+        }
+
+        /// <summary>
+        /// 按上级重写 parentpath
+        /// </summary>
+        public void UpdateParentpath(int parent)
+        {
+            E_classbll.Parentpath("mvc_corp", parent);
+        }
+
+        /// <summary>
+        /// 添加栏目: 大图 map1, 小图 map2, isshow 为外部链接的开关 (isrefer)
+        /// </summary>
+        public void Insert(string classname, string classen, string classkey, string classdes, string content, string map1, string picurl, int parentid, int depth, int sortid, int isshow, string referurl)
+        {
+            DB.ExecuteNonQuery("insert into mvc_corp (classname,classen,classkey,classdes,[content],map1,map2,parentid,depth,sortid,isrefer,referurl) values (@classname,@classen,@classkey,@classdes,@content,@map1,@map2," + parentid + "," + depth + "," + sortid + "," + isshow + ",@referurl)",
+                Parms(classname, classen, classkey, classdes, content, map1, picurl, referurl));
+        }
+
+        /// <summary>
+        /// 修改栏目
+        /// </summary>
+        public void Update(string classname, string classen, string classkey, string classdes, string content, string map1, string picurl, int sortid, int isshow, string referurl, int id)
+        {
+            DB.ExecuteNonQuery("update mvc_corp set classname=@classname,classen=@classen,classkey=@classkey,classdes=@classdes,[content]=@content,map1=@map1,map2=@map2,sortid=" + sortid + ",isrefer=" + isshow + ",referurl=@referurl where id=" + id,
+                Parms(classname, classen, classkey, classdes, content, map1, picurl, referurl));
+        }
+
+        private static SqlParameter[] Parms(params string[] values)
+        {
+            string[] names = { "classname", "classen", "classkey", "classdes", "content", "map1", "map2", "referurl" };
+            return names.Select((n, i) => new SqlParameter("@" + n, SqlDbType.NVarChar) { Value = values[i] ?? "" }).ToArray();
         }
     }
 }

@@ -34,7 +34,7 @@ namespace Mvcbll
         }
 
         /// <summary>
-        /// 首页 (classid 0) 的 SEO 设置, 没有时为空
+        /// 首页 (classid 1) 的 SEO 设置, 没有时为空
         /// </summary>
         public static Mvc_seo Homeseo()
         {
@@ -42,7 +42,7 @@ namespace Mvcbll
             {
                 Pageseo();
             }
-            Mvc_seo home = ((List<Mvc_seo>)HttpRuntime.Cache[Cachename]).Find(s => s.Classid == 0);
+            Mvc_seo home = ((List<Mvc_seo>)HttpRuntime.Cache[Cachename]).Find(s => s.Classid == 1);
             return home ?? new Mvc_seo { Title = "", Keywords = "", Description = "" };
         }
     }

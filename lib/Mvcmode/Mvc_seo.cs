@@ -1,7 +1,7 @@
 namespace Mvcmode
 {
     /// <summary>
-    /// 页面的标题, 关键字, 描述 (mvc_seo); classid 0 为首页
+    /// 页面的标题, 关键字, 描述 (mvc_seo); classid 1 为首页, 2 为内页
     /// </summary>
     public class Mvc_seo
     {

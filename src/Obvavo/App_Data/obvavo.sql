@@ -608,7 +608,7 @@ ALTER TABLE [dbo].[mvc_ad] WITH NOCHECK ADD
 	) ON [PRIMARY]
 GO
 
--- 页面标题/关键字/描述 (SEO; classid 0 = home page, Mvc_seobll.Homeseo)
+-- 页面标题/关键字/描述 (SEO; classid 1 = home page, Mvc_seobll.Homeseo; 2 = inner pages)
 CREATE TABLE [dbo].[mvc_seo] (
 	[id] [int] IDENTITY (1, 1) NOT NULL ,
 	[classid] [int] NOT NULL CONSTRAINT [DF_mvc_seo_classid] DEFAULT (0) ,
@@ -1155,8 +1155,8 @@ GO
 INSERT INTO [dbo].[e_moban] ([typeid],[classname],[classen],[classdes],[sortid]) VALUES (1,N'红色经典','red',N'红色经典风格的电脑版模板',1)
 GO
 
--- 首页标题 (classid 0 = home page); the admin page only accepts titles holding the licensed paper name
-INSERT INTO [dbo].[mvc_seo] ([classid],[title],[keywords],[description]) VALUES (0,N'示例新闻快报 - 数字报刊',N'示例新闻快报,数字报,电子报',N'示例新闻快报数字报刊')
+-- 首页标题 (classid 1 = home page); the admin page only accepts titles holding the licensed paper name
+INSERT INTO [dbo].[mvc_seo] ([classid],[title],[keywords],[description]) VALUES (1,N'示例新闻快报 - 数字报刊',N'示例新闻快报,数字报,电子报',N'示例新闻快报数字报刊')
 GO
 
 -- 公司信息 (row id 1, filled in later in admin/Companyinfo.aspx)

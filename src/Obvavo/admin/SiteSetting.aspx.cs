@@ -58,8 +58,8 @@ namespace Obvavo.admin {
                     this.e_type_txt.SelectedValue = null;
                 }
 
-                this.mobandes_txt.Text = E_mobanbll.Classdes(e_style);
                 e_style = dr["e_style"].ToString();
+                this.mobandes_txt.Text = E_mobanbll.Classdes(e_style);
                 try {
                     this.e_style_txt.SelectedValue = e_style;
                 } catch {

@@ -25,7 +25,7 @@ namespace Obvavo.admin
             Up1.Webd = Fun.Webdirectory;
             Uponepic1.Webd = Fun.Webdirectory;
             Upmappic1.Webd = Fun.Webdirectory;
-            content_txt.Width = Unit.Percentage(0.99);
+            content_txt.Width = Unit.Percentage(99);
             content_txt.Heightpx = "320";
             content_txt.Upfile = Fun.Webdirectory + "editors/uploadinc/CorpUp.aspx";
 
