@@ -1,0 +1,13 @@
+<%@ Page Language="C#" MasterPageFile="~/admin/Admin.Master" AutoEventWireup="true" Inherits="Obvavo.admin.Mobanadd" Title="模板" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+<h3><asp:Literal ID="Literal1" runat="server" /> <a href="Mobanmanage.aspx">模板列表</a></h3>
+<table class="list">
+    <tr><td>模板名称</td><td><asp:TextBox ID="classname_txt" runat="server" /><asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="classname_txt" ErrorMessage="请输入模板名称" Text="*" /></td></tr>
+    <tr><td>模板目录</td><td><asp:TextBox ID="classen_txt" runat="server" /> (Skins 下的目录名)<asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="classen_txt" ErrorMessage="请输入模板目录" Text="*" /></td></tr>
+    <tr><td>说明</td><td><asp:TextBox ID="classdes_txt" runat="server" TextMode="MultiLine" Rows="3" Columns="50" /></td></tr>
+    <tr><td>排序</td><td><asp:TextBox ID="sortid_txt" runat="server" Text="0" /></td></tr>
+    <tr><td><asp:HiddenField ID="action_txt" runat="server" /><asp:HiddenField ID="id_txt" runat="server" /></td>
+        <td><asp:Button ID="Add" runat="server" Text="添加" OnClick="Add_Click" /><asp:Button ID="Edit" runat="server" Text="修改" OnClick="Edit_Click" /></td></tr>
+</table>
+<asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+</asp:Content>
