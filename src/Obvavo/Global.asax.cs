@@ -23,6 +23,14 @@ namespace Obvavo
         }
 
         /// <summary>
+        /// Mono 只在读过 Response.Charset 后才在 text/html 的 Content-Type 中写出 charset: 读一次, 只有 alert 脚本的回答也按 utf-8 显示
+        /// </summary>
+        protected void Application_BeginRequest(object sender, EventArgs e)
+        {
+            string charset = Response.Charset;
+        }
+
+        /// <summary>
         /// 输出缓存: skincache 按模板, usercache 按模板和会员
         /// </summary>
         public override string GetVaryByCustomString(HttpContext context, string custom)
