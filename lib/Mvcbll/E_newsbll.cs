@@ -174,5 +174,13 @@ namespace Mvcbll
         {
             return DB.ExecuteScalar("select count(id) from e_news where qiclid=" + id) > 0;
         }
+
+        /// <summary>
+        /// 新闻分类下是否有文章
+        /// </summary>
+        public static bool Isnews_classid(int id)
+        {
+            return DB.ExecuteScalar("select count(id) from e_news where classid=" + id) > 0;
+        }
     }
 }
