@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using FeiShareLibrary;
+using Mvccom;
 using Mvcmode;
 
 namespace Mvcbll
@@ -11,6 +13,8 @@ namespace Mvcbll
     /// </summary>
     public class E_orderbll
     {
+        private const string Fields = "id,ordernum,userid,packageid,zonger,status,payway,addtime,paytime,case when exists (select id from e_fapiao where orderid=e_order.id) then 1 else 0 end as isfapiao";
+
         /// <summary>
         /// 会员的订单的状态, 没有时为 0
         /// </summary>
@@ -24,8 +28,58 @@ namespace Mvcbll
         /// </summary>
         public static E_order Getorder(int id)
         {
-            DataRow dr = DB.ExeDataRow("select * from e_order where id=" + id, null);
-            return dr == null ? new E_order() : new E_order { Id = id, Userid = Fun.Toint(dr["userid"]), Packageid = Fun.Toint(dr["packageid"]), Zonger = dr["zonger"] == DBNull.Value ? 0 : Convert.ToDecimal(dr["zonger"]) };
+            using (SqlDataReader dr = DB.DataReader("select " + Fields + " from e_order where id=" + id))
+            {
+                return dr.Read() ? Model(dr) : new E_order();
+            }
+        }
+
+        private static E_order Model(IDataRecord dr)
+        {
+            return new E_order
+            {
+                Id = Fun.Toint(dr["id"]),
+                Ordernum = dr["ordernum"].ToString(),
+                Userid = Fun.Toint(dr["userid"]),
+                Packageid = Fun.Toint(dr["packageid"]),
+                Zonger = dr["zonger"] == DBNull.Value ? 0 : Convert.ToDecimal(dr["zonger"]),
+                Status = Fun.Toint(dr["status"]),
+                Payway = Fun.Toint(dr["payway"]),
+                Addtime = Fun.Totime(dr["addtime"]),
+                Paytime = dr["paytime"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(dr["paytime"]),
+                Isfapiao = Fun.Toint(dr["isfapiao"])
+            };
+        }
+
+        /// <summary>
+        /// 订单分页列表 (新的在前): userid 为 0 时为全部会员的, status 为空时为全部状态的; pagesize 为 0 时不分页; pagemsg 为分页链接
+        /// </summary>
+        public static void Orderpagelist(int userid, int pagesize, string pageurl, string status, int pageindex, out List<E_order> list, out int total, out string pagemsg)
+        {
+            string where = "userid=" + userid + " or " + userid + "=0";
+            if (status != "")
+            {
+                where = "(" + where + ") and isnull(status,0)=" + Fun.Toint(status);
+            }
+            total = DB.ExecuteScalar("select count(id) from e_order where " + where);
+            pagesize = pagesize > 0 ? pagesize : Math.Max(total, 1);
+            list = new List<E_order>();
+            using (SqlDataReader dr = DB.bigpagedr("e_order", Fields, "id", pagesize, pageindex, 1, where))
+            {
+                while (dr.Read())
+                {
+                    list.Add(Model(dr));
+                }
+            }
+            pagemsg = new Showpage().morepages(pageurl, (total + pagesize - 1) / pagesize, total, Math.Max(pageindex, 1), pagesize, status == "" ? "" : "status=" + Fun.Toint(status));
+        }
+
+        /// <summary>
+        /// 删除订单 (后台), 删除了返回 1
+        /// </summary>
+        public int Delorder_admin(int id)
+        {
+            return DB.ExecuteNonQuery("delete from e_order where id=" + id);
         }
 
         /// <summary>
@@ -39,21 +93,21 @@ namespace Mvcbll
         }
 
         /// <summary>
-        /// 已付款订单的套餐给会员: 阅读期限从今天往前 daypre 天到往后 daynext 天
+        /// 已付款订单的套餐给会员: 阅读期限为今天购买该套餐的期限 (E_package.Startdate, Enddate)
         /// </summary>
         public void UpdateUser(int orderid)
         {
             E_order order = Getorder(orderid);
-            DataRow dr = DB.ExeDataRow("select daypre,daynext from e_package where id=" + order.Packageid, null);
-            if (dr == null)
+            E_package package = E_packagebll.Getpackage(order.Packageid);
+            if (package.Id == 0)
             {
                 return;
             }
             SqlParameter[] parms = {
                 new SqlParameter("@starttime", SqlDbType.VarChar, 500),
                 new SqlParameter("@endtime", SqlDbType.VarChar, 500)};
-            parms[0].Value = DateTime.Today.AddDays(-Fun.Toint(dr["daypre"])).ToString("yyyy-MM-dd");
-            parms[1].Value = DateTime.Today.AddDays(Fun.Toint(dr["daynext"])).ToString("yyyy-MM-dd");
+            parms[0].Value = package.Startdate;
+            parms[1].Value = package.Enddate;
             DB.ExecuteNonQuery("update mvc_userreg set packageid='" + order.Packageid + "',starttime=@starttime,endtime=@endtime where userid=" + order.Userid, parms);
         }
     }

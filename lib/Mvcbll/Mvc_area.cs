@@ -26,6 +26,23 @@ namespace Mvcbll
         }
 
         /// <summary>
+        /// 地区及各级上级的名称 (从上到下连在一起), 没有时为空
+        /// </summary>
+        public static string Cnnames(int id)
+        {
+            string path = Classpath(id);
+            string names = "";
+            if (path != "")
+            {
+                foreach (DataRow dr in DB.ExecuteReader("select cnname from mvc_area where areaid in (" + path + "," + id + ") order by depth", null).Rows)
+                {
+                    names += dr[0];
+                }
+            }
+            return names;
+        }
+
+        /// <summary>
         /// 最大级数
         /// </summary>
         public static int Depth()

@@ -1,6 +1,8 @@
+using System;
 using System.Data;
 using System.Data.SqlClient;
 using FeiShareLibrary;
+using Mvcmode;
 
 namespace Mvcbll
 {
@@ -9,6 +11,8 @@ namespace Mvcbll
     /// </summary>
     public class Mvc_userregbll
     {
+        private const string Cols = "cityid,userid,usernick,realname,userclass,usersfz,contact,email,tel,fax,mobile,address,postcode,userqq,userweb,userlogo,birthday,sex,hangye,zhiwu,xueli";
+
         /// <summary>
         /// 邮箱已被注册
         /// </summary>
@@ -17,6 +21,95 @@ namespace Mvcbll
             SqlParameter[] parms = { new SqlParameter("@email", SqlDbType.VarChar, 50) };
             parms[0].Value = pemail;
             return DB.ExecuteScalar("select count(*) from mvc_userreg where email=@email", parms) > 0;
+        }
+
+        /// <summary>
+        /// 会员资料和帐号: withuser 为 1 时 userid 为会员 id, 为 0 时为资料的 id; 没有时 Id 为 0
+        /// </summary>
+        public static Mvc_userreg Userreg(int userid, int withuser)
+        {
+            DataRow dr = DB.ExeDataRow("select a.*,b.user_en,b.user_que,b.user_ans,b.jbid,b.user_state from mvc_userreg a left join mvc_user b on b.id=a.userid where " +
+                (withuser == 1 ? "a.userid=" : "a.id=") + userid, null);
+            if (dr == null)
+            {
+                return new Mvc_userreg { User = new Mvc_user() };
+            }
+            Func<string, string> s = col => dr[col].ToString();
+            return new Mvc_userreg
+            {
+                Id = Fun.Toint(dr["id"]), Userid = Fun.Toint(dr["userid"]), Usernick = s("usernick"), Realname = s("realname"), Cityid = Fun.Toint(dr["cityid"]),
+                Usersfz = s("usersfz"), Contact = s("contact"), Email = s("email"), Tel = s("tel"), Fax = s("fax"), Mobile = s("mobile"), Address = s("address"),
+                Postcode = s("postcode"), Userqq = s("userqq"), Userweb = s("userweb"), Userlogo = s("userlogo"), Packageid = s("packageid"),
+                Starttime = s("starttime"), Endtime = s("endtime"), Birthday = s("birthday") == "" ? "" : Fun.Totime(dr["birthday"]).ToString("yyyy-MM-dd"),
+                Sex = Fun.Toint(dr["sex"]), Hangye = Fun.Toint(dr["hangye"]), Zhiwu = s("zhiwu"), Xueli = s("xueli"),
+                User = new Mvc_user { Id = Fun.Toint(dr["userid"]), User_en = s("user_en"), User_que = s("user_que"), User_ans = s("user_ans"), Jbid = Fun.Toint(dr["jbid"]), User_state = Fun.Toint(dr["user_state"]) }
+            };
+        }
+
+        /// <summary>
+        /// 资料各列 (Cols 的顺序) 的参数; 生日为空时为 NULL
+        /// </summary>
+        private static SqlParameter[] Parms(params object[] values)
+        {
+            string[] cols = Cols.Split(',');
+            SqlParameter[] parms = new SqlParameter[cols.Length];
+            for (int i = 0; i < cols.Length; i++)
+            {
+                parms[i] = new SqlParameter("@" + cols[i], values[i] ?? "");
+            }
+            parms[16].Value = values[16].ToString() == "" ? (object)DBNull.Value : Fun.Totime(values[16]);
+            return parms;
+        }
+
+        /// <summary>
+        /// 添加会员资料: corptype 为地区, haoid 为会员 id, emailcheck 为 userclass, avater 为头像
+        /// </summary>
+        public void Insert(int corptype, int haoid, string nickname, string realname, int emailcheck, string usersfz, string contact, string email, string tel, string fax, string mobile, string address, string postcode, string qq, string web, string avater, string birthday, int sex, int industry, string post, string degree)
+        {
+            DB.ExecuteNonQuery("insert into mvc_userreg (" + Cols + ",addtime) values (@" + Cols.Replace(",", ",@") + ",getdate())",
+                Parms(corptype, haoid, nickname, realname, emailcheck, usersfz, contact, email, tel, fax, mobile, address, postcode, qq, web, avater, birthday, sex, industry, post, degree));
+        }
+
+        /// <summary>
+        /// 后台修改会员资料 id: gender 为 userclass
+        /// </summary>
+        public void Update(int cityid, int userid, int id, string usernick, string realname, int gender, string usersfz, string contact, string email, string tel, string fax, string mobile, string address, string postcode, string userqq, string userweb, string userlogo, string birthday, int sex, int industry, string post, string degree)
+        {
+            DB.ExecuteNonQuery("update mvc_userreg set " + string.Join(",", Array.ConvertAll(Cols.Split(','), c => c + "=@" + c)) + " where id=" + id,
+                Parms(cityid, userid, usernick, realname, gender, usersfz, contact, email, tel, fax, mobile, address, postcode, userqq, userweb, userlogo, birthday, sex, industry, post, degree));
+        }
+
+        /// <summary>
+        /// 清除会员的套餐和阅读期限
+        /// </summary>
+        public void UpdateDateClear(int userid)
+        {
+            DB.ExecuteNonQuery("update mvc_userreg set packageid='',starttime='',endtime='' where userid=" + userid);
+        }
+
+        /// <summary>
+        /// 按套餐现在的设置重算持有它的会员的阅读期限: 固定日期的用套餐的日期, 否则从会员最后一次付款的日期算起
+        /// </summary>
+        public void UpdateDatePackage(E_package packageinfo)
+        {
+            bool isfixed = ("" + packageinfo.Pfixed).Contains(",");
+            foreach (DataRow dr in DB.ExecuteReader("select userid,max(paytime) from e_order where packageid=" + packageinfo.Id + " and status in (1,3) group by userid", null).Rows)
+            {
+                DateTime day = Fun.Totime(dr[1]);
+                SqlParameter[] parms = {
+                    new SqlParameter("@starttime", isfixed ? packageinfo.Startdate : day.AddDays(-packageinfo.Daypre).ToString("yyyy-MM-dd")),
+                    new SqlParameter("@endtime", isfixed ? packageinfo.Enddate : day.AddDays(packageinfo.Daynext).ToString("yyyy-MM-dd"))};
+                DB.ExecuteNonQuery("update mvc_userreg set starttime=@starttime,endtime=@endtime where packageid='" + packageinfo.Id + "' and userid=" + dr[0], parms);
+            }
+        }
+
+        /// <summary>
+        /// 删除会员 (资料和帐号)
+        /// </summary>
+        public void Deluserreg(int userid)
+        {
+            DB.ExecuteNonQuery("delete from mvc_userreg where userid=" + userid);
+            DB.ExecuteNonQuery("delete from mvc_user where id=" + userid);
         }
     }
 }

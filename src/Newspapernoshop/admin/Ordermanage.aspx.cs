@@ -98,7 +98,7 @@ namespace Obvavo.admin
             int orderid = 0;
             string urlr = "Ordermanage.aspx";
 
-            Mvcbll.E_orderbll.Orderpagelist(orderid, 0, urlr, status, 1, ref orders, ref total, ref pagemsg);
+            Mvcbll.E_orderbll.Orderpagelist(orderid, 0, urlr, status, 1, out orders, out total, out pagemsg);
 
             try
             {

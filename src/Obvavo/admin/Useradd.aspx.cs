@@ -137,7 +137,7 @@ namespace Obvavo.admin
             userreg.Insert(corptype, haoid, nickname, realname, emailcheck, usersfz, contact, email, tel, fax,
                 mobile, address, postcode, qq, web, avater, birthday, sex, industry, post, degree);
             Response.Write(
-                "<script>alert('用户添加成功！');this.location.href='UserAdd.aspx';</script>");
+                "<script>alert('用户添加成功！');this.location.href='Useradd.aspx';</script>");
         }
 
         protected string Webd()

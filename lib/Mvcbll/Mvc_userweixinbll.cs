@@ -1,0 +1,21 @@
+using System.Data;
+using FeiShareLibrary;
+using Mvcmode;
+
+namespace Mvcbll
+{
+    /// <summary>
+    /// 会员的微信绑定 (mvc_userweixin)
+    /// </summary>
+    public static class Mvc_userweixinbll
+    {
+        /// <summary>
+        /// 会员绑定的微信, 没有时为 null
+        /// </summary>
+        public static Mvc_userweixin Getweixin(int userid)
+        {
+            DataRow dr = DB.ExeDataRow("select top 1 country,province,city from mvc_userweixin where userid=" + userid, null);
+            return dr == null ? null : new Mvc_userweixin { Country = dr["country"].ToString(), Province = dr["province"].ToString(), City = dr["city"].ToString() };
+        }
+    }
+}
