@@ -42,7 +42,7 @@ namespace Mvcbll
                 Postcode = s("postcode"), Userqq = s("userqq"), Userweb = s("userweb"), Userlogo = s("userlogo"), Packageid = s("packageid"),
                 Starttime = s("starttime"), Endtime = s("endtime"), Birthday = s("birthday") == "" ? "" : Fun.Totime(dr["birthday"]).ToString("yyyy-MM-dd"),
                 Sex = Fun.Toint(dr["sex"]), Hangye = Fun.Toint(dr["hangye"]), Zhiwu = s("zhiwu"), Xueli = s("xueli"),
-                User = new Mvc_user { Id = Fun.Toint(dr["userid"]), User_en = s("user_en"), User_que = s("user_que"), User_ans = s("user_ans"), Jbid = Fun.Toint(dr["jbid"]), User_state = Fun.Toint(dr["user_state"]) }
+                User = new Mvc_user { User_en = s("user_en"), User_que = s("user_que"), User_ans = s("user_ans"), Jbid = Fun.Toint(dr["jbid"]), User_state = Fun.Toint(dr["user_state"]) }
             };
         }
 

@@ -5,7 +5,6 @@ namespace Mvcmode
     /// </summary>
     public class Mvc_user
     {
-        public int Id { get; set; }
         public string User_en { get; set; }
         public string User_que { get; set; }
         public string User_ans { get; set; }
