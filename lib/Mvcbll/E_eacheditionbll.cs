@@ -61,14 +61,14 @@ namespace Mvcbll
         }
 
         /// <summary>
-        /// 某天的刊期 (已发布) 和它的第一版; 没有刊期时 qi 为 null
+        /// 某天的刊期 (已发布) 和它的第一版; 没有刊期或刊期还没有版面时 qi 为 null
         /// </summary>
         public static void qi_edition(string yyyy, string mm, string dd, ref E_eachqi qi, ref E_eachedition pageinfo)
         {
             qi = E_eachqibll.getqi(yyyy, mm, dd);
             List<E_eachedition> list = List(qi.Id);
             pageinfo = list.Count > 0 ? list[0] : pageinfo;
-            qi = qi.Id == 0 ? null : qi;
+            qi = qi.Id == 0 || list.Count == 0 ? null : qi;
         }
 
         /// <summary>
