@@ -44,6 +44,14 @@ namespace FeiShareLibrary
         {
             Save(name, "", domain, -1, false);
         }
+
+        /// <summary>
+        /// 删除不带前缀的 cookie (如 memberlogin)
+        /// </summary>
+        public static void DelCookie(string name)
+        {
+            new Ck("").Delete(name, "");
+        }
     }
 
     /// <summary>
@@ -79,6 +87,56 @@ namespace FeiShareLibrary
         public static void Savecookie(string name, string value, string domain, int days, bool encrypt)
         {
             ck.Save(name, value, domain, days, encrypt);
+        }
+
+        public static void Savecookie(string name, string value, string domain, bool encrypt)
+        {
+            ck.Save(name, value, domain, 0, encrypt);
+        }
+
+        /// <summary>
+        /// 不加密, 不带前缀的 cookie (memberlogin, 页面脚本读取), 保存 days 天
+        /// </summary>
+        public static void SavecookieNopass(string name, string value, string domain, int days)
+        {
+            new Ck("").Save(name, value, domain, days, false);
+        }
+
+        /// <summary>
+        /// 退出: 删除会员的登录 cookie
+        /// </summary>
+        public static void Delcookie(string domain = "")
+        {
+            foreach (string name in new[] { "user_en", "usernick", "userid", "jbid", "realname", "unionid" })
+            {
+                ck.Delete(name, domain);
+            }
+        }
+    }
+
+    /// <summary>
+    /// 会员订阅的套餐 cookie: packageid, starttime, endtime
+    /// </summary>
+    public static class Packagecookie
+    {
+        private static readonly Ck ck = new Ck("Package_");
+
+        public static string Getcookie(string name, bool encrypt)
+        {
+            return ck.Get(name, encrypt);
+        }
+
+        public static void Savecookie(string name, string value, string domain, bool encrypt)
+        {
+            ck.Save(name, value, domain, 0, encrypt);
+        }
+
+        /// <summary>
+        /// 订单付款后换成新的套餐
+        /// </summary>
+        public static void Updatecookie(string name, string value, string domain, bool encrypt)
+        {
+            Savecookie(name, value, domain, encrypt);
         }
     }
 

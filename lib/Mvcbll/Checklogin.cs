@@ -40,5 +40,19 @@ namespace Mvcbll
         {
             return Usercookie.Getcookie("user_en", true) != "";
         }
+
+        /// <summary>
+        /// 前台: 会员退出, 清除登录和套餐的 cookie
+        /// </summary>
+        public void Userout()
+        {
+            string domain = Fun.Domain != "" ? "." + Fun.Domain : "";
+            Usercookie.Delcookie(domain);
+            foreach (string name in new[] { "packageid", "starttime", "endtime" })
+            {
+                Packagecookie.Savecookie(name, "", domain, false);
+            }
+            Ck.DelCookie("memberlogin");
+        }
     }
 }

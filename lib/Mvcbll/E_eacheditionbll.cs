@@ -123,6 +123,26 @@ namespace Mvcbll
             return List(qiid);
         }
 
+        /// <summary>
+        /// 一期的所有版面和各版的文章 (手机版, 电子杂志: 带文章内容)
+        /// </summary>
+        public static List<E_eachedition> EditionlistAddnews(int qiid, string issuedate)
+        {
+            List<E_eachedition> list = List(qiid);
+            list.ForEach(e => e.Newslist = E_newsbll.Contentlist(e.Id, issuedate));
+            return list;
+        }
+
+        /// <summary>
+        /// 电脑版报纸: 一期的所有版面和各版的文章标题 (内容在版面热点的文章页)
+        /// </summary>
+        public static List<E_eachedition> EditionlistAddnews_PCBAO(int qiid, string issuedate)
+        {
+            List<E_eachedition> list = EditionlistAddnews(qiid, issuedate);
+            list.ForEach(e => e.Newslist.ForEach(n => n.Content = null));
+            return list;
+        }
+
         public static List<E_eachedition> Geteditions(int qiid)
         {
             return List(qiid);

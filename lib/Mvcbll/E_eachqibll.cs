@@ -45,7 +45,7 @@ namespace Mvcbll
 
         internal static E_eachqi Model(DataRow dr)
         {
-            return new E_eachqi { Id = Fun.Toint(dr["id"]), Totalqi = Fun.Toint(dr["totalqi"]), Issuedate = Fun.Totime(dr["issuedate"]), Qiname = dr["qiname"].ToString() };
+            return new E_eachqi { Id = Fun.Toint(dr["id"]), Totalqi = Fun.Toint(dr["totalqi"]), Issuedate = Fun.Totime(dr["issuedate"]), Qiname = dr["qiname"].ToString(), Isshow = Convert.ToBoolean(dr["isshow"]) };
         }
 
         private static List<E_eachqi> List(string sql, SqlParameter[] parms)
@@ -273,6 +273,41 @@ namespace Mvcbll
         {
             DB.ExecuteNonQuery("update e_eachqi set qipic=@qipic,downpic=@downpic where id=" + qiid,
                 new SqlParameter[] { new SqlParameter("@qipic", pcname), new SqlParameter("@downpic", mobiletname) });
+        }
+
+        /// <summary>
+        /// 一期 (包括未发布的), 没有时 Id 为 0
+        /// </summary>
+        public static E_eachqi eachqi(int id)
+        {
+            List<E_eachqi> list = List("select * from e_eachqi where id=" + id, null);
+            return list.Count > 0 ? list[0] : new E_eachqi();
+        }
+
+        /// <summary>
+        /// 某天 (yyyy-MM-dd) 最后添加的一期, 包括未发布的 (定时发布用); 没有时 Id 为 0
+        /// </summary>
+        public static E_eachqi getqicur(string today)
+        {
+            DateTime d = Fun.Totime(today);
+            List<E_eachqi> list = List("select top 1 * from e_eachqi where year(issuedate)=@y and month(issuedate)=@m and day(issuedate)=@d order by id desc", Dayparms(d.Year.ToString(), d.Month.ToString(), d.Day.ToString()));
+            return list.Count > 0 ? list[0] : new E_eachqi();
+        }
+
+        /// <summary>
+        /// 发布 (1) 或隐藏 (0) 一期
+        /// </summary>
+        public static void UpdateIsshow(int isshow, int id)
+        {
+            DB.ExecuteNonQuery("update e_eachqi set isshow=" + isshow + " where id=" + id);
+        }
+
+        /// <summary>
+        /// 所有已发布刊期的 JSON: {"allqi": [ {"id", "issuedate", "totalqi", "qiname", "qilink"} ] }
+        /// </summary>
+        public static string AllqiJson()
+        {
+            return Newtonsoft.Json.JsonConvert.SerializeObject(new { allqi = qilist(0, 0).ConvertAll(q => new { id = q.Id, issuedate = q.Issuedate.ToString("yyyy-MM-dd"), totalqi = q.Totalqi, qiname = q.Qiname, qilink = Linkeachqi.eachqi(q.Issuedate.ToString()) }) });
         }
     }
 }

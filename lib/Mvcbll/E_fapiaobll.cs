@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.SqlClient;
 using FeiShareLibrary;
 using Mvcmode;
 
@@ -10,6 +11,47 @@ namespace Mvcbll
     /// </summary>
     public class E_fapiaobll
     {
+        private const string Cols = "userid,orderid,companyname,shuihao,contact,address,mobile,remark";
+
+        private static SqlParameter[] Parms(params object[] values)
+        {
+            string[] cols = Cols.Split(',');
+            return Array.ConvertAll(cols, c => new SqlParameter("@" + c, values[Array.IndexOf(cols, c)]));
+        }
+
+        /// <summary>
+        /// 订单已有发票信息
+        /// </summary>
+        public static bool Ishaveadd(int orderid)
+        {
+            return DB.ExecuteScalar("select count(id) from e_fapiao where orderid=" + orderid) > 0;
+        }
+
+        /// <summary>
+        /// 添加订单的发票信息
+        /// </summary>
+        public void Insert(int userid, int orderid, string companyname, string shuihao, string contact, string address, string mobile, string remark)
+        {
+            DB.ExecuteNonQuery("insert into e_fapiao (" + Cols + ",addtime) values (@" + Cols.Replace(",", ",@") + ",getdate())", Parms(userid, orderid, companyname, shuihao, contact, address, mobile, remark));
+        }
+
+        /// <summary>
+        /// 修改订单的发票信息
+        /// </summary>
+        public void UpdateOrder(int userid, int orderid, string companyname, string shuihao, string contact, string address, string mobile, string remark)
+        {
+            DB.ExecuteNonQuery("update e_fapiao set " + string.Join(",", Array.ConvertAll(Cols.Split(','), c => c + "=@" + c)) + ",addtime=getdate() where orderid=@orderid",
+                Parms(userid, orderid, companyname, shuihao, contact, address, mobile, remark));
+        }
+
+        /// <summary>
+        /// 最大的发票 id
+        /// </summary>
+        public int Topid()
+        {
+            return DB.ExecuteScalar("select max(id) from e_fapiao");
+        }
+
         /// <summary>
         /// 订单的发票信息, 没有时为 null
         /// </summary>

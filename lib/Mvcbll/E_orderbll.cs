@@ -34,6 +34,60 @@ namespace Mvcbll
             }
         }
 
+        /// <summary>
+        /// 订单号对应的订单, 没有时 Id 为 0
+        /// </summary>
+        public static E_order Getorder(string ordernum)
+        {
+            SqlParameter[] parms = { new SqlParameter("@ordernum", SqlDbType.VarChar, 50) };
+            parms[0].Value = ordernum;
+            using (SqlDataReader dr = DB.DataReader("select " + Fields + " from e_order where ordernum=@ordernum", parms))
+            {
+                return dr.Read() ? Model(dr) : new E_order();
+            }
+        }
+
+        private static readonly Random random = new Random();
+
+        /// <summary>
+        /// 新的订单号: 时间 yyyyMMddHHmmss 加 4 位随机数
+        /// </summary>
+        public string Ordernum
+        {
+            get
+            {
+                lock (random)
+                {
+                    return DateTime.Now.ToString("yyyyMMddHHmmss") + random.Next(1000, 10000);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 添加订单 (未付款): zonger 为金额, payway 为付款方式
+        /// </summary>
+        public void Insert(string ordernum, int userid, int packageid, decimal zonger, int payway, DateTime addtime)
+        {
+            SqlParameter[] parms = { new SqlParameter("@ordernum", ordernum), new SqlParameter("@zonger", zonger), new SqlParameter("@addtime", addtime) };
+            DB.ExecuteNonQuery("insert into e_order (ordernum,userid,packageid,zonger,payway,addtime,status) values (@ordernum," + userid + "," + packageid + ",@zonger," + payway + ",@addtime,0)", parms);
+        }
+
+        /// <summary>
+        /// 最大的订单 id
+        /// </summary>
+        public int Topid()
+        {
+            return DB.ExecuteScalar("select max(id) from e_order");
+        }
+
+        /// <summary>
+        /// 会员删除自己的订单, 删除了返回 1
+        /// </summary>
+        public int Delorder(int id, int userid)
+        {
+            return DB.ExecuteNonQuery("delete from e_order where id=" + id + " and userid=" + userid);
+        }
+
         private static E_order Model(IDataRecord dr)
         {
             return new E_order

@@ -29,6 +29,14 @@ namespace Mvcbll
             return List("id in (" + string.Join(",", Array.ConvertAll(("" + packageids).Split(','), Fun.Toint)) + ")");
         }
 
+        /// <summary>
+        /// 所有套餐 (前台选择套餐)
+        /// </summary>
+        public static List<E_package> GetPackageList()
+        {
+            return List("1=1");
+        }
+
         private static List<E_package> List(string where)
         {
             List<E_package> list = new List<E_package>();

@@ -1,5 +1,7 @@
+using System.Data;
 using System.Data.SqlClient;
 using FeiShareLibrary;
+using Mvcmode;
 
 namespace Mvcbll
 {
@@ -8,6 +10,18 @@ namespace Mvcbll
     /// </summary>
     public class E_signonbll
     {
+        /// <summary>
+        /// 单一登录设置, 没有设置时为 null
+        /// </summary>
+        public E_signon Signon
+        {
+            get
+            {
+                DataRow dr = DB.ExeDataRow("select top 1 signkey,userurl from e_signon", null);
+                return dr == null ? null : new E_signon { Signkey = dr[0].ToString(), Userurl = dr[1].ToString() };
+            }
+        }
+
         /// <summary>
         /// 保存网站凭证 KEY 和会员系统网址, 记下保存时间; 还没有设置时添加
         /// </summary>

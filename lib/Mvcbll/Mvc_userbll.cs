@@ -1,6 +1,7 @@
 using System.Data;
 using System.Data.SqlClient;
 using FeiShareLibrary;
+using Mvcmode;
 
 namespace Mvcbll
 {
@@ -49,6 +50,34 @@ namespace Mvcbll
                 new SqlParameter("@user_que", user_que), new SqlParameter("@user_ans", user_ans)};
             DB.ExecuteNonQuery("update mvc_user set user_en=@user_en," + (password_txt == "" ? "" : "user_pwd=@user_pwd,") + "user_que=@user_que,user_ans=@user_ans,user_type=" +
                 user_level + ",user_state=" + user_state + ",jbid=" + jbid + " where id=" + userid, parms);
+        }
+
+        /// <summary>
+        /// 会员帐号, 没有时各项为空
+        /// </summary>
+        public static Mvc_user Getuser(int userid)
+        {
+            DataRow dr = DB.ExeDataRow("select user_en,user_pwd from mvc_user where id=" + userid, null);
+            return dr == null ? new Mvc_user() : new Mvc_user { User_en = dr[0].ToString(), User_pwd = dr[1].ToString() };
+        }
+
+        /// <summary>
+        /// 修改密码 (MD5)
+        /// </summary>
+        public void UpdatePass(int userid, string userpass)
+        {
+            DB.ExecuteNonQuery("update mvc_user set user_pwd=@user_pwd where id=" + userid, new SqlParameter[] { new SqlParameter("@user_pwd", userpass) });
+        }
+
+        /// <summary>
+        /// 绑定帐号: 会员 memberuserid 改用另一帐号的用户名和密码
+        /// </summary>
+        public void Updatebind(int memberuserid, string user_en, string user_pwd1, string user_que, string user_ans, int user_type, int jbid)
+        {
+            SqlParameter[] parms = {
+                new SqlParameter("@user_en", user_en), new SqlParameter("@user_pwd", user_pwd1),
+                new SqlParameter("@user_que", user_que ?? ""), new SqlParameter("@user_ans", user_ans ?? "")};
+            DB.ExecuteNonQuery("update mvc_user set user_en=@user_en,user_pwd=@user_pwd,user_que=@user_que,user_ans=@user_ans,user_type=" + user_type + ",jbid=" + jbid + " where id=" + memberuserid, parms);
         }
     }
 }

@@ -28,7 +28,7 @@ namespace Mvcbll
         /// </summary>
         public static Mvc_userreg Userreg(int userid, int withuser)
         {
-            DataRow dr = DB.ExeDataRow("select a.*,b.user_en,b.user_que,b.user_ans,b.jbid,b.user_state from mvc_userreg a left join mvc_user b on b.id=a.userid where " +
+            DataRow dr = DB.ExeDataRow("select a.*,b.user_en,b.user_pwd,b.user_que,b.user_ans,b.user_type,b.jbid,b.user_state from mvc_userreg a left join mvc_user b on b.id=a.userid where " +
                 (withuser == 1 ? "a.userid=" : "a.id=") + userid, null);
             if (dr == null)
             {
@@ -37,13 +37,64 @@ namespace Mvcbll
             Func<string, string> s = col => dr[col].ToString();
             return new Mvc_userreg
             {
-                Id = Fun.Toint(dr["id"]), Userid = Fun.Toint(dr["userid"]), Usernick = s("usernick"), Realname = s("realname"), Cityid = Fun.Toint(dr["cityid"]),
+                Id = Fun.Toint(dr["id"]), Userid = Fun.Toint(dr["userid"]), Usernick = s("usernick"), Realname = s("realname"), Cityid = Fun.Toint(dr["cityid"]), Citypath = s("citypath"), Cityname = s("cityname"), Userclass = Fun.Toint(dr["userclass"]), Hits = Fun.Toint(dr["hits"]),
                 Usersfz = s("usersfz"), Contact = s("contact"), Email = s("email"), Tel = s("tel"), Fax = s("fax"), Mobile = s("mobile"), Address = s("address"),
                 Postcode = s("postcode"), Userqq = s("userqq"), Userweb = s("userweb"), Userlogo = s("userlogo"), Packageid = s("packageid"),
                 Starttime = s("starttime"), Endtime = s("endtime"), Birthday = s("birthday") == "" ? "" : Fun.Totime(dr["birthday"]).ToString("yyyy-MM-dd"),
                 Sex = Fun.Toint(dr["sex"]), Hangye = Fun.Toint(dr["hangye"]), Zhiwu = s("zhiwu"), Xueli = s("xueli"),
-                User = new Mvc_user { User_en = s("user_en"), User_que = s("user_que"), User_ans = s("user_ans"), Jbid = Fun.Toint(dr["jbid"]), User_state = Fun.Toint(dr["user_state"]) }
+                User = new Mvc_user { User_en = s("user_en"), User_pwd = s("user_pwd"), User_type = Fun.Toint(dr["user_type"]), User_que = s("user_que"), User_ans = s("user_ans"), Jbid = Fun.Toint(dr["jbid"]), User_state = Fun.Toint(dr["user_state"]) }
             };
+        }
+
+        /// <summary>
+        /// 用户名的会员资料和帐号, 没有时为 null
+        /// </summary>
+        public static Mvc_userreg mvc_userreg(string user_en)
+        {
+            SqlParameter[] parms = { new SqlParameter("@user_en", SqlDbType.VarChar, 50) };
+            parms[0].Value = user_en;
+            Mvc_userreg reg = Userreg(DB.ExecuteScalar("select top 1 id from mvc_user where user_en=@user_en", parms), 1);
+            return reg.Id == 0 ? null : reg;
+        }
+
+        /// <summary>
+        /// 修改 where 条件的会员资料: cols 各列的值; 生日为空时为 NULL
+        /// </summary>
+        private static void Set(string where, string cols, params object[] values)
+        {
+            string[] names = cols.Split(',');
+            SqlParameter[] parms = new SqlParameter[names.Length];
+            for (int i = 0; i < names.Length; i++)
+            {
+                parms[i] = new SqlParameter("@" + names[i], names[i] != "birthday" ? values[i] ?? "" : values[i].ToString() == "" ? (object)DBNull.Value : Fun.Totime(values[i]));
+            }
+            DB.ExecuteNonQuery("update mvc_userreg set " + string.Join(",", Array.ConvertAll(names, c => c + "=@" + c)) + " where " + where, parms);
+        }
+
+        /// <summary>
+        /// 会员修改自己的资料 (资料的 id)
+        /// </summary>
+        public void Update_User(int id, string usernick, string realname, string contact, string email, string tel, string mobile, string address, string postcode, string birthday, int sex, int hangye, string zhiwu, string xueli)
+        {
+            Set("id=" + id, "usernick,realname,contact,email,tel,mobile,address,postcode,birthday,sex,hangye,zhiwu,xueli",
+                usernick, realname, contact, email, tel, mobile, address, postcode, birthday, sex, hangye, zhiwu, xueli);
+        }
+
+        /// <summary>
+        /// 绑定帐号: 会员 memberuserid 的资料换成两个帐号合并后的资料
+        /// </summary>
+        public void Updatebind(int memberuserid, string usernick, int cityid, string citypath, string realname, int userclass, string usersfz, string contact, string email, string tel, string fax, string mobile, string address, string postcode, string userqq, string userweb, string userlogo, string birthday, int sex, int hangye, string zhiwu, string xueli, string packageid, string starttime, string endtime, int hits)
+        {
+            Set("userid=" + memberuserid, "usernick,cityid,citypath,realname,userclass,usersfz,contact,email,tel,fax,mobile,address,postcode,userqq,userweb,userlogo,birthday,sex,hangye,zhiwu,xueli,packageid,starttime,endtime,hits",
+                usernick, cityid, citypath, realname, userclass, usersfz, contact, email, tel, fax, mobile, address, postcode, userqq, userweb, userlogo, birthday, sex, hangye, zhiwu, xueli, packageid, starttime, endtime, hits);
+        }
+
+        /// <summary>
+        /// 绑定帐号: 表 tablename (e_order, e_ping) 中会员 userid 的记录改为 memberuserid 的
+        /// </summary>
+        public void Binduser(string tablename, int memberuserid, int userid)
+        {
+            DB.ExecuteNonQuery("update " + tablename + " set userid=" + memberuserid + " where userid=" + userid);
         }
 
         /// <summary>

@@ -11,5 +11,6 @@ namespace Mvcmode
         public int Totalqi { get; set; }
         public DateTime Issuedate { get; set; }
         public string Qiname { get; set; }
+        public bool Isshow { get; set; }
     }
 }

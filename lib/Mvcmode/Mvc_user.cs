@@ -6,6 +6,8 @@ namespace Mvcmode
     public class Mvc_user
     {
         public string User_en { get; set; }
+        public string User_pwd { get; set; }
+        public int User_type { get; set; }
         public string User_que { get; set; }
         public string User_ans { get; set; }
         public int Jbid { get; set; }

@@ -11,6 +11,10 @@ namespace Mvcmode
         public string Usernick { get; set; }
         public string Realname { get; set; }
         public int Cityid { get; set; }
+        public string Citypath { get; set; }
+        public string Cityname { get; set; }
+        public int Userclass { get; set; }
+        public int Hits { get; set; }
         public string Usersfz { get; set; }
         public string Contact { get; set; }
         public string Email { get; set; }

@@ -8,5 +8,6 @@ namespace Mvcmode
         public string Country { get; set; }
         public string Province { get; set; }
         public string City { get; set; }
+        public string Unionid { get; set; }
     }
 }
