@@ -760,8 +760,6 @@ CREATE TABLE [dbo].[e_body] (
 	[issend] [bit] NOT NULL CONSTRAINT [DF_e_body_issend] DEFAULT (0) ,
 	[istxt] [bit] NOT NULL CONSTRAINT [DF_e_body_istxt] DEFAULT (0) ,
 	[emailnum] [int] NOT NULL CONSTRAINT [DF_e_body_emailnum] DEFAULT (0) ,
-	[explain] [int] NOT NULL CONSTRAINT [DF_e_body_explain] DEFAULT (0) ,
-	[temptype] [int] NOT NULL CONSTRAINT [DF_e_body_temptype] DEFAULT (0) ,
 	[addtime] [datetime] NULL CONSTRAINT [DF_e_body_addtime] DEFAULT (getdate())
 ) ON [PRIMARY]
 GO
@@ -780,8 +778,7 @@ CREATE TABLE [dbo].[e_smtp] (
 	[smtpchen] [nvarchar] (50) COLLATE Chinese_PRC_CI_AS NULL ,
 	[smtpemail] [nvarchar] (100) COLLATE Chinese_PRC_CI_AS NULL ,
 	[smtpserver] [nvarchar] (100) COLLATE Chinese_PRC_CI_AS NULL ,
-	[smtppass] [nvarchar] (100) COLLATE Chinese_PRC_CI_AS NULL ,
-	[smtpport] [int] NOT NULL CONSTRAINT [DF_e_smtp_smtpport] DEFAULT (587)
+	[smtppass] [nvarchar] (100) COLLATE Chinese_PRC_CI_AS NULL
 ) ON [PRIMARY]
 GO
 ALTER TABLE [dbo].[e_smtp] WITH NOCHECK ADD

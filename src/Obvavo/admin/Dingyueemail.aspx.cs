@@ -45,7 +45,7 @@ namespace Obvavo.admin
 			string webd=Webd();
 			typeid=E_settingbll.Sitesetting.E_type;
 
-			bodystr_txt.Width = Unit.Percentage(0.99);
+			bodystr_txt.Width = Unit.Percentage(99);
 			bodystr_txt.Heightpx = "320";
 			addfile_txt.Webd = webd;
 			addfile_txt.Upid = "htmlfile";

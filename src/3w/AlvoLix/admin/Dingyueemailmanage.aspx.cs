@@ -80,7 +80,7 @@ namespace Obvavo.admin
 			{
 				pagewhere = pagewhere + " and title like  N'%" + keyword.Replace("'", "''") + "%' ";
 			}
-			SqlDataReader dr = DB.mfpagedr((object)tablename, (object)tablefile, (object)tableid, (object)pagesize, (object)i, (object)1, (object)pagewhere, (object)"id");
+			SqlDataReader dr = DB.mfpagedr(tablename, tablefile, tableid, pagesize, i, 1, pagewhere, "id");
 
 			try
 			{

@@ -93,7 +93,7 @@ namespace Obvavo.admin
         #region 发送邮件
         protected void Edit_Click(object sender, EventArgs e)
         {
-            string adminchen = Mvc_adminjbbll.Verifi("haoedit", null);
+            Mvc_adminjbbll.Verifi("haoedit", null);
             //发送邮件 
             E_smtpbll smtpbll = new E_smtpbll();
 
