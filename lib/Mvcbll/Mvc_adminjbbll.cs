@@ -69,9 +69,9 @@ namespace Mvcbll
         }
 
         /// <summary>
-        /// 页面权限检查: 没有登录转到登录页, 没有权限转到无权限页 (返回 backpage 或来源页)
+        /// 页面权限检查: 没有登录转到登录页, 没有权限转到无权限页 (返回 backpage 或来源页); 返回管理员名称
         /// </summary>
-        public static void Verifi(string right, string backpage = null)
+        public static string Verifi(string right, string backpage = null)
         {
             new Checklogin().Admincheck();
             if (!Hasright(right))
@@ -80,6 +80,7 @@ namespace Mvcbll
                 string from = backpage ?? (request.UrlReferrer == null ? "" : request.UrlReferrer.ToString());
                 HttpContext.Current.Response.Redirect(Fun.Webdirectory + Fun.ManageDirectory + "/Noright.aspx?from=" + HttpUtility.UrlEncode(from), true);
             }
+            return Convert.ToString(HttpContext.Current.Session["Adminname"]);
         }
 
         /// <summary>
