@@ -240,5 +240,10 @@ namespace FeiShareLibrary
         {
             return db.ExecuteScalar(sql, cmdParms);
         }
+
+        public static int ExecuteNonQuery(string sql, SqlParameter[] cmdParms)
+        {
+            return db.ExecuteNonQuery(sql, cmdParms, 0);
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 
 namespace FeiShareLibrary
@@ -65,6 +66,30 @@ namespace FeiShareLibrary
                 }
                 File.Delete(text);
             }).Start();
+        }
+
+        /// <summary>
+        /// 系统可用的语音: espeak-ng 的语言代码 (可填入设置 SelectVoice), 由 TTSinfoThread 读出
+        /// </summary>
+        public string TTSInfo { get; private set; } = "";
+
+        /// <summary>
+        /// 读出系统可用的语音
+        /// </summary>
+        public void TTSinfoThread()
+        {
+            try
+            {
+                using (Process p = Process.Start(new ProcessStartInfo("espeak-ng", "--voices") { UseShellExecute = false, RedirectStandardOutput = true }))
+                {
+                    TTSInfo = string.Join(", ", p.StandardOutput.ReadToEnd().Split('\n').Skip(1).Select(l => l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)).Where(c => c.Length > 1).Select(c => c[1]));
+                    p.WaitForExit();
+                }
+            }
+            catch (Exception e)
+            {
+                TTSInfo = e.Message;
+            }
         }
     }
 }

@@ -33,5 +33,23 @@ namespace Mvcbll
             }
             return DB.ExecuteNonQuery("insert into e_article (title,content,fordoc,contact,tel,email,sendmail) values (@title,@content,@fordoc,@contact,@tel,@email,@sendmail)", parms);
         }
+
+        /// <summary>
+        /// 修改投稿
+        /// </summary>
+        public void Update(string title, string content, string fordoc, string contact, string tel, string email, int isread, int id)
+        {
+            DB.ExecuteNonQuery("update e_article set title=@title,content=@content,fordoc=@fordoc,contact=@contact,tel=@tel,email=@email,isread=@isread where id=@id", new SqlParameter[] {
+                new SqlParameter("@title", title), new SqlParameter("@content", content), new SqlParameter("@fordoc", fordoc), new SqlParameter("@contact", contact),
+                new SqlParameter("@tel", tel), new SqlParameter("@email", email), new SqlParameter("@isread", isread), new SqlParameter("@id", id) });
+        }
+
+        /// <summary>
+        /// 删除投稿
+        /// </summary>
+        public void Del(int id)
+        {
+            DB.ExecuteNonQuery("delete from e_article where id=" + id);
+        }
     }
 }

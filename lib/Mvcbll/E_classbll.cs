@@ -138,5 +138,14 @@ namespace Mvcbll
         {
             return DB.ExecuteScalar("select max(depth) from e_class");
         }
+
+        /// <summary>
+        /// 分类的名称, 没有时为 ""
+        /// </summary>
+        public static string Classns(int id, int mode)
+        {
+            DataRow dr = DB.ExeDataRow("select classname from e_class where id=" + id, null);
+            return dr == null ? "" : dr[0].ToString();
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
@@ -218,6 +219,14 @@ namespace Mvcbll
         public static bool Isedition(int qiid)
         {
             return DB.ExecuteScalar("select count(id) from e_eachedition where qiid=" + qiid) > 0;
+        }
+
+        /// <summary>
+        /// 版面 (id 逗号分隔) 的名称, 逗号分隔
+        /// </summary>
+        public static string Pagenames(string eid)
+        {
+            return string.Join(",", Array.ConvertAll(eid.Split(','), id => E_pageclassbll.Classn_edition(Fun.Toint(id))));
         }
     }
 }

@@ -182,5 +182,60 @@ namespace Mvcbll
         {
             return DB.ExecuteScalar("select count(id) from e_news where classid=" + id) > 0;
         }
+
+        /// <summary>
+        /// 最后添加的文章 id
+        /// </summary>
+        public int Topid
+        {
+            get { return DB.ExecuteScalar("select max(id) from e_news"); }
+        }
+
+        private static SqlParameter[] Parms(int classid, int qiclid, int infoid, int qiid, DateTime issuedate, string editionids, int id)
+        {
+            return new SqlParameter[] { new SqlParameter("@classid", classid), new SqlParameter("@qiclid", qiclid), new SqlParameter("@infoid", infoid), new SqlParameter("@qiid", qiid),
+                new SqlParameter("@issuedate", issuedate), new SqlParameter("@editionids", editionids), new SqlParameter("@id", id) };
+        }
+
+        /// <summary>
+        /// 文章放到版面上 (editionids 逗号分隔)
+        /// </summary>
+        private static void Newsban(int id, string editionids)
+        {
+            DB.ExecuteNonQuery("delete from e_newsban where newsid=" + id);
+            foreach (string editionid in editionids.Split(','))
+            {
+                DB.ExecuteNonQuery("insert into e_newsban (newsid,editionid) values (" + id + "," + Fun.Toint(editionid) + ")");
+            }
+        }
+
+        /// <summary>
+        /// 添加文章 (内容 infoid) 所在的分类, 期目录, 期和版面
+        /// </summary>
+        public void Insert(int classid, int qiclid, int infoid, int qiid, DateTime issuedate, string editionids)
+        {
+            Newsban(DB.ExecuteScalar("insert into e_news (classid,qiclid,infoid,qiid,issuedate,editionids) values (@classid,@qiclid,@infoid,@qiid,@issuedate,@editionids);select @@identity",
+                Parms(classid, qiclid, infoid, qiid, issuedate, editionids, 0)), editionids);
+        }
+
+        /// <summary>
+        /// 修改文章 newsid 所在的分类, 期目录, 期和版面
+        /// </summary>
+        public void Update(int classid, int qiclid, int infoid, int qiid, DateTime issuedate, string editionids, int newsid)
+        {
+            DB.ExecuteNonQuery("update e_news set classid=@classid,qiclid=@qiclid,infoid=@infoid,qiid=@qiid,issuedate=@issuedate,editionids=@editionids where id=@id",
+                Parms(classid, qiclid, infoid, qiid, issuedate, editionids, newsid));
+            Newsban(newsid, editionids);
+        }
+
+        /// <summary>
+        /// 删除文章和它的内容
+        /// </summary>
+        public static void Delnews(int id)
+        {
+            DB.ExecuteNonQuery("delete from mvc_info where id in (select infoid from e_news where id=" + id + ")");
+            DB.ExecuteNonQuery("delete from e_newsban where newsid=" + id);
+            DB.ExecuteNonQuery("delete from e_news where id=" + id);
+        }
     }
 }

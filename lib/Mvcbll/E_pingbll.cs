@@ -55,7 +55,7 @@ namespace Mvcbll
             List<E_ping> list = new List<E_ping>();
             foreach (DataRow dr in dt.Rows)
             {
-                list.Add(new E_ping { Id = Fun.Toint(dr["id"]), Plsign = dr["plsign"].ToString(), Pldetail = dr["pldetail"].ToString(), Plgood = Fun.Toint(dr["plgood"]), Point = Fun.Toint(dr["point"]), Typeid = Fun.Toint(dr["typeid"]), Addtime = Fun.Totime(dr["addtime"]) });
+                list.Add(new E_ping { Id = Fun.Toint(dr["id"]), Plsign = dr["plsign"].ToString(), Pldetail = dr["pldetail"].ToString(), Plgood = Fun.Toint(dr["plgood"]), Point = Fun.Toint(dr["point"]), Typeid = Fun.Toint(dr["typeid"]), Addtime = Fun.Totime(dr["addtime"]), Isshen = E_settingbll.Int(dr["isshen"]) == 1 });
             }
             return list;
         }
@@ -100,6 +100,22 @@ namespace Mvcbll
         public void Updateplgood(int pingid)
         {
             DB.ExecuteNonQuery("update e_ping set plgood=plgood+1 where id=" + pingid);
+        }
+
+        /// <summary>
+        /// 评论 pingid 的前 topnum 条回复; isshen 为 1 时含未审核的 (后台), 否则只有审核过的
+        /// </summary>
+        public List<E_ping> pagereplylist(int topnum, int pingid, int isshen)
+        {
+            return List(DB.ExecuteReader("select top " + topnum + " * from e_ping where parentid=" + pingid + (isshen == 1 ? "" : " and isshen=1") + " order by id"));
+        }
+
+        /// <summary>
+        /// 删除评论和它的回复, 成功返回 1
+        /// </summary>
+        public int Delping(int getid)
+        {
+            return DB.ExecuteNonQuery("delete from e_ping where id=" + getid + " or parentid=" + getid) > 0 ? 1 : 0;
         }
     }
 }

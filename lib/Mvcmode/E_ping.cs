@@ -14,5 +14,6 @@ namespace Mvcmode
         public int Point { get; set; }
         public int Typeid { get; set; }
         public DateTime Addtime { get; set; }
+        public bool Isshen { get; set; }
     }
 }
