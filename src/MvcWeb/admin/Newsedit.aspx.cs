@@ -12,6 +12,7 @@ using Mvcbll;
 using Mvccom;
 using System.Text.RegularExpressions;
 using Mvcmode;
+using Share = Mvcbll.Share;
 namespace Obvavo.admin
 {
     public partial class Newsedit : System.Web.UI.Page

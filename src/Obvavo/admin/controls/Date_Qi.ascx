@@ -1,9 +1,9 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="Obvavo.admin.controls.Date_Qi" %>
-<%-- 选择刊期: 年份 qi_year, 月份 qi_month, 期 qi_sel (jquery/Year, Month, Monthqi); Editionid 不为空时再选版面 eachpage (jquery/Eachqipage) --%>
+<%-- 选择刊期: 年份 qi_year, 月份 qi_month, 期 qi_sel (jquery/Year, Month, Monthqi); Editionid 不为空或选文章的期 (Isnews 为 1) 时再选版面 eachpage (jquery/Eachqipage) --%>
 <select name="qi_year" id="qi_year"><option value="">选择年份</option></select>
 <select name="qi_month" id="qi_month"><option value="">选择月份</option></select>
 <select name="qi_sel" id="qi_sel"><option value="">选择期</option></select>
-<% if (Editionid != "") { %><select name="eachpage" id="eachpage"><option value="">选择版面</option></select><% } %>
+<% if (Editionid != "" || Isnews == 1) { %><select name="eachpage" id="eachpage"><option value="">选择版面</option></select><% } %>
 <script type="text/javascript">
     $(function () {
         var y = $("#qi_year"), m = $("#qi_month"), q = $("#qi_sel"), p = $("#eachpage");
