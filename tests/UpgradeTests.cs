@@ -1,7 +1,11 @@
 using System;
 using System.Data;
+using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using FeiShareLibrary;
 using Xunit;
 
@@ -116,6 +120,64 @@ namespace Obvavo.Tests
             Assert.Equal("<map id=\"usemap\" name=\"usemap\"><area href=\"#\" /></map>", Row("select pagemap from e_eachedition where id=" + edition)[0]);
             Assert.Contains("更新完成!", admin.Html("admin/Update_Ping.aspx"));
             Assert.Equal(new object[] { "修复版", "修复的文章", "2001-03-05" }, Row("select pagename,newstitle,issuedate from e_ping where id=" + ping).ItemArray);
+        }
+        [Fact]
+        public void Update_Href_links_the_articles_and_pages_of_an_issue()
+        {
+            int qi = Insert("insert into e_eachqi (issuedate,isshow) values ('2001-04-06',1)");
+            int e1 = Insert("insert into e_eachedition (qiid,numberid) values (" + qi + ",1)");
+            int e2 = Insert("insert into e_eachedition (qiid,numberid) values (" + qi + ",2)");
+            int[] news = new int[2];
+            for (int i = 0; i < 2; i++)
+            {
+                int info = Insert("insert into mvc_info (title,sortid) values (N'链接" + i + "'," + i + ")");
+                news[i] = Insert("insert into e_news (infoid,qiid,issuedate) values (" + info + "," + qi + ",'2001-04-06')");
+                DB.ExecuteNonQuery("insert into e_newsban (newsid,editionid) values (" + news[i] + "," + e1 + ")");
+            }
+            var admin = new Browser(site);
+            admin.Admin(1, "admin", 1, "");
+
+            Assert.Contains("更新版面链接完成", admin.Html("admin/Update_Href.aspx?qiid=" + qi));
+            Assert.Equal(new object[] { "no", "/content/2001-04/06/" + news[1] + ".html", "", "链接1" }, Row("select prelink,nextlink,pretitle,nexttitle from mvc_info where title=N'链接0'").ItemArray);
+            Assert.Equal(new object[] { "no", "content/2001-04/06/node_" + e2 + "_.html" }, Row("select prelink,nextlink from e_eachedition where id=" + e1).ItemArray);
+        }
+
+        [Fact]
+        public void Update_Olddata_imports_an_old_issue_with_its_page_and_two_articles()
+        {
+            string rows = @"set identity_insert DorvaVex_BigClass on
+insert into DorvaVex_BigClass (BigClassID,BigClassName) values (835,'2003-07-07')
+insert into DorvaVex_BigClass (BigClassID,BigClassName) values (900,'2003-07-08')
+set identity_insert DorvaVex_BigClass off
+insert into DorvaVex_SmallClass (SmallClassName,BigClassName,PicFile,pdffile,banmian,rect) values (N'第一版','2003-07-08','/old/1.jpg','/old/1.pdf',N'要闻',
+ N'<img src=""/old/1.jpg"" useMap=#AutoMap1><map name=AutoMap1><area href=""1.htm"" target=_blank coords=""0,0,9,9""><area href=""2.htm"" target=_blank coords=""9,9,19,19""></map>')
+insert into DorvaVex_News (title,[content],news_SmallClassID,come,[user],infotime,hits) values (N'旧文一',N'<p><font>甲</font></p>',1,N'本报',N'张三','2003-07-08',5)
+insert into DorvaVex_News (title,[content],news_SmallClassID,come,[user],infotime,hits) values (N'旧文二',N'<p>乙</p>',1,N'本报',N'李四','2003-07-08',7)";
+            using (var conn = new SqlConnection(Fun.Setting("ConnstrIP")))
+            {
+                conn.Open();
+                string script = File.ReadAllText(Path.Combine(site.Root, "src/Obvavo/App_Data/dorvavex.sql")) + rows;
+                foreach (string batch in Regex.Split(script, @"^\s*GO\s*$", RegexOptions.Multiline))
+                {
+                    new SqlCommand(batch, conn).ExecuteNonQuery();
+                }
+            }
+            var admin = new Browser(site);
+            admin.Admin(1, "admin", 1, "");
+
+            Assert.Contains("数据升级完成！", admin.Html("admin/Update_Olddata.aspx"));
+            Assert.Equal(1, DB.ExecuteScalar("select count(*) from e_eachqi where totalqi in (835,900)"));
+            int qi = DB.ExecuteScalar("select id from e_eachqi where totalqi=900 and issuedate='2003-07-08'");
+            var edition = Row("select id,pagetitle,pagepic,pagepdf,pagemap from e_eachedition where qiid=" + qi);
+            Assert.Equal(new object[] { "要闻", "old/1.jpg", "old/1.pdf" }, new[] { edition[1], edition[2], edition[3] });
+            Assert.Contains("src=\"/old/1.jpg?editionid=" + edition[0] + "\"", edition[4].ToString());
+            DataTable news = DB.ExecuteReader("select a.id,b.title,b.content,b.froms,b.author,b.hits,b.nexttitle from e_news as a inner join mvc_info as b on a.infoid=b.id where a.qiid=" + qi + " order by a.id");
+            Assert.Equal(new object[] { "旧文一", "<p>甲</p>", "本报", "张三", 5, "旧文二" }, news.Rows[0].ItemArray.Skip(1));
+            Assert.Equal(new object[] { "旧文二", "<p>乙</p>", "本报", "李四", 7, "" }, news.Rows[1].ItemArray.Skip(1));
+            foreach (DataRow row in news.Rows)
+            {
+                Assert.Contains("href=\"/content/2003-07/08/" + row[0] + ".html\" id=\"area_list_" + row[0] + "\"", edition[4].ToString());
+            }
         }
     }
 }

@@ -191,6 +191,14 @@ namespace Mvcbll
         }
 
         /// <summary>
+        /// 最后添加的版面 id
+        /// </summary>
+        public static int Topid
+        {
+            get { return DB.ExecuteScalar("select max(id) from e_eachedition"); }
+        }
+
+        /// <summary>
         /// 修改版面
         /// </summary>
         public static void Update(int qiid, int pageid, int numberid, string pagetitle, string pagepic, string pagepdf, string pdfbig, string zoompic, int isurl, string pdfurl, string pagepath, int ismany, int id)

@@ -194,6 +194,14 @@ namespace Mvcbll
         }
 
         /// <summary>
+        /// 最后添加的一期的 id
+        /// </summary>
+        public static int Topid
+        {
+            get { return DB.ExecuteScalar("select max(id) from e_eachqi"); }
+        }
+
+        /// <summary>
         /// 该总期号是否已添加
         /// </summary>
         public static bool IsQiTotalqi(int totalqi)

@@ -72,6 +72,17 @@ namespace Mvcbll
         }
 
         /// <summary>
+        /// 导入旧版数据的文章内容 (contentshort 为手机版内容, cometxt 来源, editor 编辑, proofreader 审核, istop 和 newalink 为外部链接,
+        /// isding 为是否显示, posttime 为添加时间); 旧版的皮肤, 栏目, 笔名, 电话, 标题样式和旧 id (rec) 等在这里没有对应的列
+        /// </summary>
+        public static void InsertUpdatedata(string newsskin, string title, string news_cate, string content, string news_site, string contentshort, string cometxt, string pen, string author, string phone, string editor, string proofreader, string filename, string picaddress, int istop, int ispic, int isruning, int istopslide, string titlefont, string istopstyle, string imageurl, int isding, string newalink, int istoplb, DateTime posttime, int newshits, int rec)
+        {
+            string fields = "title,content,waplayouts,froms,author,editer,auditor,picsmall,isrefer,ispic,isshow,referurl,hits,addtime,edittime";
+            DB.ExecuteNonQuery("insert into mvc_info (" + fields + ") values (@" + fields.Replace(",", ",@") + ")",
+                Parms(fields, title, content, contentshort, cometxt, author, editor, proofreader, picaddress, istop, ispic, isding, newalink, newshits, posttime, posttime));
+        }
+
+        /// <summary>
         /// 最后添加的文章内容 id
         /// </summary>
         public static int Topid()
