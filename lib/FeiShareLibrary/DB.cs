@@ -203,6 +203,20 @@ namespace FeiShareLibrary
         }
 
         /// <summary>
+        /// 参数 @列名: cols 为逗号分隔的列名, values 按列的顺序
+        /// </summary>
+        public static SqlParameter[] Parms(string cols, params object[] values)
+        {
+            string[] names = cols.Split(',');
+            SqlParameter[] parms = new SqlParameter[values.Length];
+            for (int i = 0; i < values.Length; i++)
+            {
+                parms[i] = new SqlParameter("@" + names[i], values[i]);
+            }
+            return parms;
+        }
+
+        /// <summary>
         /// 分页 (keyfield 为主键, 排序相同时按主键)
         /// </summary>
         public static SqlDataReader mfpagedr(string table, string fields, string orderfield, int pagesize, int pageindex, int ordertype, string where, string keyfield)

@@ -166,17 +166,6 @@ namespace Mvcbll
 
         private const string Fields = "qiid,pageid,numberid,pagetitle,pagepic,pagepdf,pdfbig,zoompic,isurl,pdfurl,pagepath,ismany";
 
-        private static SqlParameter[] Parms(object[] values)
-        {
-            string[] names = (Fields + ",id").Split(',');
-            SqlParameter[] parms = new SqlParameter[values.Length];
-            for (int i = 0; i < values.Length; i++)
-            {
-                parms[i] = new SqlParameter("@" + names[i], values[i]);
-            }
-            return parms;
-        }
-
         /// <summary>
         /// 添加版面: 本期已有该版面时不添加, 返回 0; 成功为 1
         /// </summary>
@@ -187,7 +176,7 @@ namespace Mvcbll
                 return 0;
             }
             return DB.ExecuteNonQuery("insert into e_eachedition (" + Fields + ") values (@" + Fields.Replace(",", ",@") + ")",
-                Parms(new object[] { qiid, pageid, numberid, pagetitle, pagepic, pagepdf, pdfbig, zoompic, isurl, pdfurl, pagepath, ismany }));
+                DB.Parms(Fields + ",id", new object[] { qiid, pageid, numberid, pagetitle, pagepic, pagepdf, pdfbig, zoompic, isurl, pdfurl, pagepath, ismany }));
         }
 
         /// <summary>
@@ -209,7 +198,7 @@ namespace Mvcbll
                 set += (set == "" ? "" : ",") + f + "=@" + f;
             }
             DB.ExecuteNonQuery("update e_eachedition set " + set + " where id=@id",
-                Parms(new object[] { qiid, pageid, numberid, pagetitle, pagepic, pagepdf, pdfbig, zoompic, isurl, pdfurl, pagepath, ismany, id }));
+                DB.Parms(Fields + ",id", new object[] { qiid, pageid, numberid, pagetitle, pagepic, pagepdf, pdfbig, zoompic, isurl, pdfurl, pagepath, ismany, id }));
         }
 
         /// <summary>

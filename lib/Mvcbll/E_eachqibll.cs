@@ -211,24 +211,13 @@ namespace Mvcbll
 
         private const string Fields = "startdate,enddate,totalqi,nowyear,nowmonth,nowday,y_qi,issuedate,isshow,qiname,qipic,downpic,ispicurl,downpicurl,downpdf,ispdfurl,downpdfurl,qilink";
 
-        private static SqlParameter[] Parms(object[] values)
-        {
-            string[] names = (Fields + ",id").Split(',');
-            SqlParameter[] parms = new SqlParameter[values.Length];
-            for (int i = 0; i < values.Length; i++)
-            {
-                parms[i] = new SqlParameter("@" + names[i], values[i]);
-            }
-            return parms;
-        }
-
         /// <summary>
         /// 添加一期
         /// </summary>
         public static void Insert(string startdate, string enddate, int totalqi, int nowyear, int nowmonth, int nowday, int y_qi, DateTime issuedate, int isshow, string qiname, string qipic, string downpic, int ispicurl, string downpicurl, string downpdf, int ispdfurl, string downpdfurl, string qilink)
         {
             DB.ExecuteNonQuery("insert into e_eachqi (" + Fields + ") values (@" + Fields.Replace(",", ",@") + ")",
-                Parms(new object[] { startdate, enddate, totalqi, nowyear, nowmonth, nowday, y_qi, issuedate, isshow, qiname, qipic, downpic, ispicurl, downpicurl, downpdf, ispdfurl, downpdfurl, qilink }));
+                DB.Parms(Fields + ",id", new object[] { startdate, enddate, totalqi, nowyear, nowmonth, nowday, y_qi, issuedate, isshow, qiname, qipic, downpic, ispicurl, downpicurl, downpdf, ispdfurl, downpdfurl, qilink }));
         }
 
         /// <summary>
@@ -242,7 +231,7 @@ namespace Mvcbll
                 set += (set == "" ? "" : ",") + f + "=@" + f;
             }
             DB.ExecuteNonQuery("update e_eachqi set " + set + " where id=@id",
-                Parms(new object[] { startdate, enddate, totalqi, nowyear, nowmonth, nowday, y_qi, issuedate, isshow, qiname, qipic, downpic, ispicurl, downpicurl, downpdf, ispdfurl, downpdfurl, qilink, id }));
+                DB.Parms(Fields + ",id", new object[] { startdate, enddate, totalqi, nowyear, nowmonth, nowday, y_qi, issuedate, isshow, qiname, qipic, downpic, ispicurl, downpicurl, downpdf, ispdfurl, downpdfurl, qilink, id }));
         }
 
         /// <summary>

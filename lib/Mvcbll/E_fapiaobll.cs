@@ -13,12 +13,6 @@ namespace Mvcbll
     {
         private const string Cols = "userid,orderid,companyname,shuihao,contact,address,mobile,remark";
 
-        private static SqlParameter[] Parms(params object[] values)
-        {
-            string[] cols = Cols.Split(',');
-            return Array.ConvertAll(cols, c => new SqlParameter("@" + c, values[Array.IndexOf(cols, c)]));
-        }
-
         /// <summary>
         /// 订单已有发票信息
         /// </summary>
@@ -32,7 +26,7 @@ namespace Mvcbll
         /// </summary>
         public void Insert(int userid, int orderid, string companyname, string shuihao, string contact, string address, string mobile, string remark)
         {
-            DB.ExecuteNonQuery("insert into e_fapiao (" + Cols + ",addtime) values (@" + Cols.Replace(",", ",@") + ",getdate())", Parms(userid, orderid, companyname, shuihao, contact, address, mobile, remark));
+            DB.ExecuteNonQuery("insert into e_fapiao (" + Cols + ",addtime) values (@" + Cols.Replace(",", ",@") + ",getdate())", DB.Parms(Cols, userid, orderid, companyname, shuihao, contact, address, mobile, remark));
         }
 
         /// <summary>
@@ -41,7 +35,7 @@ namespace Mvcbll
         public void UpdateOrder(int userid, int orderid, string companyname, string shuihao, string contact, string address, string mobile, string remark)
         {
             DB.ExecuteNonQuery("update e_fapiao set " + string.Join(",", Array.ConvertAll(Cols.Split(','), c => c + "=@" + c)) + ",addtime=getdate() where orderid=@orderid",
-                Parms(userid, orderid, companyname, shuihao, contact, address, mobile, remark));
+                DB.Parms(Cols, userid, orderid, companyname, shuihao, contact, address, mobile, remark));
         }
 
         /// <summary>

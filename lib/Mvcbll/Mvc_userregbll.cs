@@ -102,12 +102,7 @@ namespace Mvcbll
         /// </summary>
         private static SqlParameter[] Parms(params object[] values)
         {
-            string[] cols = Cols.Split(',');
-            SqlParameter[] parms = new SqlParameter[cols.Length];
-            for (int i = 0; i < cols.Length; i++)
-            {
-                parms[i] = new SqlParameter("@" + cols[i], values[i] ?? "");
-            }
+            SqlParameter[] parms = DB.Parms(Cols, Array.ConvertAll(values, v => v ?? ""));
             parms[16].Value = values[16].ToString() == "" ? (object)DBNull.Value : Fun.Totime(values[16]);
             return parms;
         }
