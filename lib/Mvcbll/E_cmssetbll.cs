@@ -1,4 +1,5 @@
 using System.Data;
+using System.Data.SqlClient;
 using FeiShareLibrary;
 using Mvcmode;
 
@@ -16,9 +17,20 @@ namespace Mvcbll
         {
             get
             {
-                DataRow dr = DB.ExeDataRow("select top 1 cataurl from e_cmsset order by id", null);
-                return dr == null ? null : new E_cmsset { Cataurl = dr[0].ToString() };
+                DataRow dr = DB.ExeDataRow("select top 1 cataurl,posturl from e_cmsset order by id", null);
+                return dr == null ? null : new E_cmsset { Cataurl = dr[0].ToString(), Posturl = dr[1].ToString() };
             }
+        }
+
+        /// <summary>
+        /// 保存推送设置; 还没有设置时添加
+        /// </summary>
+        public void Update(string cataurl, string posturl)
+        {
+            string sql = DB.ExecuteScalar("select count(id) from e_cmsset") > 0
+                ? "update e_cmsset set cataurl=@cataurl,posturl=@posturl"
+                : "insert into e_cmsset (cataurl,posturl) values (@cataurl,@posturl)";
+            DB.ExecuteNonQuery(sql, new SqlParameter[] { new SqlParameter("@cataurl", cataurl), new SqlParameter("@posturl", posturl) });
         }
     }
 }

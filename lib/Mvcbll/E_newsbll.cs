@@ -68,6 +68,33 @@ namespace Mvcbll
         }
 
         /// <summary>
+        /// 推送到 CMS 的文章 (不论是否显示), 没有时为 null
+        /// </summary>
+        public static E_news GetNewsIntimes(int Newsid)
+        {
+            DataRow dr = DB.ExeDataRow("select " + Fields + " from " + Tables + " where a.id=" + Newsid, null);
+            if (dr == null)
+            {
+                return null;
+            }
+            E_news m = Model(dr);
+            m.Froms = dr["froms"].ToString();
+            m.Fromsurl = dr["fromsurl"].ToString();
+            m.Picsmall = dr["picsmall"].ToString();
+            m.Doccode = dr["doccode"].ToString();
+            return m;
+        }
+
+        /// <summary>
+        /// 文章在文档接口 (GZ) 中的文档编码, 没有时为 ""
+        /// </summary>
+        public static string Doccode(int Newsid)
+        {
+            DataRow dr = DB.ExeDataRow("select b.doccode from " + Tables + " where a.id=" + Newsid, null);
+            return dr == null ? "" : dr[0].ToString();
+        }
+
+        /// <summary>
         /// 一个版面的文章
         /// </summary>
         public static List<E_news> Contentlist(int editionid, string issuedate)

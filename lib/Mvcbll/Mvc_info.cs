@@ -97,6 +97,22 @@ namespace Mvcbll
         }
 
         /// <summary>
+        /// 记下文章内容 Infoid 在文档接口 (GZ) 中的文档编码
+        /// </summary>
+        public static void UpdateDoccode(string docCode, int Infoid)
+        {
+            DB.ExecuteNonQuery("update mvc_info set doccode=@doccode where id=@id", Parms("doccode", docCode, Infoid));
+        }
+
+        /// <summary>
+        /// 文章 newsid 已推送到 CMS (iscms 为 1, 修改时不再默认推送)
+        /// </summary>
+        public static void UpdateIntime(int newsid)
+        {
+            DB.ExecuteNonQuery("update mvc_info set iscms=1 where id in (select infoid from e_news where id=" + newsid + ")");
+        }
+
+        /// <summary>
         /// 新闻网站上文章副本的小图: 三图模式 (showtype 2) 用文章内容的前三张图片, 否则用上传的小图 pics
         /// </summary>
         public static void Makepic(int showtypeiid, string pics, int newid, int mvcbllnewsid)

@@ -5,6 +5,13 @@ namespace Mvcmode
     /// </summary>
     public class E_cmsset
     {
+        /// <summary>
+        /// 栏目列表网址
+        /// </summary>
         public string Cataurl { get; set; }
+        /// <summary>
+        /// 接收文章的网址
+        /// </summary>
+        public string Posturl { get; set; }
     }
 }

@@ -32,5 +32,12 @@ namespace Mvcmode
         public string Nextlink { get; set; }
         public string Pretitle { get; set; }
         public string Nexttitle { get; set; }
+        public string Froms { get; set; }
+        public string Fromsurl { get; set; }
+        public string Picsmall { get; set; }
+        /// <summary>
+        /// 文档接口 (GZ) 中的文档编码
+        /// </summary>
+        public string Doccode { get; set; }
     }
 }
