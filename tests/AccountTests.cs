@@ -10,6 +10,8 @@ using Mvcbll;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
+using static Obvavo.Tests.Rows;
+
 namespace Obvavo.Tests
 {
     /// <summary>
@@ -23,16 +25,6 @@ namespace Obvavo.Tests
         public AccountTests(SiteFixture site)
         {
             this.site = site;
-        }
-
-        private static Dictionary<string, string> Form(params string[] pairs)
-        {
-            var form = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2)
-            {
-                form[pairs[i]] = pairs[i + 1];
-            }
-            return form;
         }
 
         private static string Post(Browser b, string path, params string[] pairs)

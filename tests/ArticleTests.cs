@@ -6,6 +6,8 @@ using FeiShareLibrary;
 using Mvcbll;
 using Xunit;
 
+using static Obvavo.Tests.Rows;
+
 namespace Obvavo.Tests
 {
     /// <summary>
@@ -33,16 +35,6 @@ namespace Obvavo.Tests
             qi = Insert("insert into e_eachqi (totalqi,nowyear,nowmonth,nowday,issuedate,isshow,qiname) values (97,2097,3,8,'" + Day + "',1,N'文章测试期')");
             ed1 = Insert("insert into e_eachedition (qiid,pageid,numberid,pagetitle) values (" + qi + "," + Insert("insert into e_pageclass (classname) values (N'文章甲版')") + ",1,N'甲')");
             ed2 = Insert("insert into e_eachedition (qiid,pageid,numberid,pagetitle) values (" + qi + "," + Insert("insert into e_pageclass (classname) values (N'文章乙版')") + ",2,N'乙')");
-        }
-
-        private static int Insert(string sql)
-        {
-            return DB.ExecuteScalar(sql + ";select @@identity");
-        }
-
-        private static string Cell(string sql)
-        {
-            return DB.ExecuteReader(sql).Rows[0][0].ToString();
         }
 
         private static int News(string title)

@@ -6,6 +6,8 @@ using System.Text.RegularExpressions;
 using FeiShareLibrary;
 using Xunit;
 
+using static Obvavo.Tests.Rows;
+
 namespace Obvavo.Tests
 {
     /// <summary>
@@ -21,16 +23,6 @@ namespace Obvavo.Tests
         {
             admin = new Browser(site);
             admin.Admin(1, "admin", 1, "1");
-        }
-
-        private static int Insert(string sql)
-        {
-            return DB.ExecuteScalar(sql + ";select @@identity");
-        }
-
-        private static string Cell(string sql)
-        {
-            return DB.ExecuteReader(sql).Rows[0][0].ToString();
         }
 
         /// <summary>

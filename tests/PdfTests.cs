@@ -8,6 +8,8 @@ using FeiShareLibrary;
 using Mvcbll;
 using Xunit;
 
+using static Obvavo.Tests.Rows;
+
 namespace Obvavo.Tests
 {
     /// <summary>
@@ -84,11 +86,6 @@ namespace Obvavo.Tests
                 form[pairs[i]] = pairs[i + 1];
             }
             return Browser.Text(admin.Post("admin/jquery/" + page, form));
-        }
-
-        private static int Insert(string sql)
-        {
-            return DB.ExecuteScalar(sql + ";select @@identity");
         }
 
         private static string Row(string sql)

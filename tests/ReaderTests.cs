@@ -6,6 +6,8 @@ using FeiShareLibrary;
 using Mvcbll;
 using Xunit;
 
+using static Obvavo.Tests.Rows;
+
 namespace Obvavo.Tests
 {
     /// <summary>
@@ -35,11 +37,6 @@ namespace Obvavo.Tests
             n3 = News(ed2, "读者测试地方新闻");
         }
 
-        private static int Insert(string sql)
-        {
-            return DB.ExecuteScalar(sql + ";select @@identity");
-        }
-
         private static int Page(int number, string title)
         {
             int pageclass = Insert("insert into e_pageclass (classname) values ('R" + number + "')");
@@ -57,16 +54,6 @@ namespace Obvavo.Tests
         private string Html(string url, Browser browser = null)
         {
             return (browser ?? new Browser(site)).Html(url.TrimStart('/'));
-        }
-
-        private static Dictionary<string, string> Form(params string[] pairs)
-        {
-            var form = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2)
-            {
-                form[pairs[i]] = pairs[i + 1];
-            }
-            return form;
         }
 
         [Fact]
