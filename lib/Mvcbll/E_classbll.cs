@@ -1,6 +1,5 @@
 using System.Data;
 using System.Text;
-using System.Web;
 using FeiShareLibrary;
 using Mvcmode;
 using System.Data.SqlClient;
@@ -12,14 +11,11 @@ namespace Mvcbll
     /// </summary>
     public class E_classbll
     {
-        private const string Cachename = "classlist";
-
         /// <summary>
-        /// 重新读取新闻分类到缓存
+        /// 后台首页调用: 新闻分类每次都从数据库读取, 没有要预先读入的缓存
         /// </summary>
         public static void Classlist()
         {
-            HttpRuntime.Cache.Insert(Cachename, DB.ExecuteReader("select id,classname,classen,parentid,depth,parentpath,sortid from e_class order by sortid", null));
         }
 
         private static DataRowCollection Rows(string where)

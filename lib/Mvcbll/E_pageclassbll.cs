@@ -1,6 +1,5 @@
 using System.Data;
 using System.Data.SqlClient;
-using System.Web;
 using FeiShareLibrary;
 
 namespace Mvcbll
@@ -10,14 +9,11 @@ namespace Mvcbll
     /// </summary>
     public class E_pageclassbll
     {
-        private const string Cachename = "pageclasslist";
-
         /// <summary>
-        /// 重新读取版面分类到缓存
+        /// 后台首页调用: 版面分类每次都从数据库读取, 没有要预先读入的缓存
         /// </summary>
         public static void Pageclasslist()
         {
-            HttpRuntime.Cache.Insert(Cachename, DB.ExecuteReader("select id,classname,classen,parentid,depth,parentpath,sortid from e_pageclass order by sortid", null));
         }
 
         /// <summary>
