@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
 using FeiShareLibrary;
 using Xunit;
 
@@ -37,6 +40,17 @@ namespace Obvavo.Tests
             return Browser.Text(admin.Post(path, new Dictionary<string, string> { { name, value.ToString() } }));
         }
 
+        /// <summary>
+        /// 用页面上的上传框 (UphtmlDoc 的表单) 上传一个 .jpg, 返回处理页交给页面的路径
+        /// </summary>
+        private string UploadJpg(string path)
+        {
+            string dialog = WebUtility.HtmlDecode(Regex.Match(admin.Html(path), "src=\"/(editors/UphtmlDoc.aspx\\?pictype=[^\"]*)\"").Groups[1].Value);
+            string action = Regex.Match(admin.Html(dialog), "action=\"/([^\"]*)\"").Groups[1].Value;
+            var file = new MultipartFormDataContent { { new StringContent("0"), "ishtml5" }, { new ByteArrayContent(new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }), "upfile", "logo.jpg" } };
+            return Regex.Match(Browser.Text(admin.Post(action, file)), "imgstr='([^']*)'").Groups[1].Value;
+        }
+
         private static int Id(string sql)
         {
             return DB.ExecuteScalar(sql);
@@ -66,6 +80,7 @@ namespace Obvavo.Tests
         {
             DB.ExecuteNonQuery("insert into mvc_adtype (classname,classen,adwidth,adheight,sortid) values (N'广告测试位','adtest9',120,60,9)");
             int type = Id("select id from mvc_adtype where classen='adtest9'");
+            Assert.StartsWith("uploadfile/", UploadJpg("admin/ADadd.aspx")); // 广告可以是图片或 Flash
             Assert.Contains("广告添加成功", Submit("admin/ADadd.aspx", "adtitle_txt", "春季广告9", "typeid_txt", type.ToString(), "Upsmall1$picsmall_txt", "uploadfile/ad9.jpg",
                 "adlink_txt", "http://example.com/9", "adwidth_txt", "120", "adheight_txt", "60", "addes_txt", "说明", "Add", "添加"));
             int id = Id("select id from mvc_ad where adtitle=N'春季广告9'");
@@ -83,6 +98,7 @@ namespace Obvavo.Tests
         [Fact]
         public void A_link_is_added_found_by_the_search_edited_and_deleted()
         {
+            Assert.StartsWith("uploadfile/", UploadJpg("admin/Linkadd.aspx"));
             Assert.Contains("友情链接保存成功", Submit("admin/Linkadd.aspx", "linkname_txt", "测试链接九甲", "linkurl_txt", "http://a9.example/", "linklogo_txt$map_txt", "uploadfile/a9.gif", "linktype_txt", "1", "Save", "保存"));
             Submit("admin/Linkadd.aspx", "linkname_txt", "测试链接九乙", "linkurl_txt", "http://b9.example/", "Save", "保存");
             int id = Id("select id from e_link where linkname=N'测试链接九甲'");

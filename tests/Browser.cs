@@ -41,7 +41,12 @@ namespace Obvavo.Tests
 
         public HttpResponseMessage Post(string path, IEnumerable<KeyValuePair<string, string>> fields)
         {
-            return client.PostAsync(baseUrl + path, new FormUrlEncodedContent(fields)).Result;
+            return Post(path, new FormUrlEncodedContent(fields));
+        }
+
+        public HttpResponseMessage Post(string path, HttpContent content)
+        {
+            return client.PostAsync(baseUrl + path, content).Result;
         }
 
         /// <summary>

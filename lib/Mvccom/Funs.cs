@@ -29,12 +29,12 @@ namespace Mvccom
         }
 
         /// <summary>
-        /// 上传 extname 类型 (jpg 为图片, 可用 | 分隔多个) 不超过 sizenum M (0 不限) 的文件; 不能上传时返回 "", error 为原因
+        /// 上传 extname 类型 (jpg 为图片, swf 为图片或 Flash, 可用 | 分隔多个) 不超过 sizenum M (0 不限) 的文件; 不能上传时返回 "", error 为原因
         /// </summary>
         public string Upallfile(HttpPostedFile file, Page page, string extname, int sizenum, ref string error)
         {
             string ext = Path.GetExtension(file.FileName).ToLower();
-            string allow = ("|" + extname.ToLower() + "|").Replace("|jpg|", "|jpg|jpeg|gif|png|");
+            string allow = ("|" + extname.ToLower() + "|").Replace("|jpg|", "|jpg|jpeg|gif|png|").Replace("|swf|", "|swf|jpg|jpeg|gif|png|");
             if (file.ContentLength == 0)
             {
                 error = "请选择要上传的文件!";
