@@ -167,6 +167,16 @@ namespace Obvavo.Tests
             Assert.Equal("新说明", Ajax("admin/jquery/Getmobandes.aspx", "bluetest"));
             Assert.Contains("模板删除成功", admin.Html("admin/Mobanadd.aspx?action=del&id=" + id));
             Assert.Equal("", Ajax("admin/jquery/Getmobandes.aspx", "bluetest"));
+
+            // 刊物类型为报纸时加的模板也可选; 目录名含 mobile 的是手机版模板
+            Settings("e_type_txt", "0");
+            Submit("admin/Mobanadd.aspx", null, "classname_txt", "手机测试", "classen_txt", "mobilered", "Add", "添加");
+            string page = admin.Html("admin/SiteSetting.aspx");
+            Settings();
+            int mobile = page.IndexOf("m_style_txt\" name=");
+            Assert.Contains("<option value=\"mobilered\">手机测试</option>", page.Substring(mobile));
+            Assert.DoesNotContain("mobilered", page.Substring(0, mobile));
+            Assert.Contains("<td>mobilered</td><td>手机版</td>", admin.Html("admin/Mobanmanage.aspx"));
         }
 
         [Fact]

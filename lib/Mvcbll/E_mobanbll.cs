@@ -5,7 +5,7 @@ using FeiShareLibrary;
 namespace Mvcbll
 {
     /// <summary>
-    /// 模板 (e_moban): typeid 1 电脑版, 2 手机版; classen 为 Skins 下的目录名
+    /// 模板 (e_moban): typeid 为刊物类型 (E_type); classen 为 Skins 下的目录名, 含 mobile 的为手机版
     /// </summary>
     public static class E_mobanbll
     {

@@ -5,7 +5,7 @@ using FeiShareLibrary;
 namespace Obvavo.admin.controls
 {
     /// <summary>
-    /// 下拉选择一项: 表 TableValue 中 typeid 为 Type 的行, 值为 classen, 显示 classname
+    /// 下拉选择一项: 表 TableValue 中 typeid 为刊物类型 (E_type) 的行, Type 1 为 classen 不含 mobile 的, 2 为含 mobile 的 (手机版模板); 值为 classen, 显示 classname
     /// </summary>
     public class Oneselect : UserControl
     {
@@ -25,7 +25,7 @@ namespace Obvavo.admin.controls
 
         protected DataRowCollection Rows()
         {
-            return DB.ExecuteReader("select classname,classen from " + TableValue + " where typeid=" + Type + " order by sortid,id").Rows;
+            return DB.ExecuteReader("select classname,classen from " + TableValue + " where typeid=" + Mvcbll.E_settingbll.Sitesetting.E_type + " and classen " + (Type == 2 ? "" : "not ") + "like '%mobile%' order by sortid,id").Rows;
         }
     }
 }
