@@ -173,9 +173,18 @@ namespace Obvavo.Tests
             string folder = admin.Html("admin/FileBrowse.aspx?n=downpdf_txt2&fpath=" + dir);
             Assert.Contains("FileBrowse.aspx?fpath=" + dir + "/sub&amp;n=downpdf_txt2", folder);
             Assert.Contains("FileBrowse.aspx?fsel=" + dir + "/page1.pdf&amp;n=downpdf_txt2", folder);
+            foreach (Match icon in Regex.Matches(folder, "<img src=\"(images/[^\"]*)\""))
+            {
+                Assert.True(File.Exists(Path.Combine(site.WebRoot, "admin", icon.Groups[1].Value)), icon.Value);
+            }
             Assert.Contains("fsel=" + dir + "/page1.pdf", admin.Html("admin/FileBrowse.aspx?r=1&fpath=" + dir + "/sub"));
             Assert.Contains("window.opener.document.getElementById(\"downpdf_txt2\").value=\"" + dir.Substring(1) + "/page1.pdf\";window.close();",
                 admin.Html("admin/FileBrowse.aspx?n=downpdf_txt2&fsel=" + dir + "/page1.pdf"));
+
+            // 版面的 PDF 地址框由选择链接打开文件浏览
+            string opener = admin.Html("admin/Editionadd.aspx");
+            Assert.Contains("id=\"pagepdf_txt2\"", opener);
+            Assert.Contains("window.open('FileBrowse.aspx?n=pagepdf_txt2'", opener);
 
             Assert.Contains("DirBrowse.aspx?fsel=" + dir + "/sub&amp;n=webdir_txt", admin.Html("admin/DirBrowse.aspx?fpath=" + dir));
             Assert.Contains("getElementById(\"webdir_txt\").value=\"" + dir.Substring(1) + "/sub\"", admin.Html("admin/DirBrowse.aspx?fsel=" + dir + "/sub"));

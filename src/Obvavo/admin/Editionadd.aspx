@@ -16,7 +16,7 @@
             <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="pagetitle_txt" ErrorMessage="请输入版面标题" Display="None" /></td></tr>
         <tr><td>版面 PDF</td><td><label><input type="radio" name="forpdf" value="0" checked="checked" />上传</label> <uc:Uponenopostpic ID="Uponenopostpic1" runat="server" />
             <input type="button" value="从 PDF 生成版面图" onclick="makephoto()" />
-            <label><input type="radio" name="forpdf" value="1" />PDF 地址</label> <input type="text" name="pagepdf_txt2" />
+            <label><input type="radio" name="forpdf" value="1" />PDF 地址</label> <input type="text" name="pagepdf_txt2" id="pagepdf_txt2" /> <a href="javascript:void(0);" onclick="window.open('FileBrowse.aspx?n=pagepdf_txt2','filebrowse','width=760,height=500,scrollbars=yes');">选择</a>
             <label><input type="radio" name="forpdf" value="2" />外部网址</label> <input type="text" name="pdfurl_txt" /></td></tr>
         <tr><td>版面图 (宽 <%= pwidth %>, 高 <%= pheight %>)</td><td><uc:Upmappic ID="Upmappic1" runat="server" /></td></tr>
         <tr><td>缩略图 (宽 <%= mwidth %>)</td><td><uc:Upzoompic ID="Upzoompic1" runat="server" /></td></tr>

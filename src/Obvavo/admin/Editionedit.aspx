@@ -15,7 +15,7 @@
         <tr><td>版面标题</td><td><asp:TextBox ID="pagetitle_txt" runat="server" Width="300" /> <asp:CheckBox ID="ismany_txt" runat="server" Text="跨版" /></td></tr>
         <tr><td>版面 PDF</td><td><label><input type="radio" name="forpdf" value="0"<%= isurl ? "" : " checked=\"checked\"" %> />上传</label> <uc:Uponenopostpic ID="Uponenopostpic1" runat="server" />
             <input type="button" value="从 PDF 生成版面图" onclick="makephoto()" />
-            <label><input type="radio" name="forpdf" value="1" />PDF 地址</label> <input type="text" name="pagepdf_txt2" />
+            <label><input type="radio" name="forpdf" value="1" />PDF 地址</label> <input type="text" name="pagepdf_txt2" id="pagepdf_txt2" /> <a href="javascript:void(0);" onclick="window.open('FileBrowse.aspx?n=pagepdf_txt2','filebrowse','width=760,height=500,scrollbars=yes');">选择</a>
             <label><input type="radio" name="forpdf" value="2"<%= isurl ? " checked=\"checked\"" : "" %> />外部网址</label> <input type="text" name="pdfurl_txt" value="<%= pdfurl %>" /></td></tr>
         <tr><td>版面图 (宽 <%= pwidth %>, 高 <%= pheight %>)</td><td><uc:Upmappic ID="Upmappic1" runat="server" /></td></tr>
         <tr><td>缩略图 (宽 <%= mwidth %>)</td><td><uc:Upzoompic ID="Upzoompic1" runat="server" /></td></tr>
