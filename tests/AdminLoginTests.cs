@@ -19,16 +19,21 @@ namespace Obvavo.Tests
             this.site = site;
         }
 
-        private static HttpResponseMessage Login(Browser browser, string user, string password, string code)
+        private static HttpResponseMessage Login(Browser browser, string user, string password, string code, bool remember = false)
         {
             string html = browser.Html("admin/login/Default.aspx");
-            return browser.Postback("admin/login/Default.aspx", html, new Dictionary<string, string>
+            var form = new Dictionary<string, string>
             {
                 ["Login1$UserName"] = user,
                 ["Login1$Password"] = password,
                 ["verifyCode"] = code,
                 ["Login1$LoginButton"] = "登 录"
-            });
+            };
+            if (remember)
+            {
+                form["Login1$RememberMe"] = "on";
+            }
+            return browser.Postback("admin/login/Default.aspx", html, form);
         }
 
         [Fact]
@@ -61,7 +66,7 @@ namespace Obvavo.Tests
             for (int i = 0; i < 3 && (answer == null || answer.StatusCode != HttpStatusCode.Found); i++)
             {
                 string code = browser.Captcha();
-                answer = Login(browser, "admin", Fun.Md5("admin888"), code);
+                answer = Login(browser, "admin", Fun.Md5("admin888"), code, true);
             }
             Assert.Equal(HttpStatusCode.Found, answer.StatusCode);
             Assert.EndsWith("/admin/Default.aspx", answer.Headers.Location.OriginalString);
@@ -69,6 +74,10 @@ namespace Obvavo.Tests
             Assert.Contains("管理员 (超级管理员)", home);
             Assert.Contains("Termmanage.aspx", home);
             Assert.Equal(logins + 1, DB.ExecuteScalar("select count(*) from mvc_log where username='admin'"));
+            // 记住我: 下次登录时用户名已填好, 记住我仍勾选
+            string again = browser.Html("admin/login/Default.aspx");
+            Assert.Contains("value=\"admin\" name=\"Login1$UserName\"", again);
+            Assert.Contains("name=\"Login1$RememberMe\" checked=\"checked\"", again);
         }
 
         [Fact]

@@ -24,6 +24,11 @@ namespace Obvavo.admin.login
             if (isremember == "1")
             {
                 Login1.RememberMeSet = true;
+                if (!IsPostBack) // Mono 的 Login 不把 RememberMeSet 和 UserName 填进模板
+                {
+                    ((CheckBox)Login1.FindControl("RememberMe")).Checked = true;
+                    ((TextBox)Login1.FindControl("UserName")).Text = username;
+                }
                 Login1.UserName = username;
             }
 
