@@ -102,10 +102,14 @@ namespace Obvavo.Tests
         [Fact]
         public void Articles_are_deleted_several_at_once_and_one_by_one()
         {
-            int a = News("文章测试删一"), b = News("文章测试删二"), c = News("文章测试删三");
+            int before = News("文章测试前篇"), a = News("文章测试删一"), b = News("文章测试删二"), c = News("文章测试删三");
+            DB.ExecuteNonQuery("update mvc_info set prelink='no',nextlink='" + Linknews.detail(c, Day, 1, 0) + "',nexttitle=N'文章测试删三' where title=N'文章测试前篇'");
             Assert.Equal("ok", Browser.Text(admin.Post("admin/jquery/NewsDel.aspx", new Dictionary<string, string> { { "ids", a + "," + b } })));
             Assert.Contains("版面内容删除成功！", admin.Html("admin/Newsedit.aspx?action=del&id=" + c));
             Assert.Equal("0 0 0", Cell("select count(*) from e_news where id in (" + a + "," + b + "," + c + ")") + " " + Cell("select count(*) from e_newsban where newsid in (" + a + "," + b + "," + c + ")") + " " + Cell("select count(*) from mvc_info where title like N'文章测试删%'"));
+            string neighbour = admin.Html(Linknews.detail(before, Day, 1, 0).TrimStart('/'));
+            Assert.Contains("<p>文章测试前篇</p>", neighbour);
+            Assert.DoesNotContain("文章测试删三", neighbour);
         }
 
         [Fact]
@@ -148,7 +152,7 @@ namespace Obvavo.Tests
             {
                 Thread.Sleep(100);
             }
-            Assert.True(new FileInfo(Path.Combine(site.WebRoot, "uploadfile/wav/article_" + news + ".wav")).Length > 1000);
+            Assert.True(new FileInfo(Path.Combine(site.WebRoot, "img/wav/article_" + news + ".wav")).Length > 1000);
         }
 
         [Fact]

@@ -81,10 +81,12 @@ namespace Obvavo.Tests
             Assert.Contains("读者测试地方新闻", page);
             Assert.Contains("<a href=\"/content/2098-06/15/node_" + ed1 + "_R1.html\">上一面</a>", page);
 
+            DB.ExecuteNonQuery("update mvc_info set tvurl='uploadfile/reader.flv' where id=" + DB.ExecuteScalar("select infoid from e_news where id=" + n2));
             string article = Html(Linknews.detail(n2, Day, 1, 0));
             Assert.Contains("<h1>读者测试二条</h1>", article);
             Assert.Contains("<p>读者测试二条的内容</p>", article);
             Assert.Contains("<img src=\"/uploadfile/reader1.jpg\"", article);
+            Assert.Contains("<video src=\"/uploadfile/reader.flv\"", article);
             Assert.Contains("上一篇: 读者测试头条", article);
             Assert.Contains("<a href=\"/content/2098-06/15/node_" + ed2 + "_R2.html\">下一面</a>", article);
             Assert.Contains("/jquery/Updatehits?infoid=", article);
@@ -155,7 +157,10 @@ namespace Obvavo.Tests
 
             var browser = new Browser(site);
             string form = Html("about/contribute", browser);
-            Assert.Contains("editors/uploadinc/Upmvc.aspx?idname=docup", form);
+            string frame = Html(WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Match(form, "<iframe src=\"([^\"]*)\"").Groups[1].Value), browser);
+            Assert.Contains("<form action=\"/editors/uploadinc/Upmvc.aspx?idname=docup&extname=doc\" method=\"post\" enctype=\"multipart/form-data\" target=\"up_docup\">", frame);
+            Assert.Contains("<input type=\"file\" name=\"docup\" />", frame);
+            Assert.Contains("<iframe name=\"up_docup\"", form);
             Assert.Contains("function parentcfmdocup(file, type)", form);
             Assert.Equal("请输入正确的验证码! ", Browser.Text(browser.Post("about/tougaosave", Form("title", "读者测试稿件", "checkcode", "0000"))));
             browser.Get("jquery/checkcode");
@@ -189,7 +194,9 @@ namespace Obvavo.Tests
             DB.ExecuteNonQuery("update e_ping set isshen=1 where newsid=" + n3);
             Assert.Contains("<p>读者测试评论</p>", Html(list));
             Assert.Contains("平均评分 4.00 (1 人)", Html(list));
-            Assert.Contains("<b>读者甲</b>", Html("comment?qi=" + qi + "&ns=" + n3));
+            string page = Html("comment?qi=" + qi + "&ns=" + n3);
+            Assert.Contains("<b>读者甲</b>", page);
+            Assert.Contains("<span>" + Data.Bkname + " &nbsp;", page);
 
             Assert.Contains("回复发表成功!", Browser.Text(browser.Post("comment/addreplysave", Form("author1", "读者乙", "content1", "读者测试回复", "qiid", qi.ToString(), "newsid", n3.ToString(), "pingid", "1"))));
             Assert.Contains("读者测试回复", Html(list));

@@ -42,7 +42,7 @@ namespace Mvcbll
             m.Hits = Fun.Toint(dr["hits"]);
             m.Goods = Fun.Toint(dr["goods"]);
             m.Edittime = Fun.Totime(dr["edittime"]);
-            m.Tvurl = dr["tvurl"].ToString();
+            m.Tvurl = dr["tvurl"].ToString().Length > 3 ? Fun.Webdirectory + dr["tvurl"] : dr["tvurl"].ToString();
             m.Isrefer = E_settingbll.Int(dr["isrefer"]) == 1;
             m.Referurl = dr["referurl"].ToString();
             m.Prelink = dr["prelink"].ToString();
@@ -229,6 +229,8 @@ namespace Mvcbll
         /// </summary>
         private static void Newsban(int id, string editionids)
         {
+            // 同版面文章存的上一篇/下一篇清空, 显示时重新计算
+            DB.ExecuteNonQuery("update mvc_info set prelink='',nextlink='',pretitle='',nexttitle='' where id in (select a.infoid from e_news as a inner join e_newsban as b on a.id=b.newsid where b.editionid in (select editionid from e_newsban where newsid=" + id + "))");
             DB.ExecuteNonQuery("delete from e_newsban where newsid=" + id);
             foreach (string editionid in editionids.Split(','))
             {
@@ -261,6 +263,8 @@ namespace Mvcbll
         public static void Delnews(int id)
         {
             DB.ExecuteNonQuery("delete from mvc_info where id in (select infoid from e_news where id=" + id + ")");
+            // 同版面文章存的上一篇/下一篇清空, 显示时重新计算
+            DB.ExecuteNonQuery("update mvc_info set prelink='',nextlink='',pretitle='',nexttitle='' where id in (select a.infoid from e_news as a inner join e_newsban as b on a.id=b.newsid where b.editionid in (select editionid from e_newsban where newsid=" + id + "))");
             DB.ExecuteNonQuery("delete from e_newsban where newsid=" + id);
             DB.ExecuteNonQuery("delete from e_news where id=" + id);
         }

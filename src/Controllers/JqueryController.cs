@@ -416,7 +416,7 @@ namespace Obvavo.Controllers
             }
             dr.Close();
             dr.Dispose();
-            string wulipath = Server.MapPath(Fun.Webdirectory + Fun.Savedata + "/wav/");
+            string wulipath = Server.MapPath(Fun.Webdirectory + "img/wav/");
             string wuliwav;
             wuliwav = wulipath + outputfile;
             if (!System.IO.File.Exists(wuliwav))
