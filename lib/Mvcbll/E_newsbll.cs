@@ -229,8 +229,6 @@ namespace Mvcbll
         /// </summary>
         private static void Newsban(int id, string editionids)
         {
-            // 同版面文章存的上一篇/下一篇清空, 显示时重新计算
-            DB.ExecuteNonQuery("update mvc_info set prelink='',nextlink='',pretitle='',nexttitle='' where id in (select a.infoid from e_news as a inner join e_newsban as b on a.id=b.newsid where b.editionid in (select editionid from e_newsban where newsid=" + id + "))");
             DB.ExecuteNonQuery("delete from e_newsban where newsid=" + id);
             foreach (string editionid in editionids.Split(','))
             {
