@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using FeiShareLibrary;
 using Mvcbll;
 using Xunit;
@@ -157,7 +158,7 @@ namespace Obvavo.Tests
 
             var browser = new Browser(site);
             string form = Html("about/contribute", browser);
-            string frame = Html(WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Match(form, "<iframe src=\"([^\"]*)\"").Groups[1].Value), browser);
+            string frame = Html(WebUtility.HtmlDecode(Regex.Match(form, "<iframe src=\"([^\"]*)\"").Groups[1].Value), browser);
             Assert.Contains("<form action=\"/editors/uploadinc/Upmvc.aspx?idname=docup&extname=doc\" method=\"post\" enctype=\"multipart/form-data\" target=\"up_docup\">", frame);
             Assert.Contains("<input type=\"file\" name=\"docup\" />", frame);
             Assert.Contains("<iframe name=\"up_docup\"", form);

@@ -42,7 +42,8 @@ namespace Mvcbll
             m.Hits = Fun.Toint(dr["hits"]);
             m.Goods = Fun.Toint(dr["goods"]);
             m.Edittime = Fun.Totime(dr["edittime"]);
-            m.Tvurl = dr["tvurl"].ToString().Length > 3 ? Fun.Webdirectory + dr["tvurl"] : dr["tvurl"].ToString();
+            string tvurl = dr["tvurl"].ToString();
+            m.Tvurl = tvurl.Length > 3 ? Fun.Webdirectory + tvurl : tvurl;
             m.Isrefer = E_settingbll.Int(dr["isrefer"]) == 1;
             m.Referurl = dr["referurl"].ToString();
             m.Prelink = dr["prelink"].ToString();

@@ -34,7 +34,7 @@ namespace Mvccom
         public string Upallfile(HttpPostedFile file, Page page, string extname, int sizenum, ref string error)
         {
             string ext = Path.GetExtension(file.FileName).ToLower();
-            string allow = ("|" + extname.ToLower() + "|").Replace("|jpg|", "|jpg|jpeg|gif|png|").Replace("|swf|", "|swf|jpg|jpeg|gif|png|");
+            string allow = ("|" + extname.ToLower() + "|").Replace("|swf|", "|swf|jpg|").Replace("|jpg|", "|jpg|jpeg|gif|png|");
             if (file.ContentLength == 0)
             {
                 error = "请选择要上传的文件!";
