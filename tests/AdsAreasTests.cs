@@ -98,10 +98,24 @@ namespace Obvavo.Tests
         [Fact]
         public void A_link_is_added_found_by_the_search_edited_and_deleted()
         {
-            Assert.StartsWith("uploadfile/", UploadJpg("admin/Linkadd.aspx"));
-            Assert.Contains("友情链接保存成功", Submit("admin/Linkadd.aspx", "linkname_txt", "测试链接九甲", "linkurl_txt", "http://a9.example/", "linklogo_txt$map_txt", "uploadfile/a9.gif", "linktype_txt", "1", "Save", "保存"));
+            string logo = UploadJpg("admin/Linkadd.aspx");
+            Assert.StartsWith("uploadfile/", logo);
+            Assert.Contains("友情链接保存成功", Submit("admin/Linkadd.aspx", "linkname_txt", "测试链接九甲", "linkurl_txt", "http://a9.example/", "linklogo_txt$map_txt", logo, "linktype_txt", "1", "Save", "保存"));
             Submit("admin/Linkadd.aspx", "linkname_txt", "测试链接九乙", "linkurl_txt", "http://b9.example/", "Save", "保存");
             int id = Id("select id from e_link where linkname=N'测试链接九甲'");
+            // 首页的友情链接: 图片链接显示标志, 文字链接显示名称 (首页要有一期和它的一个版面)
+            int qi = Rows.Insert("insert into e_eachqi (totalqi,nowyear,nowmonth,nowday,issuedate,isshow) values (9901,2001,1,1,'2001-01-01',1)");
+            Rows.Insert("insert into e_eachedition (qiid,numberid,pagetitle) values (" + qi + ",1,N'链接测试版')");
+            try
+            {
+                string home = admin.Html("");
+                Assert.Contains("linkid=" + id + "')\"><img src=\"" + Fun.Webdirectory + logo + "\" alt=\"测试链接九甲\" /></a>", home);
+                Assert.Contains("\">测试链接九乙</a>", home);
+            }
+            finally
+            {
+                DB.ExecuteNonQuery("delete from e_eachedition where qiid=" + qi + ";delete from e_eachqi where id=" + qi);
+            }
             string found = Submit("admin/Linksmanage.aspx", "key", "链接九甲", "Search1", "搜索");
             Assert.Contains("<a href=\"http://a9.example/\" target=\"_blank\">测试链接九甲</a>", found);
             Assert.DoesNotContain("测试链接九乙", found);

@@ -66,7 +66,7 @@ namespace Mvcbll
             List<E_link> list = new List<E_link>();
             foreach (DataRow dr in DB.ExecuteReader(sql).Rows)
             {
-                list.Add(new E_link { Id = Fun.Toint(dr["id"]), Linkname = dr["linkname"].ToString(), Linkurl = dr["linkurl"].ToString() });
+                list.Add(new E_link { Id = Fun.Toint(dr["id"]), Linkname = dr["linkname"].ToString(), Linkurl = dr["linkurl"].ToString(), Linklogo = dr["linklogo"].ToString(), Linktype = Fun.Toint(dr["linktype"]) });
             }
             return list;
         }

@@ -8,5 +8,7 @@ namespace Mvcmode
         public int Id { get; set; }
         public string Linkname { get; set; }
         public string Linkurl { get; set; }
+        public string Linklogo { get; set; }
+        public int Linktype { get; set; }
     }
 }
