@@ -39,13 +39,12 @@ namespace Obvavo.Tests
         }
 
         /// <summary>
-        /// 注册 (验证码取自 jquery/checkcode 写的 cookie); 注册后已登录
+        /// 注册 (验证码读自 jquery/checkcode 的图片); 注册后已登录
         /// </summary>
         private string Register(Browser b, string name, string email = null, string code = null)
         {
-            b.Get("jquery/checkcode");
             return Post(b, "account/regsave", "username", name, "password", "pass1234", "email", email ?? name + "@example.com", "usernick", name + "昵称",
-                "realname", "", "sex", "2", "industry", "3", "checkcode", code ?? Cookie(b, "CheckCode"));
+                "realname", "", "sex", "2", "industry", "3", "checkcode", code ?? b.ReaderCaptcha());
         }
 
         private Browser Member(string name)
@@ -102,6 +101,9 @@ namespace Obvavo.Tests
             Assert.Contains("Email格式不对", Register(other, "t14_new", "t14_new"));
             Assert.Contains("用户名格式不对", Register(other, "t14"));
             Assert.StartsWith("请输入正确的验证码!", Register(other, "t14_new", null, "0000"));
+            string used = other.ReaderCaptcha();
+            Assert.Contains("Email格式不对", Register(other, "t14_new", "t14_new", used));
+            Assert.StartsWith("请输入正确的验证码!", Register(other, "t14_new", null, used));
             Assert.Equal(0, Userid("t14_new"));
         }
 
@@ -148,6 +150,8 @@ namespace Obvavo.Tests
             Assert.Contains("value=\"1990-05-06\"", b.Html("account/editinfo"));
 
             Assert.Equal("oldpass", Post(b, "account/editpasssave", "oldpass", "wrong", "pass1", "new5678", "pass2", "new5678"));
+            Assert.Equal("empty", Post(b, "account/editpasssave", "oldpass", "pass1234", "pass1", "", "pass2", ""));
+            Assert.Equal("empty", Post(b, "account/editpasssave", "oldpass", "pass1234", "pass1", "new5678", "pass2", "new5679"));
             Assert.Equal("success", Post(b, "account/editpasssave", "oldpass", "pass1234", "pass1", "new5678", "pass2", "new5678"));
             Assert.Equal("success", Post(new Browser(site), "account/signin", "username", "t14_edit", "userpass", "new5678"));
 

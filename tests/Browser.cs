@@ -82,12 +82,12 @@ namespace Obvavo.Tests
         }
 
         /// <summary>
-        /// 读出验证码图片上的字, 像人看图一样: 按网站画图的方法画出候选的字 (CheckCode 只出偶数数字和奇数位的字母),
-        /// 逐字保留与图上红色笔画最吻合的几种, 最后取整体最吻合的
+        /// 读出验证码图片上的字, 像人看图一样: 按网站画图的方法画出候选的字 (管理员的 CheckCode 只出偶数数字和奇数位的字母,
+        /// 前台的 jquery/checkcode 画在高一点的地方, 出所有数字和字母), 逐字保留与图上红色笔画最吻合的几种, 最后取整体最吻合的
         /// </summary>
-        public string Captcha()
+        public string Captcha(string path = "admin/login/CheckCode.aspx", string chars = "02468BDFHJLNPRTVXZ", int top = 2)
         {
-            using (var image = new Bitmap(new MemoryStream(Get("admin/login/CheckCode.aspx").Content.ReadAsByteArrayAsync().Result)))
+            using (var image = new Bitmap(new MemoryStream(Get(path).Content.ReadAsByteArrayAsync().Result)))
             using (var font = new Font("Arial", 12, FontStyle.Bold))
             {
                 Func<Color, bool> ink = c => c.R > 100 && c.G < 80 && c.B < 80;
@@ -97,7 +97,7 @@ namespace Obvavo.Tests
                     using (var g = Graphics.FromImage(probe))
                     {
                         g.Clear(Color.White);
-                        g.DrawString(code, font, Brushes.Red, 2, 2);
+                        g.DrawString(code, font, Brushes.Red, 2, top);
                         int same = 0;
                         for (int x = 0; x < image.Width; x++)
                         {
@@ -112,10 +112,15 @@ namespace Obvavo.Tests
                 IEnumerable<string> best = new[] { "" };
                 for (int n = 0; n < 4; n++)
                 {
-                    best = best.SelectMany(p => "02468BDFHJLNPRTVXZ".Select(c => p + c)).OrderByDescending(score).Take(4).ToList();
+                    best = best.SelectMany(p => chars.Select(c => p + c)).OrderByDescending(score).Take(4).ToList();
                 }
                 return best.First();
             }
+        }
+
+        public string ReaderCaptcha()
+        {
+            return Captcha("jquery/checkcode", "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ", 1);
         }
     }
 }

@@ -70,6 +70,18 @@ namespace Obvavo.Tests
                 Assert.Contains("function loadAsyncScript(url, callback)", html);
                 Assert.Contains("<span id=\"powerby\">", html);
             }
+            DB.ExecuteNonQuery("update e_eachedition set pagepdf='https://cdn.example/reader1.pdf' where id=" + ed1);
+            try
+            {
+                foreach (string url in new[] { "", Linkeachqi.eachqi(Day), "magazine/2098-06/15/node_" + ed1 + "_R1.html" })
+                {
+                    Assert.Contains("<a href=\"https://cdn.example/reader1.pdf\"", Html(url));
+                }
+            }
+            finally
+            {
+                DB.ExecuteNonQuery("update e_eachedition set pagepdf='uploadfile/reader1.pdf' where id=" + ed1);
+            }
         }
 
         [Fact]
@@ -96,6 +108,7 @@ namespace Obvavo.Tests
             Assert.Equal(1, DB.ExecuteScalar("select hits from mvc_info where id=" + info));
 
             Assert.Contains("第R2面 测试地方", Html(Linkeachqi.eachqi(Day) + "menu.html"));
+            Assert.Equal(HttpStatusCode.NotFound, new Browser(site).Get("content/2098-06/16/menu.html").StatusCode);
             Assert.Contains("读者测试二条</a> (1)", Html("content/topnews/" + Day));
             Assert.Contains("读者测试地方新闻", Html(Linkclass.list("readertest", cls)));
             Assert.Contains("<img src=\"/a.jpg\"", Html("content/printimg?src=/a.jpg"));
@@ -164,10 +177,10 @@ namespace Obvavo.Tests
             Assert.Contains("<iframe name=\"up_docup\"", form);
             Assert.Contains("function parentcfmdocup(file, type)", form);
             Assert.Equal("请输入正确的验证码! ", Browser.Text(browser.Post("about/tougaosave", Form("title", "读者测试稿件", "checkcode", "0000"))));
-            browser.Get("jquery/checkcode");
-            string code = browser.Cookies.GetCookies(new Uri(site.BaseUrl))["CheckCode"].Value;
-            var fields = Form("title", WebUtility.UrlEncode("读者测试稿件"), "detail", WebUtility.UrlEncode("第一行chr(13)第二行"), "doc", "uploadfile/a.doc", "email", "r@example.com", "checkcode", code);
+            var fields = Form("title", WebUtility.UrlEncode("读者测试稿件"), "detail", WebUtility.UrlEncode("第一行chr(13)第二行"), "doc", "uploadfile/a.doc", "email", "r@example.com", "checkcode", browser.ReaderCaptcha());
             Assert.Equal("success", Browser.Text(browser.Post("about/tougaosave", fields)));
+            Assert.Equal("请输入正确的验证码! ", Browser.Text(browser.Post("about/tougaosave", fields)));
+            fields["checkcode"] = browser.ReaderCaptcha();
             Assert.Equal("have save", Browser.Text(browser.Post("about/tougaosave", fields)));
             Assert.Equal(new object[] { "第一行\r\n第二行", "uploadfile/a.doc" }, DB.ExecuteReader("select content,fordoc from e_article where title=N'读者测试稿件'").Rows[0].ItemArray);
         }

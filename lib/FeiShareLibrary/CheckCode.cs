@@ -6,7 +6,7 @@ using System.Web;
 namespace FeiShareLibrary
 {
     /// <summary>
-    /// 前台验证码: 4 位数字和字母, 记在 Session["CheckCode"] 和 cookie CheckCode 中, 画成图片输出
+    /// 前台验证码: 4 位数字和字母, 记在 Session["CheckCode"] 中, 画成图片输出
     /// </summary>
     public class CheckCode
     {
@@ -20,7 +20,6 @@ namespace FeiShareLibrary
                 code += n < 10 ? (char)('0' + n) : (char)('A' + n - 10);
             }
             HttpContext.Current.Session["CheckCode"] = code;
-            HttpContext.Current.Response.Cookies.Set(new HttpCookie("CheckCode", code) { Path = "/" });
             return code;
         }
 

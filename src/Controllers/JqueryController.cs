@@ -461,7 +461,7 @@ namespace Obvavo.Controllers
                 outstr = "no right: 1";
                 if (Data.ProductType > 3)
                 {
-                    string swfarcile = "article_" + id + ".wav";
+                    string swfarcile = "article_" + HttpUtility.UrlEncode(id) + ".wav";
                     swfarcile = Fun.GetWeburl + "img/wav/" + swfarcile;
 
                     outstr = @"<span class=""showplayer"" id=""showplayer1"">
@@ -492,7 +492,7 @@ namespace Obvavo.Controllers
                 outstr = "no right: 1";
                 if (Data.ProductType > 2)
                 {
-                    string swfarcile = "article_" + id + ".wav";
+                    string swfarcile = "article_" + HttpUtility.UrlEncode(id) + ".wav";
                     swfarcile = Fun.GetWeburl + "img/wav/" + swfarcile;
                     outstr = @"<span class=""showplayer"" id=""showplayer1"">
                         <object id=""speakaudio"" name=""speakaudio"" classid=""clsid:166B1BCA-3F9C-11CF-8075-444553540000"" codebase=""http://download.macromedia.com/pub/shockwave/cabs/director/sw.cab#version=10,1,1,0""  title=""tts wav"">
@@ -525,7 +525,7 @@ namespace Obvavo.Controllers
                 outstr = "no right: 1";
                 if (Data.ProductType > 2)
                 {
-                    string swfarcile = "article_" + id + ".wav";
+                    string swfarcile = "article_" + HttpUtility.UrlEncode(id) + ".wav";
                     swfarcile = Fun.GetWeburl + "img/wav/" + swfarcile;
                     outstr = @"<span class=""showplayer"" id=""showplayer1"">
                     <object classid=""clsid:D27CDB6E-AE6D-11cf-96B8-444553540000"" id=""audio"" codebase=""http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab"">
@@ -551,7 +551,7 @@ namespace Obvavo.Controllers
             Response.AddHeader("Access-Control-Allow-Origin", "*");
             Response.Cache.SetOmitVaryStar(true);
             string outstr = "html5 error";
-            string swfarcile = "article_" + id + ".wav";
+            string swfarcile = "article_" + HttpUtility.UrlEncode(id) + ".wav";
             swfarcile = Fun.GetWeburl + "img/wav/" + swfarcile;
             if (Data.ProductType > 2)
             {

@@ -146,7 +146,7 @@ namespace Obvavo.Controllers
         }
         //投稿指南
         [LoginFilter(Order = 1)]
-        [OutputCache(Duration = 1500, VaryByParam = "none", VaryByCustom = "skincache")]
+        [OutputCache(Duration = 1500, VaryByParam = "none", VaryByCustom = "skincache", Location = System.Web.UI.OutputCacheLocation.None)]
         public ActionResult Contribute()
         {
             Response.Cache.SetOmitVaryStar(true);
@@ -303,9 +303,9 @@ namespace Obvavo.Controllers
             {
                 chkurl = false;
             }
-            if (Request.Cookies["CheckCode"] != null && Request.Form["checkcode"] != null)
+            if (Session["CheckCode"] != null && Request.Form["checkcode"] != null)
             {
-                if (string.Compare(Request.Cookies["CheckCode"].Value, Request.Form["checkcode"].ToString(), true) != 0)//不区分大小写判断
+                if (string.Compare(Session["CheckCode"].ToString(), Request.Form["checkcode"].ToString(), true) != 0)//不区分大小写判断
                 {
                     chkurl = false;
                 }
@@ -314,6 +314,7 @@ namespace Obvavo.Controllers
             {
                 chkurl = false;
             }
+            Session["CheckCode"] = null;
             if (!chkurl)
             {
                 Response.Write("请输入正确的验证码! ");

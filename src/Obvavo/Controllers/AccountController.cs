@@ -210,13 +210,14 @@ namespace Obvavo.Controllers
             {
                 flag = false;
             }
-            if (Request.Cookies["CheckCode"] != null && Request.Form["checkcode"] != null)
+            if (Session["CheckCode"] != null && Request.Form["checkcode"] != null)
             {
-                if (String.Compare(Request.Cookies["CheckCode"].Value, Request.Form["checkcode"].ToString(), true) != 0)
+                if (String.Compare(Session["CheckCode"].ToString(), Request.Form["checkcode"].ToString(), true) != 0)
                     flag = false;
             }
             else
                 flag = false;
+            Session["CheckCode"] = null;
 
             if (!flag)
             {
@@ -689,7 +690,7 @@ namespace Obvavo.Controllers
                 Response.Write("oldpass");
                 return;
             }
-            if (userpass.Length > 1)
+            if (pass1.Length > 0 && pass1 == pass2)
             {
                 Mvc_userbll mvc_user = new Mvc_userbll();
                 mvc_user.UpdatePass(userid, userpass);

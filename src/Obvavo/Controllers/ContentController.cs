@@ -82,7 +82,7 @@ namespace Obvavo.Controllers
             pageinfo.Pagemap = E_eacheditionbll.Pagemap(pageinfo, pageinfo.Id, ref pagepic);
             pageinfo.Pagepic = pagepic;
 
-            if (pageinfo.Pagepdf.ToLower().Contains("http://") == false)
+            if (pageinfo.Pagepdf.ToLower().Contains("http://") == false && pageinfo.Pagepdf.ToLower().Contains("https://") == false)
             {
                 if (Fun.IsMobileWeb=="1")
                 {
@@ -288,7 +288,7 @@ namespace Obvavo.Controllers
             pageinfo.Pagemap = E_eacheditionbll.Pagemap(pageinfo, pageinfo.Id, ref pagepic);
             pageinfo.Pagepic = pagepic;
 
-            if (pageinfo.Pagepdf.ToLower().Contains("http://") == false)
+            if (pageinfo.Pagepdf.ToLower().Contains("http://") == false && pageinfo.Pagepdf.ToLower().Contains("https://") == false)
             {              
                 if (Fun.IsMobileWeb=="1")
                 {
@@ -569,7 +569,7 @@ namespace Obvavo.Controllers
             pageinfo.Pagemap = E_eacheditionbll.Pagemap(pageinfo, editionid_sigle, ref pagepic);
             pageinfo.Pagepic = pagepic;
 
-            if (pageinfo.Pagepdf.ToLower().Contains("http://") == false)
+            if (pageinfo.Pagepdf.ToLower().Contains("http://") == false && pageinfo.Pagepdf.ToLower().Contains("https://") == false)
             {
                 if (Fun.IsMobileWeb=="1")
                 {
@@ -861,6 +861,13 @@ namespace Obvavo.Controllers
             E_eachqi qi = new E_eachqi();
             E_eachedition pageinfo = new E_eachedition();
             Mvcbll.E_eacheditionbll.qi_edition(yyyy, mm, dd,ref qi, ref pageinfo);
+			if (qi==null)
+			{
+				this.Response.StatusCode = 404;
+				this.Response.Clear();
+				this.Response.Write("找不到所在刊期!或者刊期未设为前台显示。");
+				return new EmptyResult();
+			}
 
             int totalqi = qi.Totalqi;
             issuedate = qi.Issuedate.ToString();
@@ -890,7 +897,7 @@ namespace Obvavo.Controllers
             pageinfo.Pagemap = E_eacheditionbll.Pagemap(pageinfo, pageinfo.Id, ref pagepic);
             pageinfo.Pagepic = pagepic;
 
-            if (pageinfo.Pagepdf.ToLower().Contains("http://") == false)
+            if (pageinfo.Pagepdf.ToLower().Contains("http://") == false && pageinfo.Pagepdf.ToLower().Contains("https://") == false)
             {
                 if (Fun.IsMobileWeb == "1")
                 {

@@ -231,7 +231,7 @@ namespace Obvavo.Controllers
 
             myedition.Pagepic = strpageselect;
 
-            if (!myedition.Pagepdf.ToLower().Contains("http://"))
+            if (!myedition.Pagepdf.ToLower().Contains("http://") && !myedition.Pagepdf.ToLower().Contains("https://"))
             {
                 if (Fun.IsMobileWeb == "1")
                 {
@@ -445,6 +445,7 @@ namespace Obvavo.Controllers
 
                 string issuedate = eachqi.Issuedate.ToString();
                 ViewData["eachqi"] = eachqi;
+                qitotal = eachqi.Totalqi;
 
                 string edittag = edition.Pagename;
                 string edittip = "";
@@ -483,7 +484,7 @@ namespace Obvavo.Controllers
                 string _mp = "";
                 edition.Pagemap = Mvcbll.E_eacheditionbll.Pagemap(edition, iedition, ref _mp);
                 edition.Pagepic = _mp;
-                if (!edition.Pagepdf.ToLower().Contains("http://"))
+                if (!edition.Pagepdf.ToLower().Contains("http://") && !edition.Pagepdf.ToLower().Contains("https://"))
                 {
                     if (Fun.IsMobileWeb == "1")
                     {
@@ -654,7 +655,7 @@ namespace Obvavo.Controllers
             myedition.Pagemap =Mvcbll.E_eacheditionbll.Pagemap(myedition, myedition.Id, ref pagehtml);
             myedition.Pagepic = pagehtml;
                 
-            if (!myedition.Pagepdf.ToLower().Contains("http://"))
+            if (!myedition.Pagepdf.ToLower().Contains("http://") && !myedition.Pagepdf.ToLower().Contains("https://"))
             {
                 if (Fun.IsMobileWeb == "1")
                 {

@@ -319,7 +319,7 @@ namespace Obvavo.Controllers
             #region 忽略token响应
             if (Request["echostr"] != null)
             {
-                Response.Write(Request["echostr"].ToString());
+                Response.Write(HttpUtility.HtmlEncode(Request["echostr"].ToString()));
                 return new EmptyResult();
             }
             #endregion

@@ -152,7 +152,7 @@ namespace Obvavo.Controllers
             string date = "";
             qi.Pagemap = E_eacheditionbll.Pagemap(qi, qi.Id, ref date);
             qi.Pagepic = date;
-            if (qi.Pagepdf.ToLower().Contains("http://") == false)
+            if (qi.Pagepdf.ToLower().Contains("http://") == false && qi.Pagepdf.ToLower().Contains("https://") == false)
             {
                 if (Fun.IsMobileWeb == "1")
                 {
@@ -258,7 +258,7 @@ namespace Obvavo.Controllers
         {
             //切换皮肤
             string skinnew = skinname;
-            if (skinnew == "")
+            if (string.IsNullOrEmpty(skinnew))
                 skinnew = "red";
             string fromurl = FeiShareLibrary.Fun.Webdirectory;
             if (Request.UrlReferrer != null)
