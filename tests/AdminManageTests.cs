@@ -139,6 +139,9 @@ namespace Obvavo.Tests
                 Assert.Equal(HttpStatusCode.Found, answer.StatusCode);
                 Assert.StartsWith("/admin/Noright.aspx", answer.Headers.Location.OriginalString);
             }
+            string back = site.BaseUrl + "admin/Adminmanage.aspx?page=2&classid=1";
+            Assert.Contains("<a href=\"" + back.Replace("&", "&amp;") + "\"", browser.Html("admin/Noright.aspx?from=" + WebUtility.UrlEncode(back)));
+            Assert.Contains("<a href=\"\"", browser.Html("admin/Noright.aspx?from=" + WebUtility.UrlEncode("http://other.example/")));
         }
 
         [Fact]
@@ -154,6 +157,13 @@ namespace Obvavo.Tests
                 Fields("adminpass_txt", Fun.Md5("new12345"), "adminpassI_txt", Fun.Md5("new12345"), "Add", "修改"))));
             Assert.Contains("alert('密码输入非法！')", Text(browser.Postback("admin/Adminpass.aspx", html,
                 Fields("adminpass_txt", "new12345", "adminpassI_txt", "new12345", "Add", "修改"))));
+            // 浏览器换了帐号后提交之前打开的表单: 改的是现在登录的帐号
+            new Mvc_admin().Insert("t3_pass2", "改密码2", Fun.Md5(Fun.Md5("old12345")), 2);
+            int id2 = DB.ExecuteScalar("select id from mvc_admin where adminuser='t3_pass2'");
+            var other = new Browser(site);
+            other.Admin(id2, "t3_pass2", 2, "1,2");
+            other.Postback("admin/Adminpass.aspx", html, Fields("adminpass_txt", Fun.Md5("new23456"), "adminpassI_txt", Fun.Md5("new23456"), "Add", "修改"));
+            Assert.Equal(Fun.Md5(Fun.Md5("new23456")), DB.ExeDataRow("select adminpass from mvc_admin where id=" + id2, null)[0]);
 
             var login = new Browser(site);
             HttpResponseMessage answer = null;

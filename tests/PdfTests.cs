@@ -165,6 +165,9 @@ namespace Obvavo.Tests
             Assert.Equal("图片删除成功！", Ajax("Delsmallpic.aspx", "p", Data.Defautlogo));
             Assert.Equal("删除成功！", Ajax("Delsmallpic.aspx", "p", "/images/logo.png"));
             Assert.True(File.Exists(File_(Data.Defautlogo)));
+            File.WriteAllText(File_("images/keep.png"), "keep");
+            Ajax("Delsmallpic.aspx", "p", "images/keep.png");
+            Assert.True(File.Exists(File_("images/keep.png")));
         }
 
         [Fact]

@@ -26,9 +26,12 @@ namespace Obvavo.Tests
 
         private void Upgrade(params string[] pages)
         {
+            var admin = new Browser(site);
+            admin.Admin(1, "admin", 1, "");
             foreach (string page in pages)
             {
-                Assert.Contains("数据库已升级到", new Browser(site).Html("admin/Update_" + page + ".aspx"));
+                Assert.Equal(HttpStatusCode.Found, new Browser(site).Get("admin/Update_" + page + ".aspx").StatusCode);
+                Assert.Contains("数据库已升级到", admin.Html("admin/Update_" + page + ".aspx"));
             }
         }
 
@@ -96,7 +99,9 @@ namespace Obvavo.Tests
                 }
             }
 
-            var again = new Browser(site).Get("admin/Update_60_5.aspx");
+            var admin = new Browser(site);
+            admin.Admin(1, "admin", 1, "");
+            var again = admin.Get("admin/Update_60_5.aspx");
             Assert.Equal(HttpStatusCode.InternalServerError, again.StatusCode);
             Assert.Contains("Column name &#39;scoreall&#39; in table &#39;e_ping&#39; is specified more than once.", Browser.Text(again));
         }
@@ -151,6 +156,7 @@ insert into DorvaVex_BigClass (BigClassID,BigClassName) values (900,'2003-07-08'
 set identity_insert DorvaVex_BigClass off
 insert into DorvaVex_SmallClass (SmallClassName,BigClassName,PicFile,pdffile,banmian,rect) values (N'第一版','2003-07-08','/old/1.jpg','/old/1.pdf',N'要闻',
  N'<img src=""/old/1.jpg"" useMap=#AutoMap1><map name=AutoMap1><area href=""1.htm"" target=_blank coords=""0,0,9,9""><area href=""2.htm"" target=_blank coords=""9,9,19,19""></map>')
+insert into DorvaVex_SmallClass (SmallClassName,BigClassName,PicFile,pdffile,banmian,rect) values (N'第二版','2003-07-08','/old/2.jpg','/old/2.pdf',N'副刊',N'<map name=AutoMap1></map>')
 insert into DorvaVex_News (title,[content],news_SmallClassID,come,[user],infotime,hits) values (N'旧文一',N'<p><font>甲</font></p>',1,N'本报',N'张三','2003-07-08',5)
 insert into DorvaVex_News (title,[content],news_SmallClassID,come,[user],infotime,hits) values (N'旧文二',N'<p>乙</p>',1,N'本报',N'李四','2003-07-08',7)";
             using (var conn = new SqlConnection(Fun.Setting("ConnstrIP")))
@@ -168,7 +174,8 @@ insert into DorvaVex_News (title,[content],news_SmallClassID,come,[user],infotim
             Assert.Contains("数据升级完成！", admin.Html("admin/Update_Olddata.aspx"));
             Assert.Equal(1, DB.ExecuteScalar("select count(*) from e_eachqi where totalqi in (835,900)"));
             int qi = DB.ExecuteScalar("select id from e_eachqi where totalqi=900 and issuedate='2003-07-08'");
-            var edition = Row("select id,pagetitle,pagepic,pagepdf,pagemap from e_eachedition where qiid=" + qi);
+            Assert.Equal(2, DB.ExecuteScalar("select count(*) from e_eachedition where qiid=" + qi));
+            var edition = Row("select id,pagetitle,pagepic,pagepdf,pagemap from e_eachedition where qiid=" + qi + " order by id");
             Assert.Equal(new object[] { "要闻", "old/1.jpg", "old/1.pdf" }, new[] { edition[1], edition[2], edition[3] });
             Assert.Contains("src=\"/old/1.jpg?editionid=" + edition[0] + "\"", edition[4].ToString());
             DataTable news = DB.ExecuteReader("select a.id,b.title,b.content,b.froms,b.author,b.hits,b.nexttitle from e_news as a inner join mvc_info as b on a.infoid=b.id where a.qiid=" + qi + " order by a.id");

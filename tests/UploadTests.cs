@@ -180,6 +180,7 @@ namespace Obvavo.Tests
             Assert.Contains("fsel=" + dir + "/page1.pdf", admin.Html("admin/FileBrowse.aspx?r=1&fpath=" + dir + "/sub"));
             Assert.Contains("window.opener.document.getElementById(\"downpdf_txt2\").value=\"" + dir.Substring(1) + "/page1.pdf\";window.close();",
                 admin.Html("admin/FileBrowse.aspx?n=downpdf_txt2&fsel=" + dir + "/page1.pdf"));
+            Assert.Contains(".value=\"" + dir.Substring(1) + "/\\\"1\\\".pdf\";", admin.Html("admin/FileBrowse.aspx?n=downpdf_txt2&fsel=" + dir + "/%221%22.pdf"));
 
             // 版面的 PDF 地址框由选择链接打开文件浏览
             string opener = admin.Html("admin/Editionadd.aspx");
@@ -188,6 +189,7 @@ namespace Obvavo.Tests
 
             Assert.Contains("DirBrowse.aspx?fsel=" + dir + "/sub&amp;n=webdir_txt", admin.Html("admin/DirBrowse.aspx?fpath=" + dir));
             Assert.Contains("getElementById(\"webdir_txt\").value=\"" + dir.Substring(1) + "/sub\"", admin.Html("admin/DirBrowse.aspx?fsel=" + dir + "/sub"));
+            Assert.Contains(".value=\"" + dir.Substring(1) + "/\\\"1\\\"\";", admin.Html("admin/DirBrowse.aspx?fsel=" + dir + "/%221%22"));
         }
 
         [Fact]

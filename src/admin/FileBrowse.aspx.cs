@@ -59,8 +59,8 @@ namespace Obvavo.admin
                 {
                     selpath = Fun.right(selpath, selpath.Length - curlen);
                 }
-                Response.Write("<script type=\"text/javascript\">window.opener.document.getElementById(\"" + Inputname + "\").value=\""
-                    + selpath + "\";window.close();</script>");
+                Response.Write("<script type=\"text/javascript\">window.opener.document.getElementById(\"" + HttpUtility.JavaScriptStringEncode(Inputname) + "\").value=\""
+                    + HttpUtility.JavaScriptStringEncode(selpath) + "\";window.close();</script>");
 
 
                 Response.End();

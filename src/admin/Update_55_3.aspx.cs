@@ -10,6 +10,8 @@ namespace Obvavo.admin
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            Mvcbll.Checklogin logincheck = new Mvcbll.Checklogin();
+            logincheck.Admincheck();
             string sqlx = "alter table [dbo].[e_order] ADD [status] [tinyint]  null ";
              FeiShareLibrary.DB.ExecuteNonQuery(sqlx, null);
           

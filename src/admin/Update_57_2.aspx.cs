@@ -13,6 +13,8 @@ namespace Obvavo.admin
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            Mvcbll.Checklogin logincheck = new Mvcbll.Checklogin();
+            logincheck.Admincheck();
             string qurysql = "alter table [dbo].[mvc_info] ADD [pretitle] [nvarchar] (160) COLLATE Chinese_PRC_CI_AS NULL,[nexttitle] [nvarchar] (160) COLLATE Chinese_PRC_CI_AS NULL ";
             DB.ExecuteNonQuery(qurysql);
 

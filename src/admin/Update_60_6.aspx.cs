@@ -10,6 +10,8 @@ namespace Obvavo.admin
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            Mvcbll.Checklogin logincheck = new Mvcbll.Checklogin();
+            logincheck.Admincheck();
             string sqlx = "  ";
             sqlx = "alter table [dbo].[mvc_info] ADD [doccode] [varchar] (80) COLLATE Chinese_PRC_CI_AS NULL ";
            FeiShareLibrary.DB.ExecuteNonQuery(sqlx, null);

@@ -45,7 +45,7 @@ namespace Obvavo.admin
                 {
                     curfile = FeiShareLibrary.Fun.right(curfile, curfile.Length - root);
                 }
-                Response.Write("<script type=\"text/javascript\">window.opener.document.getElementById(\"" + Inputname + "\").value=\"" + curfile + "\";window.close();</script>");
+                Response.Write("<script type=\"text/javascript\">window.opener.document.getElementById(\"" + HttpUtility.JavaScriptStringEncode(Inputname) + "\").value=\"" + HttpUtility.JavaScriptStringEncode(curfile) + "\";window.close();</script>");
                 Response.End();
             }
             #endregion

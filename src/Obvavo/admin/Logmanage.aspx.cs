@@ -594,6 +594,8 @@ namespace Obvavo.admin
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            Mvcbll.Checklogin logincheck = new Mvcbll.Checklogin();
+            logincheck.Admincheck();
 
             //为所有的数据库加入套用版，免去手动操作;
 

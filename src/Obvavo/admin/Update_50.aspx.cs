@@ -17,6 +17,8 @@ namespace Obvavo.admin
 		#region 页面加载处理
 		protected void Page_Load(object sender, System.EventArgs e)
 		{
+			Mvcbll.Checklogin logincheck = new Mvcbll.Checklogin();
+			logincheck.Admincheck();
 			//为setting表增加editor字段
 
 			string sql="alter table [dbo].[e_setting] ADD [editor] [varchar] (50) COLLATE Chinese_PRC_CI_AS NULL ";

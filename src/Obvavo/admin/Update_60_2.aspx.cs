@@ -15,6 +15,8 @@ namespace Obvavo.admin
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            Mvcbll.Checklogin logincheck = new Mvcbll.Checklogin();
+            logincheck.Admincheck();
             string strSql = " CREATE TABLE [dbo].[mvc_userweixin] ("
             + "\t[id] [int] IDENTITY (1, 1) NOT NULL ,"
             + "\t[userid] [int] NULL ,"

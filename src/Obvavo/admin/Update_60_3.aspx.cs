@@ -10,6 +10,8 @@ namespace Obvavo.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            Mvcbll.Checklogin logincheck = new Mvcbll.Checklogin();
+            logincheck.Admincheck();
             string sql = @" 
 CREATE TABLE [dbo].[e_fapiao] (
 	[id] [int] IDENTITY (1, 1) NOT NULL ,

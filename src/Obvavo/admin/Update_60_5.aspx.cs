@@ -10,6 +10,8 @@ namespace Obvavo.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            Mvcbll.Checklogin logincheck = new Mvcbll.Checklogin();
+            logincheck.Admincheck();
             string sql = "  ";
             sql = @"alter table [dbo].[e_ping] ADD [scoreall] [int] NULL";
             FeiShareLibrary.DB.ExecuteNonQuery(sql);

@@ -172,7 +172,7 @@ namespace Obvavo.admin
                              {
                                  newspageimg= dimg.Substring(1, dimg.Length-1);
                              }
-                             else
+                             else if (dimg.Length > 6)
                              {
                                  newspageimg= dimg.Substring(6, dimg.Length - 6);
                              }

@@ -18,6 +18,8 @@ namespace Obvavo.admin
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            Mvcbll.Checklogin logincheck = new Mvcbll.Checklogin();
+            logincheck.Admincheck();
             string sql = "alter table [dbo].[e_ping] ADD [pagename] [varchar] (50) COLLATE Chinese_PRC_CI_AS NULL,[newstitle] [nvarchar] (250) COLLATE Chinese_PRC_CI_AS NULL ,[issuedate] [varchar] (30) COLLATE Chinese_PRC_CI_AS NULL ";
             DB.ExecuteNonQuery(sql);
 

@@ -150,7 +150,7 @@ namespace Obvavo.admin
             DB.ExecuteNonQuery(sql, sParameters);
             Mvc_adminmenu cs = new Mvc_adminmenu();
             int maxid = Mvc_adminmenu.Maxid();
-            cs.UpdateParentpath(maxid);
+            cs.UpdateParentpath(id);
 
             sql = null;
             Response.Write("<script>alert('导航添加成功！');this.location.href='Adminmenumanage.aspx';</script>");

@@ -21,11 +21,12 @@ public class Noright : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         string fromurl = "";
-        if (Request.QueryString["from"] != null)
+        Uri back;
+        if (Request.QueryString["from"] != null && Uri.TryCreate(Request.Url, Request.QueryString["from"].ToString(), out back) && back.Host == Request.Url.Host)
         {
             fromurl=Request.QueryString["from"].ToString();
         }
-        Literal1.Text = "<a href=\"" + fromurl + "\"  style=\"color:#ff6633;font-size:14px;\" >返回</a>";
+        Literal1.Text = "<a href=\"" + HttpUtility.HtmlAttributeEncode(fromurl) + "\"  style=\"color:#ff6633;font-size:14px;\" >返回</a>";
     }
 }
 }

@@ -12,6 +12,8 @@ namespace Obvavo.admin
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            Mvcbll.Checklogin logincheck = new Mvcbll.Checklogin();
+            logincheck.Admincheck();
             string sqlstr = "alter table [dbo].[mvc_info] ADD [goods] [int]  NULL ";
             DB.ExecuteNonQuery(sqlstr, null);
 

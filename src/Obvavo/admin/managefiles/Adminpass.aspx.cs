@@ -50,7 +50,7 @@ namespace Obvavo.admin
         }
         protected void Edit_Click(object sender, EventArgs e)
         {
-            int rid = Fun.Toint(id_txt.Value);
+            int rid = Fun.Toint(Session["Id"].ToString());
             
 
             string pass = Fun.userrep(adminpass_txt.Text.ToString());

@@ -34,7 +34,7 @@ namespace Obvavo.editors.uploadinc
 
             if (Request.QueryString["upid"] != null && Request.QueryString["upid"].ToString() != "")
             {
-                upid = Request.QueryString["upid"].ToString();
+                upid = System.Text.RegularExpressions.Regex.Replace(Request.QueryString["upid"].ToString(), @"\W", "");
             }
             if (Request.QueryString["tablename"] != null && Request.QueryString["tablename"].ToString() != "")
             {

@@ -20,7 +20,7 @@ namespace Obvavo.editors.uploadinc
             string upclass = "uphao";
             if (Request.QueryString["idname"] != null)
             {
-                upclass = Request.QueryString["idname"];
+                upclass = System.Text.RegularExpressions.Regex.Replace(Request.QueryString["idname"], @"\W", "");
             }
 
             int maxwidth = 1920;

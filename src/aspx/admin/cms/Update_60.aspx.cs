@@ -16,6 +16,8 @@ namespace Obvavo.admin
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            Mvcbll.Checklogin logincheck = new Mvcbll.Checklogin();
+            logincheck.Admincheck();
             string sql;
             sql = " exec sp_rename 'dbo.e_setting.run_type','mwidth','column' ";
             DB.ExecuteNonQuery(sql, null);

@@ -34,7 +34,7 @@ namespace Obvavo.admin.jquery
             {
                 p = Fun.Webdirectory + p;
                 p = Server.MapPath(p);
-                if (File.Exists(p))
+                if (File.Exists(p) && p.StartsWith(Server.MapPath(Fun.Webdirectory + Fun.Savedata) + Path.DirectorySeparatorChar))
                 {
                     File.Delete(p);
 
