@@ -101,7 +101,7 @@ namespace Obvavo.Tests
             string logo = UploadJpg("admin/Linkadd.aspx");
             Assert.StartsWith("uploadfile/", logo);
             Assert.Contains("友情链接保存成功", Submit("admin/Linkadd.aspx", "linkname_txt", "测试链接九甲", "linkurl_txt", "http://a9.example/", "linklogo_txt$map_txt", logo, "linktype_txt", "1", "Save", "保存"));
-            Submit("admin/Linkadd.aspx", "linkname_txt", "测试链接九乙", "linkurl_txt", "http://b9.example/", "Save", "保存");
+            Assert.Contains("this.location.href='Linksmanage.aspx?q=O\\u0027Neil'", Submit("admin/Linkadd.aspx", "linkname_txt", "测试链接九乙", "linkurl_txt", "http://b9.example/", "fromrefer", "Linksmanage.aspx?q=O'Neil", "Save", "保存"));
             int id = Id("select id from e_link where linkname=N'测试链接九甲'");
             // 首页的友情链接: 图片链接显示标志, 文字链接显示名称 (首页要有一期和它的一个版面)
             int qi = Rows.Insert("insert into e_eachqi (totalqi,nowyear,nowmonth,nowday,issuedate,isshow) values (9901,2001,1,1,'2001-01-01',1)");
@@ -121,7 +121,7 @@ namespace Obvavo.Tests
             Assert.DoesNotContain("测试链接九乙", found);
             Assert.Contains("共 1 条记录", found);
 
-            Assert.Contains("友情链接保存成功", Submit("admin/Linkedit.aspx?id=" + id, "linkname_txt", "测试链接九丙", "linkurl_txt", "http://c9.example/", "linklogo_txt$map_txt", "", "linktype_txt", "0", "linkpage_txt", "1", "Save", "保存"));
+            Assert.Contains("this.location.href='Linksmanage.aspx?q=O\\u0027Neil'", Submit("admin/Linkedit.aspx?id=" + id, "linkname_txt", "测试链接九丙", "linkurl_txt", "http://c9.example/", "linklogo_txt$map_txt", "", "linktype_txt", "0", "linkpage_txt", "1", "fromrefer", "Linksmanage.aspx?q=O'Neil", "Save", "保存"));
             Assert.Equal(new object[] { "测试链接九丙", "http://c9.example/", "", 0, 1 }, Row("select linkname,linkurl,linklogo,linktype,linkpage from e_link where id=" + id));
             Assert.Contains("友情链接删除成功", admin.Html("admin/Linkedit.aspx?action=del&id=" + id));
             Assert.Equal(0, Id("select count(*) from e_link where id=" + id));

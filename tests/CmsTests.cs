@@ -69,8 +69,8 @@ namespace Obvavo.Tests
         public void An_article_is_added_changed_and_deleted_in_the_document_api_which_gives_its_code()
         {
             int news = News("t15文档甲");
-            string page = admin.Html("admin/cms/AddNewsGZ.aspx?save=add&newsid=" + news);
-            Assert.Contains("新闻同步添加成功！ <a href=\"/admin/Newsadd.aspx\" >返回</a>", page);
+            string page = admin.Html("admin/cms/AddNewsGZ.aspx?save=add&newsid=" + news + "&from=" + WebUtility.UrlEncode("/admin/Newsadd.aspx?classid=1&page=2"));
+            Assert.Contains("新闻同步添加成功！ <a href=\"/admin/Newsadd.aspx?classid=1&amp;page=2\" >返回</a>", page);
             var doc = (JProperty)State["docs"].Single();
             Assert.Equal(new[] { "t15文档甲", "o15", "c1" }, new[] { (string)doc.Value["title"], (string)doc.Value["orgCode"], (string)doc.Value["classifyCode"] });
             Assert.Equal("<p><img src=\"" + site.BaseUrl + "uploadfile/t15.jpg\" /></p>", (string)doc.Value["fieldsList"].Single(f => (string)f["name"] == "newsdetail")["content"]);

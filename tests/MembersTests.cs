@@ -135,8 +135,8 @@ namespace Obvavo.Tests
             string edit = "admin/Packageedit.aspx?id=" + id;
             string form = admin.Html(edit);
             Assert.Contains("value=\"后30天\"", form);
-            Assert.Contains("数字报套餐修改成功", Submit(edit, form, "pname_txt", "t11全年", "pfee_txt", "300", "startdate_txt", "2026-01-01", "enddate_txt", "2026-12-31",
-                "daynext_txt", "", "daypre_txt", "", "sortid_txt", "1", "Add", "保存"));
+            Assert.Contains("数字报套餐修改成功！');this.location.href='Packagemanage.aspx?q=O\\u0027Neil'", Submit(edit, form, "pname_txt", "t11全年", "pfee_txt", "300", "startdate_txt", "2026-01-01", "enddate_txt", "2026-12-31",
+                "daynext_txt", "", "daypre_txt", "", "sortid_txt", "1", "fromrefer", "Packagemanage.aspx?q=O'Neil", "Add", "保存"));
             Assert.Equal(new object[] { "t11全年", 300m, "2026-01-01,2026-12-31" }, Row("select pname,pfee,pfixed from e_package where id=" + id));
 
             // 固定期限的套餐: 付款后会员的阅读期限为套餐的日期
@@ -157,6 +157,16 @@ namespace Obvavo.Tests
             int id = Order("t11-0001", userid, packageid);
             string list = admin.Html("admin/Ordermanage.aspx?status=0");
             Assert.Contains("<td>t11-0001</td><td><a href=\"Useredit.aspx?userid=" + userid + "\">t11_order （t11_order昵称）</a></td><td>30.00</td><td>支付宝</td>", list);
+            DB.ExecuteNonQuery("update mvc_userreg set usernick=N'A&B' where userid=" + userid);
+            Assert.Contains(">t11_order （A&amp;B）</a>", admin.Html("admin/Ordermanage.aspx?status=0"));
+            // 每页 32 个订单: 之后的 32 个订单在第一页, 这一个在第二页
+            for (int i = 0; i < 32; i++)
+            {
+                Order("t11-more" + i, userid, packageid);
+            }
+            Assert.DoesNotContain("<td>t11-0001</td>", admin.Html("admin/Ordermanage.aspx"));
+            Assert.Contains("<td>t11-0001</td>", admin.Html("admin/Ordermanage.aspx?pg=2"));
+            DB.ExecuteNonQuery("delete from e_order where ordernum like 't11-more%'");
 
             Assert.Equal("ok", Ajax("admin/jquery/Upstate.aspx", "id", id.ToString(), "paystate", "1"));
             Assert.Equal(new object[] { packageid.ToString(), DateTime.Today.AddDays(-7).ToString("yyyy-MM-dd"), DateTime.Today.AddDays(30).ToString("yyyy-MM-dd") },

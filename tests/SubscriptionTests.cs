@@ -134,8 +134,8 @@ namespace Obvavo.Tests
             Setup(smtp.Host);
             Subscribe("t10_a@example.com");
             Subscribe("t10_b@example.com");
-            Assert.Contains("alert('邮件保存成功!')", Submit("admin/Dingyueemail.aspx", "title_txt", "T10 群发", "fromemail_txt", "news10@example.com", "bodystr_txt", "<p>本期要闻</p>",
-                "!bodycode_txt", "utf-8", "!htmltype_txt", "1", "Save", "保存"));
+            Assert.Contains("alert('邮件保存成功!');this.location.href='Dingyueemailmanage.aspx?q=O\\u0027Neil'", Submit("admin/Dingyueemail.aspx", "title_txt", "T10 群发", "fromemail_txt", "news10@example.com", "bodystr_txt", "<p>本期要闻</p>",
+                "!bodycode_txt", "utf-8", "!htmltype_txt", "1", "fromrefer", "Dingyueemailmanage.aspx?q=O'Neil", "Save", "保存"));
             string bodyid = DB.ExecuteScalar("select id from e_body where title=N'T10 群发'").ToString();
             Assert.Contains("T10 群发", admin.Html("admin/Dingyueemailmanage.aspx"));
             string send = Browser.Text(admin.Postback("admin/Dingyuesend.aspx", admin.Html("admin/Dingyuesend.aspx"),
@@ -152,6 +152,11 @@ namespace Obvavo.Tests
                 new Dictionary<string, string> { { "mainbody", bodyid }, { "mailselect", "1" }, { "send", "1" }, { "Add", "开始发送" } }));
             Assert.Equal(2, smtp.Count("t10_b@example.com", 2));
             Assert.Equal(1, smtp.Count("t10_a@example.com"));
+
+            // 邮件服务器不通: 每封都报没有发送成功
+            Setup("127.0.0.1");
+            Assert.Contains("第1封邮件没有发送成功", Browser.Text(admin.Postback("admin/Dingyuesend.aspx", admin.Html("admin/Dingyuesend.aspx"),
+                new Dictionary<string, string> { { "mainbody", bodyid }, { "mailselect", "1" }, { "Add", "开始发送" } })));
         }
 
         [Fact]
@@ -159,7 +164,7 @@ namespace Obvavo.Tests
         {
             Subscribe("t10_edit@example.com");
             string id = DB.ExecuteScalar("select id from e_reader where email='t10_edit@example.com'").ToString();
-            Assert.Contains("alert('订阅修改成功！')", Submit("admin/Dingyueedit.aspx?id=" + id, "email_txt", "t10_edit2@example.com", "isding_txt", "on", "issend_txt", "on", "Add", "保存"));
+            Assert.Contains("alert('订阅修改成功！');this.location.href='Dingyuemanage.aspx?q=O\\u0027Neil'", Submit("admin/Dingyueedit.aspx?id=" + id, "email_txt", "t10_edit2@example.com", "isding_txt", "on", "issend_txt", "on", "fromrefer", "Dingyuemanage.aspx?q=O'Neil", "Add", "保存"));
             Assert.Equal(1, DB.ExecuteScalar("select count(id) from e_reader where email='t10_edit2@example.com' and isding=1 and isvalid=0 and isdui=0 and issend=1"));
             Assert.Contains("alert('订阅删除成功！')", admin.Html("admin/Dingyueedit.aspx?action=del&id=" + id));
             Assert.Equal(0, DB.ExecuteScalar("select count(id) from e_reader where id=" + id));

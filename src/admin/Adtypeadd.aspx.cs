@@ -92,7 +92,7 @@ namespace Obvavo.admin
             int sortid = 0;
             if (sortid_txt.Text != "")
             {
-                sortid = int.Parse(sortid_txt.Text);
+                sortid = Fun.Toint(sortid_txt.Text);
             }
 
             int adwidth = 0;
@@ -130,7 +130,7 @@ namespace Obvavo.admin
             int sortid = 0;
             if (sortid_txt.Text != "")
             {
-                sortid = int.Parse(sortid_txt.Text);
+                sortid = Fun.Toint(sortid_txt.Text);
             }
             if (action == "edit")
             {

@@ -151,7 +151,7 @@ namespace Obvavo.admin
             {
                 strre = "Dingyuemanage.aspx";
             }
-            Response.Write("<script>alert('订阅修改成功！');this.location.href='" + strre + "';</script>");
+            Response.Write("<script>alert('订阅修改成功！');this.location.href='" + HttpUtility.JavaScriptStringEncode(strre) + "';</script>");
         }
 
         protected string Webd()

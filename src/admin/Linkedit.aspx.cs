@@ -101,6 +101,8 @@ namespace Obvavo.admin
 				string logostr = da["linklogo"].ToString();
 				this.linklogo_txt.Map = logostr;
 			}
+			da.Close();
+			da.Dispose();
 		}
 		protected void Save_Click(object sender, EventArgs e)
 		{
@@ -129,7 +131,7 @@ namespace Obvavo.admin
 			{
 				url = "Linksmanage.aspx";
 			}
-			Response.Write("<script>alert('" + v_addsucceed + "');this.location.href='" + url + "';</script>");
+			Response.Write("<script>alert('" + v_addsucceed + "');this.location.href='" + HttpUtility.JavaScriptStringEncode(url) + "';</script>");
 		}
 		protected string Webd()
 		{

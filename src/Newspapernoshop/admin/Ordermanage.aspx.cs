@@ -98,7 +98,7 @@ namespace Obvavo.admin
             int orderid = 0;
             string urlr = "Ordermanage.aspx";
 
-            Mvcbll.E_orderbll.Orderpagelist(orderid, 0, urlr, status, 1, out orders, out total, out pagemsg);
+            Mvcbll.E_orderbll.Orderpagelist(orderid, pagenums, urlr, status, pagenum, out orders, out total, out pagemsg);
 
             try
             {
@@ -269,7 +269,7 @@ namespace Obvavo.admin
                 nick = " （" + nick + "）";
             }
 
-            return "<a href=\"Useredit.aspx?userid=" + userid.ToString() + "\">" + str + nick + "</a>";
+            return "<a href=\"Useredit.aspx?userid=" + userid.ToString() + "\">" + System.Web.HttpUtility.HtmlEncode(str + nick) + "</a>";
         }
 
         #endregion

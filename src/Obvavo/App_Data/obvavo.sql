@@ -704,7 +704,7 @@ ALTER TABLE [dbo].[mvc_area] WITH NOCHECK ADD
 	) ON [PRIMARY]
 GO
 
--- 本地区域 (local areas tree; areaid is read back with Mvc_city.Maxareaid)
+-- 本地区域 (local areas tree; LocalAreaadd reads the new areaid back with @@identity)
 CREATE TABLE [dbo].[mvc_city] (
 	[areaid] [int] IDENTITY (1, 1) NOT NULL ,
 	[cnname] [nvarchar] (50) COLLATE Chinese_PRC_CI_AS NULL ,

@@ -213,7 +213,7 @@ namespace Obvavo.admin
 			{
 				fromrefer = "Dingyueemail.aspx";
 			}
-			Response.Write ("<script>alert('"+msg1+"');this.location.href='"+fromrefer+"';</script>");
+			Response.Write ("<script>alert('"+msg1+"');this.location.href='"+System.Web.HttpUtility.JavaScriptStringEncode(fromrefer)+"';</script>");
 		}
 		#endregion
 

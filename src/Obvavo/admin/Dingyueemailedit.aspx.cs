@@ -149,6 +149,8 @@ namespace Obvavo.admin
                     istxtvalue = Convert.ToBoolean(dr["istxt"]);
                 }
             }
+            dr.Close();
+            dr.Dispose();
             
         }
 
@@ -245,7 +247,7 @@ namespace Obvavo.admin
             {
                 geturl = "Dingyueemailmanage.aspx";
             }
-            Response.Write("<script>alert('" + alertstr + "');this.location.href='" + geturl + "';</script>");
+            Response.Write("<script>alert('" + alertstr + "');this.location.href='" + HttpUtility.JavaScriptStringEncode(geturl) + "';</script>");
         }
 
         protected string Webd()

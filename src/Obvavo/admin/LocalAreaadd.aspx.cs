@@ -122,10 +122,10 @@ namespace Obvavo.admin
             SqlParameter[] parameters = {
                 new SqlParameter("@cnname", SqlDbType.NVarChar) { Value = cnname ?? "" },
                 new SqlParameter("@pinyin", SqlDbType.VarChar) { Value = pinyin ?? "" }};
-            DB.ExecuteNonQuery(sqladd, parameters);
+            int newid = DB.ExecuteScalar(sqladd + ";select @@identity", parameters);
             Mvc_city citybll = new Mvc_city();
             int areaid = Mvc_city.Maxareaid();
-            citybll.UpdateParentpath(areaid);
+            citybll.UpdateParentpath(newid);
             sqladd = null;
             Response.Write(
                 "<script>alert('区域添加成功！');this.location.href='LocalAreamanage.aspx';</script>");

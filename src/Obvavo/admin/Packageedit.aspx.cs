@@ -159,7 +159,7 @@ namespace Obvavo.admin
             {
                 geturl = "Packagemanage.aspx";
             }
-            Response.Write("<script>alert('数字报套餐修改成功！');this.location.href='" + geturl + "';</script>");
+            Response.Write("<script>alert('数字报套餐修改成功！');this.location.href='" + HttpUtility.JavaScriptStringEncode(geturl) + "';</script>");
         }
 
         protected string Webd()

@@ -132,6 +132,7 @@ namespace Obvavo.admin {
             if (password.Length > 1) {
                 if (password != user_pwdI) {
                     Fun.script("alert('两次输入密码不一致！');this.location.href='Useredit.aspx?id=" + id + "';", this.Page, "passclassscript");
+                    return;
                 } else {
                     password_txt = Fun.Md5(password);
                 }

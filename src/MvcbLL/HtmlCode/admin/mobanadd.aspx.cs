@@ -37,7 +37,7 @@ namespace Obvavo.admin
 
                 string action = ""; if (Request.QueryString["action"] != null) { action = Request.QueryString["action"].ToString(); }
 
-                int id = 0; if (Request.QueryString["id"] != null) { id = int.Parse(Request.QueryString["id"].ToString()); }
+                int id = 0; if (Request.QueryString["id"] != null) { id = Fun.Toint(Request.QueryString["id"].ToString()); }
 
                 if (action == "del" && id != 0)
                 {

@@ -131,7 +131,7 @@ namespace Obvavo.admin
                 urlinfo = "Linkadd.aspx";
             }
 
-            Response.Write("<script>alert('" + strsuccess + "');this.location.href='" + urlinfo + "';</script>");
+            Response.Write("<script>alert('" + strsuccess + "');this.location.href='" + HttpUtility.JavaScriptStringEncode(urlinfo) + "';</script>");
 
 
         }

@@ -200,25 +200,26 @@ namespace Obvavo.admin
                         if (serinoreply > 50)
                         {
                             coninfo = "<h1 style=\"color:red\">警告：您已经连续有50封邮件没有发送成功. 程序已自动停止!! 请检查测试邮件服务器是否正常或邮件错误!!<a href=\"Email_Many.aspx\">返回续发</a></h1>";
-                            Response.Write("<script>document.getElementById(\"info\").innerHTML=\"" + coninfo + "\";</script>");
+                            Response.Write("<script>document.getElementById(\"info\").innerHTML=\"" + HttpUtility.JavaScriptStringEncode(coninfo) + "\";</script>");
                             Response.Write("<script>document.getElementById(\"infonosend\").innerHTML=\"\";</script>");
                             Response.End();
                         }
 
                         emailAsync.SendMailSmtp(body.Title, bodystr, body.Fromchen, body.Fromemail, context, "", body.Bodycode, smtp);
+                        hadsend = emailAsync.Flag;
                         if (!hadsend)
                         {
                             serinoreply++;
                             nosum++;
-                            coninfo = "<span style='color:red;'>编号：" + userid + " 第" + nosum + "封邮件没有发送成功； &nbsp; 接收人：" + context + "<br></span>";
-                            Response.Write("<script>document.getElementById(\"infonosend\").innerHTML=\"" + coninfo + "\";</script>");
+                            coninfo = "<span style='color:red;'>编号：" + userid + " 第" + nosum + "封邮件没有发送成功； &nbsp; 接收人：" + HttpUtility.HtmlEncode(context) + "<br></span>";
+                            Response.Write("<script>document.getElementById(\"infonosend\").innerHTML=\"" + HttpUtility.JavaScriptStringEncode(coninfo) + "\";</script>");
                         }
                         else
                         {
                             serinoreply = 0;
                             susum++;
-                            coninfo = "<span style='color:green;'>编号：" + userid + "  第" + susum + "封邮件发送成功； 接收人：" + context + "<br></span>";
-                            Response.Write("<script>document.getElementById(\"info\").innerHTML=\"" + coninfo + "\";</script>");
+                            coninfo = "<span style='color:green;'>编号：" + userid + "  第" + susum + "封邮件发送成功； 接收人：" + HttpUtility.HtmlEncode(context) + "<br></span>";
+                            Response.Write("<script>document.getElementById(\"info\").innerHTML=\"" + HttpUtility.JavaScriptStringEncode(coninfo) + "\";</script>");
                         }
                     }
                 }

@@ -167,10 +167,10 @@ namespace Obvavo.admin
                         new SqlParameter("@referurl", referurl ?? "")
                     };
             
-            DB.ExecuteNonQuery(sql, sParameters);
+            int newid = DB.ExecuteScalar(sql + ";select @@identity", sParameters);
             E_classbll cs = new E_classbll();
             int maxid = cs.Maxid();
-            cs.UpdateParentpath(maxid);
+            cs.UpdateParentpath(newid);
 
             sql = null;
             Response.Write("<script>alert('分类添加成功！');this.location.href='Classmanage.aspx';</script>");

@@ -32,9 +32,10 @@ namespace Obvavo.admin.cms
             string urls = Fun.Webdirectory + Fun.ManageDirectory + "/Newsadd.aspx";
 
 
-            if (Request.QueryString["from"] != null)
+            Uri back;
+            if (Request.QueryString["from"] != null && Uri.TryCreate(Request.Url, Request.QueryString["from"].ToString(), out back) && back.Host == Request.Url.Host)
             {
-                urls = Request.QueryString["from"].ToString();
+                urls = HttpUtility.HtmlAttributeEncode(Request.QueryString["from"].ToString());
             }
 
             string savetype = "";

@@ -27,8 +27,9 @@ namespace Obvavo.admin
             }
 
             string c_from = "Newsadd.aspx";
-            if (Request.QueryString["from"] != null)
-                c_from = Request.QueryString["from"].ToString();
+            Uri back;
+            if (Request.QueryString["from"] != null && Uri.TryCreate(Request.Url, Request.QueryString["from"].ToString(), out back) && back.Host == Request.Url.Host)
+                c_from = HttpUtility.HtmlAttributeEncode(Request.QueryString["from"].ToString());
 
             string save = "";
             if (Request.QueryString["save"] != null)

@@ -59,7 +59,7 @@ namespace Obvavo.admin.jquery {
             parms2[0].Value = pid;
             DB.ExecuteNonQuery(sqlselect, parms2);
 
-            string[] strArr3 = pids.Split(new Char[] { ',' });
+            string[] strArr3 = pids.Split(new Char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string str in strArr3) {
                 if (pid != int.Parse(str)) {
                     htmlBuilder.Append("<li>图片编号: <span style='color:red'>" + str + "</span> <a href='#' onclick='delfun(" + str + ");'>删除</a></li>");

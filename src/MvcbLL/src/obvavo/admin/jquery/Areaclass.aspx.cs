@@ -47,7 +47,7 @@ namespace Obvavo.admin.jquery
                     jsonsb.Append("{ \"id\": \"");
                     jsonsb.Append(reader[0].ToString());
                     jsonsb.Append("\", \"classname\": \"");
-                    jsonsb.Append(reader[1].ToString());
+                    jsonsb.Append(HttpUtility.JavaScriptStringEncode(reader[1].ToString()));
                     jsonsb.Append("\" }");
                 }
                 else
@@ -55,7 +55,7 @@ namespace Obvavo.admin.jquery
                     jsonsb.Append("{ \"id\": \"");
                     jsonsb.Append(reader[0].ToString());
                     jsonsb.Append("\", \"classname\": \"");
-                    jsonsb.Append(reader[1].ToString());
+                    jsonsb.Append(HttpUtility.JavaScriptStringEncode(reader[1].ToString()));
                     jsonsb.Append("\" },");
                 }
             }
