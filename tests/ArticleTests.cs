@@ -70,6 +70,7 @@ namespace Obvavo.Tests
             Assert.Equal(row[5].ToString(), Cell("select infoid from mvc_infopic where id=" + pic));
             Assert.Contains("<a href=\"Newsedit.aspx?id=" + row[0] + "\">修改</a>", admin.Html("admin/Newsmanage.aspx?q=" + System.Net.WebUtility.UrlEncode("测试甲")));
             Assert.Equal("<ul><li><a id=\"" + Linknews.detail((int)row[0], Day, 1, 0) + "\" onclick=\"addnews(this);\" href=\"javascript:void(0);\">文章测试甲</a></li></ul>", admin.Html("Jqueryfile/List_editor_link.aspx?editionid=" + ed1));
+            Assert.Equal(System.Net.HttpStatusCode.Found, new Browser(site).Get("Jqueryfile/List_editor_link.aspx?editionid=" + ed1).StatusCode);
 
             // 标题为空时, 浏览器中按钮先做页面验证 (checkform), 提示验证控件的消息
             string page = AsBrowser("admin/Newsadd.aspx");
@@ -125,18 +126,21 @@ namespace Obvavo.Tests
             Assert.Equal("True", Cell("select isshen from e_ping where id=" + reply));
             Assert.Contains("评论删除成功！", admin.Html("admin/Commentp.aspx?action=del&id=" + ping));
             Assert.Equal("0", Cell("select count(*) from e_ping where id in (" + ping + "," + reply + ")"));
-            Assert.Contains("评论没有删除成功！", admin.Html("admin/Commentp.aspx?action=del&id=" + ping));
+            Assert.Contains("评论没有删除成功！');this.location.href='" + site.BaseUrl + "admin/Commentmanage.aspx?q=O\\u0027Neil'",
+                Browser.Text(admin.Get("admin/Commentp.aspx?action=del&id=" + ping, site.BaseUrl + "admin/Commentmanage.aspx?q=O'Neil")));
         }
 
         [Fact]
         public void A_contribution_is_marked_read_when_viewed_then_edited_and_deleted()
         {
-            int id = Insert("insert into e_article (title,content,contact) values (N'文章测试来稿',N'稿件',N'张三')");
+            int id = Insert("insert into e_article (title,content,contact,fordoc) values (N'文章测试来稿',N'稿件',N'张三',N'uploadfile/a&b.doc')");
             string list = "admin/Tougaomanage.aspx?q=" + System.Net.WebUtility.UrlEncode("文章测试来稿");
             Assert.Contains("<span style=\"color:red\">未阅</span>", admin.Html(list));
-            Assert.Contains("value=\"文章测试来稿\"", admin.Html("admin/Tougaoedit.aspx?id=" + id));
+            string form = admin.Html("admin/Tougaoedit.aspx?id=" + id);
+            Assert.Contains("value=\"文章测试来稿\"", form);
+            Assert.Contains("uploadfile/a&amp;b.doc <a href=\"/uploadfile/a&amp;b.doc\"", form);
             Assert.Contains("<span style=\"color:green\">已阅</span>", admin.Html(list));
-            Assert.Contains("投稿修改成功！", Post("admin/Tougaoedit.aspx?id=" + id, "P$title_txt", "文章测试改稿", "P$content_txt", "改过", "P$Add", "修改"));
+            Assert.Contains("投稿修改成功！');this.location.href='Tougaomanage.aspx?q=O\\u0027Neil'", Post("admin/Tougaoedit.aspx?id=" + id, "P$title_txt", "文章测试改稿", "P$content_txt", "改过", "P$fromrefer", "Tougaomanage.aspx?q=O'Neil", "P$Add", "修改"));
             Assert.Equal("文章测试改稿", Cell("select title from e_article where id=" + id));
             Assert.Contains("投稿删除成功！", admin.Html("admin/Tougaoedit.aspx?action=del&id=" + id));
             Assert.Equal("0", Cell("select count(*) from e_article where id=" + id));

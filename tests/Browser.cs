@@ -24,9 +24,11 @@ namespace Obvavo.Tests
             client = new HttpClient(new HttpClientHandler { CookieContainer = Cookies, AllowAutoRedirect = false });
         }
 
-        public HttpResponseMessage Get(string path)
+        public HttpResponseMessage Get(string path, string referer = null)
         {
-            return client.GetAsync(baseUrl + path).Result;
+            var request = new HttpRequestMessage(HttpMethod.Get, baseUrl + path);
+            request.Headers.Referrer = referer == null ? null : new Uri(referer);
+            return client.SendAsync(request).Result;
         }
 
         public string Html(string path)

@@ -115,7 +115,7 @@ namespace Obvavo.Tests
 
             string edit = "admin/Termedit.aspx?id=" + qi;
             Assert.Contains("value=\"测试期9001\"", admin.Html(edit));
-            Assert.Contains("刊期修改成功", Submit(edit, new Dictionary<string, string> { { P + "qiname_txt", "改过的期" }, { P + "month_txt$DropDownList1", "5" }, { P + "Add", "修改" } }));
+            Assert.Contains("刊期修改成功！');this.location.href='Termmanage.aspx?q=O\\u0027Neil'", Submit(edit, new Dictionary<string, string> { { P + "qiname_txt", "改过的期" }, { P + "month_txt$DropDownList1", "5" }, { P + "fromrefer", "Termmanage.aspx?q=O'Neil" }, { P + "Add", "修改" } }));
             Assert.Equal("改过的期 5 http://pdf.example/9001.pdf", string.Join(" ", DB.ExecuteReader("select qiname,nowmonth,downpdfurl from e_eachqi where id=" + qi).Rows[0].ItemArray));
             Assert.Equal(1, DB.ExecuteScalar("select count(*) from e_allmonth where cyear=2033 and cmonth=5"));
             Assert.Contains("刊期删除成功", admin.Html("admin/Termedit.aspx?action=del&id=" + qi));
@@ -144,7 +144,7 @@ namespace Obvavo.Tests
             Assert.Equal("{\"classtable\": [ { \"id\": \"" + one + "\", \"classname\": \"甲版\" },{ \"id\": \"" + two + "\", \"classname\": \"乙版\" } ] }", Ajax("Eachqipage.aspx", "qiid", qi.ToString()));
 
             string edit = "admin/Editionedit.aspx?id=" + two;
-            Assert.Contains("版面修改成功", Submit(edit, new Dictionary<string, string> { { "qi_sel", qi.ToString() }, { "selpage0", b.ToString() }, { P + "pagetitle_txt", "改过的版" }, { P + "Add", "修改" } }));
+            Assert.Contains("版面修改成功！');window.location.href='Editionmanage.aspx?q=O\\u0027Neil'", Submit(edit, new Dictionary<string, string> { { "qi_sel", qi.ToString() }, { "selpage0", b.ToString() }, { P + "pagetitle_txt", "改过的版" }, { P + "fromrefer", "Editionmanage.aspx?q=O'Neil" }, { P + "Add", "修改" } }));
             Assert.Equal("改过的版", Cell("select pagetitle from e_eachedition where id=" + two));
 
             Assert.Contains("由于本刊还有版面或者内容数据", admin.Html("admin/Termedit.aspx?action=del&id=" + qi));
@@ -154,6 +154,8 @@ namespace Obvavo.Tests
             Assert.Equal("ok", Ajax("EditionDel.aspx", "ids", two + ":" + qi));
             Assert.Equal("no no", Links(one));
             Assert.Contains("此版面有内容相关联", admin.Html("admin/Pageclassadd.aspx?action=del&id=" + a));
+            DB.ExecuteNonQuery("delete from e_newsban where editionid=" + one);
+            Assert.Contains("版面删除成功！');this.location.href='Editionmanage.aspx?q=O\\u0027Neil'", admin.Html("admin/Editionedit.aspx?action=del&qiid=" + qi + "&id=" + one + "&fromurl=Editionmanage.aspx%3Fq%3DO'Neil"));
         }
 
         [Fact]
@@ -188,6 +190,9 @@ namespace Obvavo.Tests
             Assert.Contains("目录分类添加成功", Submit("admin/Qiclassadd.aspx?parentid=" + top + "&qi=" + from, new Dictionary<string, string> { { P + "classname_txt", "国内" }, { P + "Add", "添加" } }));
             Assert.Contains("国内 [", admin.Html("admin/Qiclassmanage.aspx?qi=" + from));
             Assert.Equal("{\"classtable\": [ { \"id\": \"" + top + "\", \"classname\": \"要闻\" } ] }", Ajax("Qiclass.aspx", "qi", from.ToString()));
+            DB.ExecuteNonQuery("update e_qiclass set classname=N'\"要闻\"' where id=" + top);
+            Assert.Equal("\"要闻\"", (string)Newtonsoft.Json.Linq.JObject.Parse(Ajax("Qiclass.aspx", "qi", from.ToString()))["classtable"][0]["classname"]);
+            DB.ExecuteNonQuery("update e_qiclass set classname=N'要闻' where id=" + top);
             Assert.Contains("Qiclassmanage.aspx?qi=" + from + "\" style=\"color:green\">目录管理", admin.Html("admin/Termmanage.aspx?order=id"));
 
             string copy = "admin/Copyqiclass.aspx?qi=" + from;

@@ -181,6 +181,7 @@ namespace Obvavo.Tests
             Assert.Contains("<a href=\"#\" onclick=\"pdfprocess(this," + id + ");\">马上处理</a>", list);
 
             Assert.Equal("ok", Ajax("PdfProcess.aspx", "pdfid", id.ToString()));
+            Assert.Equal("找不到未处理的PDF任务!", Ajax("PdfProcess.aspx", "pdfid", id.ToString()));
             Assert.Equal(id + "|" + qi + "|0|Headline|Paragraphtext", Row("select pdfid,qiid,editionid,title,content from e_pdfcon where pdfid=" + id));
             Assert.StartsWith("True|PdfProcess/temppdf/任务6102.txt|<p>Headline<br>\r\nParagraphtext</p>\r\n", Row("select isextract,textpath,pcontent from e_pdf where id=" + id));
             Assert.True(File.Exists(File_("PdfProcess/temppdf/任务6102_up.txt")));

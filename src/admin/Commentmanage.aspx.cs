@@ -274,7 +274,7 @@ namespace Obvavo.admin
                 {
                     str.Append("<div class=\"replyshow\">");
                     str.Append("<div class=\"re_title\"><cite><strong>" +
-                        model.Plsign + "回复</strong></cite><span>" + model.Addtime + "</span></div>");
+                        HttpUtility.HtmlEncode(model.Plsign) + "回复</strong></cite><span>" + model.Addtime + "</span></div>");
                     str.Append("<div class=\"re_con\">" + Fun.Textout(model.Pldetail) + "</div>");
                     str.Append("<div class=\"edit\">");
                     str.Append("状态：<select id=\"statustxt_" + model.Id.ToString() + "\" name=\"statustxt_" + model.Id.ToString() + "\">");

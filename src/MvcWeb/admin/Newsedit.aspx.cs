@@ -198,14 +198,15 @@ namespace Obvavo.admin
                 hits_txt.Text = reader["hits"].ToString();
                 sortid_txt.Text = reader["sortid"].ToString();
                 bool isrefervalue = false;
-                if (reader["isrefer"] == null)
+                if (reader["isrefer"] == DBNull.Value)
                 {
                     isrefervalue = false;
                 }
                 else
                 {
                     isrefervalue = Convert.ToBoolean(reader["isrefer"]);
-                    Fun.script("showhttp();", this.Page, "isrererscript");
+                    if (isrefervalue)
+                        Fun.script("showhttp();", this.Page, "isrererscript");
                 }
                 isrefer_txt.Checked = isrefervalue;
                 referurl_txt.Value = reader["referurl"].ToString();
@@ -228,7 +229,7 @@ namespace Obvavo.admin
                 string picids = Mvc_infopicbll.Picids(infoid);
                 Up1.Picids = picids;
                 bool ispicvalue = false;
-                if (reader["ispic"] == null)
+                if (reader["ispic"] == DBNull.Value)
                 {
                     ispicvalue = false;
                 }
@@ -238,7 +239,7 @@ namespace Obvavo.admin
                 }
                 ispic_txt.Checked = ispicvalue;
                 bool istj_value = false;
-                if (reader["istj"] == null)
+                if (reader["istj"] == DBNull.Value)
                 {
                     istj_value = false;
                 }
@@ -321,6 +322,8 @@ namespace Obvavo.admin
                         infoidvalue = Fun.Toint(reader["infoid"].ToString());
                         classidvalue = Fun.Toint(reader["classid"].ToString());
                     }
+                    reader.Close();
+                    reader.Dispose();
                     btn.Classid = classidvalue;
                     ininfoid_txt.Value = infoidvalue.ToString();
                     return;

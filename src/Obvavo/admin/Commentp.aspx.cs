@@ -55,12 +55,12 @@ namespace Obvavo.admin
                     int result = bll.Delping(getid);
                     if (result == 1)
                     {
-                        Response.Write("<script>alert('评论删除成功！');this.location.href='" + urlreferrer + "';</script>");
+                        Response.Write("<script>alert('评论删除成功！');this.location.href='" + HttpUtility.JavaScriptStringEncode(urlreferrer) + "';</script>");
                         Response.End();
                     }
                     else
                     {
-                        Response.Write("<script>alert('评论没有删除成功！');this.location.href='" + urlreferrer + "';</script>");
+                        Response.Write("<script>alert('评论没有删除成功！');this.location.href='" + HttpUtility.JavaScriptStringEncode(urlreferrer) + "';</script>");
                         Response.End();
                     }
                 }

@@ -90,16 +90,16 @@ namespace Obvavo.admin
 				title_txt.Text = dr["title"].ToString();
 				contact_txt.Text=dr["contact"].ToString();
 				bool isread = false;
-				if(dr["isread"]!=null)
+				if(dr["isread"]!=DBNull.Value)
 				{
 					isread=Convert.ToBoolean(dr["isread"]);
 				}
 				content_txt.Value = dr["content"].ToString();
 				string doc=dr["fordoc"].ToString();
 				this.fordoc_txt.Value=doc;
-				this.fordoc_show.Text=doc;
+				this.fordoc_show.Text=System.Web.HttpUtility.HtmlEncode(doc);
 				string fileurl=Fun.Webdirectory+doc;
-				this.fordoc_down.Text="<a href=\""+fileurl+"\" target=\"_blank\">下载</a>";
+				this.fordoc_down.Text="<a href=\""+System.Web.HttpUtility.HtmlAttributeEncode(fileurl)+"\" target=\"_blank\">下载</a>";
 				tel_txt.Text = dr["tel"].ToString();
 				email_txt.Text = dr["email"].ToString();
 				addtime_txt.Text = dr["addtime"].ToString();
@@ -134,7 +134,7 @@ namespace Obvavo.admin
 			{
 				fromrefer = "Tougaomanage.aspx";
 			}
-			Response.Write ("<script>alert('投稿修改成功！');this.location.href='"+fromrefer+"';</script>");
+			Response.Write ("<script>alert('投稿修改成功！');this.location.href='"+System.Web.HttpUtility.JavaScriptStringEncode(fromrefer)+"';</script>");
 		}
 		#endregion
 

@@ -89,7 +89,8 @@ namespace Obvavo.admin
                 string fromrefe = "Editionmanage.aspx";
                 if (Request.UrlReferrer != null)
                 { fromrefe = Request.UrlReferrer.ToString(); }
-                if (Request.QueryString["fromurl"] != null && Request.QueryString["fromurl"].Trim() != "")
+                Uri back;
+                if (Request.QueryString["fromurl"] != null && Request.QueryString["fromurl"].Trim() != "" && Uri.TryCreate(Request.Url, Request.QueryString["fromurl"].Trim(), out back) && back.Host == Request.Url.Host)
                 {
                     fromrefe = Request.QueryString["fromurl"].Trim(); ;
                 }
@@ -143,7 +144,7 @@ namespace Obvavo.admin
                         thereader.Close();
                         thereader.Dispose();
 
-                        Response.Write("<script>alert('版面删除成功！');this.location.href='" + fromrefe + "';</script>");
+                        Response.Write("<script>alert('版面删除成功！');this.location.href='" + HttpUtility.JavaScriptStringEncode(fromrefe) + "';</script>");
                         Response.End();
                     }
                     else
@@ -367,7 +368,7 @@ namespace Obvavo.admin
             {
                 fromurl = "Editionmanage.aspx";
             }
-            Response.Write("<script>alert('版面修改成功！');window.location.href='" + fromurl + "';</script>");
+            Response.Write("<script>alert('版面修改成功！');window.location.href='" + HttpUtility.JavaScriptStringEncode(fromurl) + "';</script>");
             Fun.SetCache_Minute("addoredit_edition", "");
         }
 

@@ -53,7 +53,8 @@ namespace Obvavo.admin {
                 if (Request.UrlReferrer != null) {
                     fromurl = Request.UrlReferrer.ToString();
                 }
-                if (Request.QueryString["fromurl"] != null && Request.QueryString["fromurl"].Trim() != "") {
+                Uri back;
+                if (Request.QueryString["fromurl"] != null && Request.QueryString["fromurl"].Trim() != "" && Uri.TryCreate(Request.Url, Request.QueryString["fromurl"].Trim(), out back) && back.Host == Request.Url.Host) {
                     fromurl = Request.QueryString["fromurl"].Trim();
                 }
                 fromrefer.Value = fromurl;
@@ -165,7 +166,7 @@ namespace Obvavo.admin {
             if (tempstr == "") {
                 tempstr = "Hotmanage.aspx";
             }
-            Response.Write("<script>alert('版面热点修改成功！');this.location.href='" + tempstr + "';</script>");
+            Response.Write("<script>alert('版面热点修改成功！');this.location.href='" + HttpUtility.JavaScriptStringEncode(tempstr) + "';</script>");
         }
 
         protected string Webd() {

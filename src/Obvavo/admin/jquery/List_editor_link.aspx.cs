@@ -17,6 +17,8 @@ namespace Obvavo.Jqueryfile
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            Mvcbll.Checklogin logincheck = new Mvcbll.Checklogin();
+            logincheck.Admincheck();
             int bantype = 0;           
             if (Request.QueryString["editionid"] != null)
             {

@@ -48,6 +48,11 @@ namespace Obvavo.admin.jquery
             }
             myreader.Close();
             myreader.Dispose();
+            if (path.Length == 0)
+            {
+                Response.Write("找不到未处理的PDF任务!");
+                Response.End();
+            }
 
             string wd = Fun.Webdirectory;
 

@@ -34,7 +34,7 @@ namespace Obvavo.admin.jquery
                     texthaoreadedit_view.Append("{ \"id\": \"");
                     texthaoreadedit_view.Append(reader[0].ToString());
                     texthaoreadedit_view.Append("\", \"classname\": \"");
-                    texthaoreadedit_view.Append(reader[1].ToString());
+                    texthaoreadedit_view.Append(System.Web.HttpUtility.JavaScriptStringEncode(reader[1].ToString()));
                     texthaoreadedit_view.Append("\" }");
                 }
                 else
@@ -42,7 +42,7 @@ namespace Obvavo.admin.jquery
                     texthaoreadedit_view.Append("{ \"id\": \"");
                     texthaoreadedit_view.Append(reader[0].ToString());
                     texthaoreadedit_view.Append("\", \"classname\": \"");
-                    texthaoreadedit_view.Append(reader[1].ToString());
+                    texthaoreadedit_view.Append(System.Web.HttpUtility.JavaScriptStringEncode(reader[1].ToString()));
                     texthaoreadedit_view.Append("\" },");
                 }
             }

@@ -96,7 +96,7 @@ namespace Obvavo.admin
     			pdfpath_txt.Picurl = Pdf["pdfpath"].ToString();
     			
                 bool isextract;
-                if (Pdf["isextract"] == null)
+                if (Pdf["isextract"] == DBNull.Value)
                 {
                     isextract = false;
                 }

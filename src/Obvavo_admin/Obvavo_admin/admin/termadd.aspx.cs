@@ -88,6 +88,7 @@ namespace Obvavo.admin
 
             string qiname = qiname_txt.Text;
             
+            if (nowday > DateTime.DaysInMonth(nowyear, nowmonth)) { Response.Write("<script>alert('" + nowmonth + "月没有" + nowday + "日！');window.history.go(-1);</script>"); Response.End(); }
             DateTime issuedate = Convert.ToDateTime(nowyear.ToString() + "-" + nowmonth.ToString() + "-" + nowday.ToString());
             int isshow = 0; if (this.isshow_txt.Checked == true) { isshow = 1; }
 

@@ -104,7 +104,7 @@ namespace Obvavo.admin
                 y_qi_txt.Text = dr["y_qi"].ToString();
                 
                 bool isshow = false;
-                if (dr["isshow"] == null) { isshow = false; }
+                if (dr["isshow"] == DBNull.Value) { isshow = false; }
                 else
                 {
                     isshow = Convert.ToBoolean(dr["isshow"]);
@@ -118,14 +118,14 @@ namespace Obvavo.admin
                 Upmappic1.Map = dr["qipic"].ToString();
                 this.downpic_txt.Value = dr["downpic"].ToString();
                 ispicurl = false;
-                if (dr["ispicurl"] == null) { ispicurl = false; }
+                if (dr["ispicurl"] == DBNull.Value) { ispicurl = false; }
                 else { ispicurl = Convert.ToBoolean(dr["ispicurl"]); }
                 downpicurl = dr["downpicurl"].ToString();
 
                 downpdf = dr["downpdf"].ToString();
                 downpdf_txt.Map = downpdf;
                 ispdfurl = false;
-                if (dr["ispdfurl"] == null) { ispdfurl = false; }
+                if (dr["ispdfurl"] == DBNull.Value) { ispdfurl = false; }
                 else { ispdfurl = Convert.ToBoolean(dr["ispdfurl"]); }
                 downpdfurl = dr["downpdfurl"].ToString();
                 qilink_txt.Text = dr["qilink"].ToString();
@@ -155,6 +155,7 @@ namespace Obvavo.admin
             if (nowmonth == 0) { nowmonth = 1; }
 
             string qiname = qiname_txt.Text;
+            if (nowday > DateTime.DaysInMonth(nowyear, nowmonth)) { Response.Write("<script>alert('" + nowmonth + "月没有" + nowday + "日！');window.history.go(-1);</script>"); Response.End(); }
             DateTime issuedate = Convert.ToDateTime(nowyear.ToString() + "-" + nowmonth.ToString() + "-" + nowday.ToString());
             int isshow = 0; if (this.isshow_txt.Checked == true) { isshow = 1; }
 
@@ -234,7 +235,7 @@ namespace Obvavo.admin
             string fromrefer ="";
             fromrefer = this.fromrefer.Value;
             if (fromrefer == "") { fromrefer = "Termmanage.aspx"; }
-            Response.Write("<script>alert('刊期修改成功！');this.location.href='" + fromrefer + "';</script>");
+            Response.Write("<script>alert('刊期修改成功！');this.location.href='" + HttpUtility.JavaScriptStringEncode(fromrefer) + "';</script>");
         }
 
         protected string Webd()
