@@ -138,6 +138,7 @@ namespace Obvavo.Tests
             Func<string, string[], string> post = (url, form) => Browser.Text(browser.Post("jquery/" + url, Form(form)));
             Assert.Contains("\"classname\": \"第98期(2098/06/15)\", \"issuedate\": ", post("monthqi", new[] { "year", "2098", "month", "6" }));
             Assert.Contains("\"qilink\": \"/content/2098-06/15/\", \"totalqi\": \"98\", \"y_qi\": \"0\", \"qiname\": \"读者测试期\", \"totalqi_zh\": \"玖拾捌\"", post("monthqi", new[] { "year", "2098", "month", "6" }));
+            Assert.Equal("壹亿零伍", new Money(100000005).Convert());
             DB.ExecuteNonQuery("insert into e_allyear (cyear) values (2098)");
             DB.ExecuteNonQuery("insert into e_allmonth (cyear,cmonth) values (2098,6)");
             Assert.Contains("{ \"year\": \"2098\"", post("year", new string[0]));
@@ -180,6 +181,7 @@ namespace Obvavo.Tests
             var fields = Form("title", WebUtility.UrlEncode("读者测试稿件"), "detail", WebUtility.UrlEncode("第一行chr(13)第二行"), "doc", "uploadfile/a.doc", "email", "r@example.com", "checkcode", browser.ReaderCaptcha());
             Assert.Equal("success", Browser.Text(browser.Post("about/tougaosave", fields)));
             Assert.Equal("请输入正确的验证码! ", Browser.Text(browser.Post("about/tougaosave", fields)));
+            Assert.Null(browser.Cookies.GetCookies(new Uri(site.BaseUrl))["CheckCode"]);
             fields["checkcode"] = browser.ReaderCaptcha();
             Assert.Equal("have save", Browser.Text(browser.Post("about/tougaosave", fields)));
             Assert.Equal(new object[] { "第一行\r\n第二行", "uploadfile/a.doc" }, DB.ExecuteReader("select content,fordoc from e_article where title=N'读者测试稿件'").Rows[0].ItemArray);

@@ -141,6 +141,10 @@ namespace Obvavo.Tests
             DBIP.ExecuteScalar("insert into mvc_class (classname,parentid) values (N'新闻网站分类',9999)", null);
             Assert.Contains("修改成功！要重启应用程序才能生效", Settings("sitename_txt", "别的名字", "pwidth_txt", "1200", "isintime_txt", "on", "isuserlogin_txt", "on", "isdatesort_txt", "on"));
             Assert.Equal(new object[] { Data.Bkname, 1200, 1, 1, 1 }, Row("select sitename,pwidth,isintime,isuserlogin,isdatesort from e_setting where id=1"));
+            // 按时间排序: 一个月的刊期按日期列出
+            int early = DB.ExecuteScalar("insert into e_eachqi (totalqi,nowyear,nowmonth,nowday,issuedate,isshow) values (9402,2041,3,1,'2041-03-01',0);select @@identity");
+            DB.ExecuteNonQuery("insert into e_eachqi (totalqi,nowyear,nowmonth,nowday,issuedate,isshow) values (9401,2041,3,20,'2041-03-20',0)");
+            Assert.StartsWith("{\"classtable\": [ { \"id\": \"" + early + "\"", Browser.Text(admin.Post("admin/jquery/Monthqi.aspx", new Dictionary<string, string> { { "year", "2041" }, { "month", "3" } })));
             // 缓存的设置已更新: 分类取自新闻网站 (DBIP)
             Assert.Contains("\"classname\": \"新闻网站分类\"", Ajax("admin/jquery/Class.aspx", 9999));
             string page = admin.Html("admin/SiteSetting.aspx");

@@ -24,6 +24,7 @@ namespace FeiShareLibrary
             }
             result = System.Text.RegularExpressions.Regex.Replace(result, "零+", "零");
             result = System.Text.RegularExpressions.Regex.Replace(result, "零([万亿])", "$1");
+            result = result.Replace("亿万", "亿");
             return result.Length > 1 ? result.TrimEnd('零') : result;
         }
     }

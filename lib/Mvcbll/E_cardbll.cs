@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Security.Cryptography;
 using FeiShareLibrary;
 using Mvcmode;
 
@@ -11,7 +12,7 @@ namespace Mvcbll
     /// </summary>
     public class E_cardbll
     {
-        private static readonly Random random = new Random();
+        private static readonly RandomNumberGenerator random = RandomNumberGenerator.Create();
 
         /// <summary>
         /// 新的 8 位卡号 (大写字母和数字)
@@ -21,11 +22,13 @@ namespace Mvcbll
             get
             {
                 char[] num = new char[8];
+                byte[] bytes = new byte[8];
                 lock (random)
                 {
+                    random.GetBytes(bytes);
                     for (int i = 0; i < 8; i++)
                     {
-                        num[i] = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789"[random.Next(32)];
+                        num[i] = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789"[bytes[i] % 32];
                     }
                 }
                 return new string(num);

@@ -217,7 +217,7 @@ namespace Mvcbll
         public static void Insert(string startdate, string enddate, int totalqi, int nowyear, int nowmonth, int nowday, int y_qi, DateTime issuedate, int isshow, string qiname, string qipic, string downpic, int ispicurl, string downpicurl, string downpdf, int ispdfurl, string downpdfurl, string qilink)
         {
             DB.ExecuteNonQuery("insert into e_eachqi (" + Fields + ") values (@" + Fields.Replace(",", ",@") + ")",
-                DB.Parms(Fields + ",id", new object[] { startdate, enddate, totalqi, nowyear, nowmonth, nowday, y_qi, issuedate, isshow, qiname, qipic, downpic, ispicurl, downpicurl, downpdf, ispdfurl, downpdfurl, qilink }));
+                DB.Parms(Fields, new object[] { startdate, enddate, totalqi, nowyear, nowmonth, nowday, y_qi, issuedate, isshow, qiname, qipic, downpic, ispicurl, downpicurl, downpdf, ispdfurl, downpdfurl, qilink }));
         }
 
         /// <summary>

@@ -231,7 +231,7 @@ namespace Mvcbll
         private static void Newsban(int id, string editionids)
         {
             DB.ExecuteNonQuery("delete from e_newsban where newsid=" + id);
-            foreach (string editionid in editionids.Split(','))
+            foreach (string editionid in editionids.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 DB.ExecuteNonQuery("insert into e_newsban (newsid,editionid) values (" + id + "," + Fun.Toint(editionid) + ")");
             }

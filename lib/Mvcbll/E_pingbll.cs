@@ -38,7 +38,7 @@ namespace Mvcbll
             {
                 parms[i].Value = values[i];
             }
-            if (DB.ExecuteScalar("select count(*) from e_ping where qiid=@qiid and editionid=@editionid and newsid=@newsid and plip=@plip and pldetail like @pldetail", parms) > 0)
+            if (DB.ExecuteScalar("select count(*) from e_ping where qiid=@qiid and editionid=@editionid and newsid=@newsid and plip=@plip and pldetail like replace(replace(replace(@pldetail,'\\','\\\\'),'%','\\%'),'_','\\_') escape '\\'", parms) > 0)
             {
                 return 0;
             }

@@ -81,7 +81,7 @@ namespace Mvcbll
                         Iscms = Int(dr["iscms"]),
                         Isintime = Int(dr["isintime"]),
                         Isuserlogin = Int(dr["isuserlogin"]),
-                        Isdatesort = Int(dr["issort"])
+                        Isdatesort = Int(dr["isdatesort"])
                     };
                     HttpRuntime.Cache.Insert(Cachename, model);
                 }

@@ -103,7 +103,7 @@ namespace Mvcbll
         private static SqlParameter[] Parms(params object[] values)
         {
             SqlParameter[] parms = DB.Parms(Cols, Array.ConvertAll(values, v => v ?? ""));
-            parms[16].Value = values[16].ToString() == "" ? (object)DBNull.Value : Fun.Totime(values[16]);
+            parms[16].Value = Convert.ToString(values[16]) == "" ? (object)DBNull.Value : Fun.Totime(values[16]);
             return parms;
         }
 

@@ -11,7 +11,7 @@ using Newtonsoft.Json.Linq;
 namespace Mvcbll
 {
     /// <summary>
-    /// 微信公众号 JS-SDK: access_token 和 jsapi_ticket (缓存 7000 秒), 页面的签名包;
+    /// 微信公众号 JS-SDK: access_token 和 jsapi_ticket (成功的答复缓存 7000 秒), 页面的签名包;
     /// 公众号 Config/53bknet.config 的 WeixinAppid, WeixinSecret; WeixinIP 为可以取用 token 的服务器 IP (逗号分隔)
     /// </summary>
     public class Weixinbll
@@ -22,7 +22,10 @@ namespace Mvcbll
             if (json == null)
             {
                 json = get();
-                HttpRuntime.Cache.Insert(key, json, null, DateTime.Now.AddSeconds(7000), Cache.NoSlidingExpiration);
+                if (Fun.Toint((string)JObject.Parse(json)["errcode"]) == 0)
+                {
+                    HttpRuntime.Cache.Insert(key, json, null, DateTime.Now.AddSeconds(7000), Cache.NoSlidingExpiration);
+                }
             }
             return json;
         }
