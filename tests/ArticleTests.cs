@@ -121,6 +121,8 @@ namespace Obvavo.Tests
             int reply = Insert("insert into e_ping (qiid,plsign,pldetail,isshen,parentid) values (" + qi + ",N'文章测试编辑',N'回复',0," + ping + ")");
             Assert.Single(new E_pingbll().pagereplylist(80, ping, 1));
             Assert.Empty(new E_pingbll().pagereplylist(80, ping, 0));
+            DB.ExecuteNonQuery("update e_ping set plsign=N'A&B' where id=" + reply);
+            Assert.Contains("<strong>A&amp;B回复</strong>", new Obvavo.admin.Commentmanage().showreply(ping));
 
             Assert.Equal("ok", Browser.Text(admin.Post("admin/jquery/Plupdate.aspx", new Dictionary<string, string> { { "id", reply.ToString() }, { "isshen", "1" } })));
             Assert.Equal("True", Cell("select isshen from e_ping where id=" + reply));
