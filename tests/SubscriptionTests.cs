@@ -137,6 +137,8 @@ namespace Obvavo.Tests
             Assert.Contains("alert('邮件保存成功!');this.location.href='Dingyueemailmanage.aspx?q=O\\u0027Neil'", Submit("admin/Dingyueemail.aspx", "title_txt", "T10 群发", "fromemail_txt", "news10@example.com", "bodystr_txt", "<p>本期要闻</p>",
                 "!bodycode_txt", "utf-8", "!htmltype_txt", "1", "fromrefer", "Dingyueemailmanage.aspx?q=O'Neil", "Save", "保存"));
             string bodyid = DB.ExecuteScalar("select id from e_body where title=N'T10 群发'").ToString();
+            Assert.Contains("alert('邮件保存成功!');this.location.href='Dingyueemailmanage.aspx?q=O\\u0027Neil'", Submit("admin/Dingyueemailedit.aspx?id=" + bodyid, "title_txt", "T10 群发", "fromemail_txt", "news10@example.com",
+                "bodystr_txt", "<p>本期要闻</p>", "!bodycode_txt", "utf-8", "!htmltype_txt", "1", "fromrefer", "Dingyueemailmanage.aspx?q=O'Neil", "Save", "保存"));
             Assert.Contains("T10 群发", admin.Html("admin/Dingyueemailmanage.aspx"));
             string send = Browser.Text(admin.Postback("admin/Dingyuesend.aspx", admin.Html("admin/Dingyuesend.aspx"),
                 new Dictionary<string, string> { { "mainbody", bodyid }, { "mailselect", "0" }, { "Add", "开始发送" } }));
