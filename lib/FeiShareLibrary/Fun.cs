@@ -317,6 +317,16 @@ namespace FeiShareLibrary
         }
 
         /// <summary>
+        /// 网址 (相对本页或绝对) 是否指向本网站: http 或 https, 主机与本次请求的相同
+        /// </summary>
+        public static bool Islocalurl(string url)
+        {
+            Uri target;
+            Uri current = HttpContext.Current.Request.Url;
+            return url != null && Uri.TryCreate(current, url, out target) && (target.Scheme == Uri.UriSchemeHttp || target.Scheme == Uri.UriSchemeHttps) && target.Host == current.Host;
+        }
+
+        /// <summary>
         /// 网址中的 &amp; 写为 &amp;amp;
         /// </summary>
         public static string W3c(string url)

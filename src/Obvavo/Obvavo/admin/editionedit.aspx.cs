@@ -89,8 +89,7 @@ namespace Obvavo.admin
                 string fromrefe = "Editionmanage.aspx";
                 if (Request.UrlReferrer != null)
                 { fromrefe = Request.UrlReferrer.ToString(); }
-                Uri back;
-                if (Request.QueryString["fromurl"] != null && Request.QueryString["fromurl"].Trim() != "" && Uri.TryCreate(Request.Url, Request.QueryString["fromurl"].Trim(), out back) && back.Host == Request.Url.Host)
+                if (Request.QueryString["fromurl"] != null && Request.QueryString["fromurl"].Trim() != "" && Fun.Islocalurl(Request.QueryString["fromurl"].Trim()))
                 {
                     fromrefe = Request.QueryString["fromurl"].Trim(); ;
                 }

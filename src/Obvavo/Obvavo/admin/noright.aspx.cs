@@ -21,8 +21,7 @@ public class Noright : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         string fromurl = "";
-        Uri back;
-        if (Request.QueryString["from"] != null && Uri.TryCreate(Request.Url, Request.QueryString["from"].ToString(), out back) && back.Host == Request.Url.Host)
+        if (Request.QueryString["from"] != null && FeiShareLibrary.Fun.Islocalurl(Request.QueryString["from"].ToString()))
         {
             fromurl=Request.QueryString["from"].ToString();
         }

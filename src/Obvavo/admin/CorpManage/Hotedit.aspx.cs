@@ -53,8 +53,7 @@ namespace Obvavo.admin {
                 if (Request.UrlReferrer != null) {
                     fromurl = Request.UrlReferrer.ToString();
                 }
-                Uri back;
-                if (Request.QueryString["fromurl"] != null && Request.QueryString["fromurl"].Trim() != "" && Uri.TryCreate(Request.Url, Request.QueryString["fromurl"].Trim(), out back) && back.Host == Request.Url.Host) {
+                if (Request.QueryString["fromurl"] != null && Request.QueryString["fromurl"].Trim() != "" && Fun.Islocalurl(Request.QueryString["fromurl"].Trim())) {
                     fromurl = Request.QueryString["fromurl"].Trim();
                 }
                 fromrefer.Value = fromurl;

@@ -32,8 +32,7 @@ namespace Obvavo.admin.cms
             string urls = Fun.Webdirectory + Fun.ManageDirectory + "/Newsadd.aspx";
 
 
-            Uri back;
-            if (Request.QueryString["from"] != null && Uri.TryCreate(Request.Url, Request.QueryString["from"].ToString(), out back) && back.Host == Request.Url.Host)
+            if (Request.QueryString["from"] != null && Fun.Islocalurl(Request.QueryString["from"].ToString()))
             {
                 urls = HttpUtility.HtmlAttributeEncode(Request.QueryString["from"].ToString());
             }

@@ -27,8 +27,7 @@ namespace Obvavo.admin
             }
 
             string c_from = "Newsadd.aspx";
-            Uri back;
-            if (Request.QueryString["from"] != null && Uri.TryCreate(Request.Url, Request.QueryString["from"].ToString(), out back) && back.Host == Request.Url.Host)
+            if (Request.QueryString["from"] != null && Fun.Islocalurl(Request.QueryString["from"].ToString()))
                 c_from = HttpUtility.HtmlAttributeEncode(Request.QueryString["from"].ToString());
 
             string save = "";
