@@ -96,14 +96,6 @@ namespace Mvcbll
         }
 
         /// <summary>
-        /// 最后添加的分类 id
-        /// </summary>
-        public int Maxid()
-        {
-            return DB.ExecuteScalar("select max(id) from e_class");
-        }
-
-        /// <summary>
         /// 按上级重写 parentpath: 从第一级到本分类的 id, 逗号分隔
         /// </summary>
         public void UpdateParentpath(int maxid)

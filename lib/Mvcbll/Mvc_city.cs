@@ -10,14 +10,6 @@ namespace Mvcbll
     public class Mvc_city
     {
         /// <summary>
-        /// 最大 areaid, 即最后添加的区域
-        /// </summary>
-        public static int Maxareaid()
-        {
-            return DB.ExecuteScalar("select max(areaid) from mvc_city");
-        }
-
-        /// <summary>
         /// 按上级重写 parentpath
         /// </summary>
         public void UpdateParentpath(int areaid)

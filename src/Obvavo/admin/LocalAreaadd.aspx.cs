@@ -124,7 +124,6 @@ namespace Obvavo.admin
                 new SqlParameter("@pinyin", SqlDbType.VarChar) { Value = pinyin ?? "" }};
             int newid = DB.ExecuteScalar(sqladd + ";select @@identity", parameters);
             Mvc_city citybll = new Mvc_city();
-            int areaid = Mvc_city.Maxareaid();
             citybll.UpdateParentpath(newid);
             sqladd = null;
             Response.Write(

@@ -149,7 +149,6 @@ namespace Obvavo.admin
 
             DB.ExecuteNonQuery(sql, sParameters);
             Mvc_adminmenu cs = new Mvc_adminmenu();
-            int maxid = Mvc_adminmenu.Maxid();
             cs.UpdateParentpath(id);
 
             sql = null;

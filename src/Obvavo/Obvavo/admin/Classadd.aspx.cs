@@ -169,7 +169,6 @@ namespace Obvavo.admin
             
             int newid = DB.ExecuteScalar(sql + ";select @@identity", sParameters);
             E_classbll cs = new E_classbll();
-            int maxid = cs.Maxid();
             cs.UpdateParentpath(newid);
 
             sql = null;
