@@ -1,121 +1,61 @@
+using System;
+using System.Data;
+using System.Text;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using FeiShareLibrary;
+using Mvcbll;
+
 namespace Obvavo.admin
 {
-    using FeiShareLibrary;
-    using Mvcbll;
-    using System;
-    using System.Data;
-    using System.Data.SqlClient;
-    using System.Text;
-    using System.Web;
-    using System.Web.UI;
-    using System.Web.UI.WebControls;
-
-    public class Classmanage : Page
+    /// <summary>
+    /// 后台母版页 (Admin.Master): 检查登录, 显示当前管理员和本级别可用的左侧菜单
+    /// </summary>
+    public class Admin : MasterPage
     {
-        public int i;
+        protected Literal adminname;
         protected Literal menuli;
-        public StringBuilder htmlBuilder = new StringBuilder();
 
-        public Admin Master
+        protected void Page_Init(object sender, EventArgs e)
         {
-            get
-            {
-                return (Admin)base.Master;
-            }
+            new Checklogin().Admincheck();
         }
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!base.IsPostBack)
-            {
-                string html = "";
-                this.Menushow(0, 1);
-                html = this.htmlBuilder.ToString();
-                this.menuli.Text = html;
-                this.htmlBuilder = null;
-                html = null;
-            }
+            adminname.Text = Server.HtmlEncode(Session["Adminname"] + " (" + Session["Jbname"] + ")");
+            menuli.Text = Menu("," + Session["menus"] + ",");
         }
 
-        protected void Menushow(int parent, int level)
+        /// <summary>
+        /// 左侧菜单: 只列出 menus 中的栏目及其页面
+        /// </summary>
+        protected string Menu(string menus)
         {
-            string sql = "select id,classname,classdes,parentid,depth,parentpath,sortid from e_class where parentid= " + parent + "  order by sortid ";
-            using (DataTable table = DB.ExecuteReader(sql, null))
+            DataTable dt = DB.ExecuteReader("select id,classname,parentid,isrefer,referurl from mvc_adminmenu order by parentid,sortid", null);
+            StringBuilder sb = new StringBuilder();
+            foreach (DataRow group in dt.Select("parentid=0", "parentid"))
             {
-                if ((table != null) && (table.Rows.Count > 0))
+                if (!menus.Contains("," + group["id"] + ","))
                 {
-                    int padding = level * 60;
-                    string rowClass = "";
-                    string nextLevelName = "";
-                    int depth = level;
-                    switch (depth)
+                    continue;
+                }
+                sb.Append("<dl><dt>" + group["classname"] + "</dt>");
+                foreach (DataRow item in dt.Select("parentid=" + group["id"]))
+                {
+                    if (menus.Contains("," + item["id"] + ","))
                     {
-                        case 1:
-                            nextLevelName = "二";
-                            break;
-
-                        case 2:
-                            nextLevelName = "三";
-                            break;
-
-                        case 3:
-                            nextLevelName = "四";
-                            break;
-
-                        case 4:
-                            nextLevelName = "五";
-                            break;
-
-                        case 5:
-                            nextLevelName = "六";
-                            break;
-
-                        default:
-                            nextLevelName = "二";
-                            break;
-                    }
-                    foreach (DataRow row in table.Rows)
-                    {
-                        this.i++;
-                        int classId = int.Parse(row.ItemArray[0].ToString());
-                        if ((this.i % 2) == 0)
+                        string url = item["referurl"].ToString();
+                        if (!url.StartsWith("/") && !url.StartsWith("http"))
                         {
-                            rowClass = "";
+                            url = Fun.Webdirectory + Fun.ManageDirectory + "/" + url;
                         }
-                        else
-                        {
-                            rowClass = " class=\"menubg\" ";
-                        }
-                        this.htmlBuilder.Append("<li style=\"padding-left:");
-                        this.htmlBuilder.Append(padding);
-                        this.htmlBuilder.Append("px\" ");
-                        this.htmlBuilder.Append(rowClass);
-                        this.htmlBuilder.Append(" > __|");
-                        this.htmlBuilder.Append(level);
-                        this.htmlBuilder.Append("| <a href=\"Classadd.aspx?action=edit&parentid=");
-                        this.htmlBuilder.Append(parent);
-                        this.htmlBuilder.Append("&id=");
-                        this.htmlBuilder.Append(classId);
-                        this.htmlBuilder.Append("\" >");
-                        this.htmlBuilder.Append(row.ItemArray[1].ToString());
-                        this.htmlBuilder.Append(" [");
-                        this.htmlBuilder.Append(classId);
-                        this.htmlBuilder.Append("]</a> （<a href=\"Classadd.aspx?action=del&id=");
-                        this.htmlBuilder.Append(classId);
-                        this.htmlBuilder.Append("\"><span onclick=\"return confirm('确实要删除此分类吗?');\">删除</span></a>）");
-                        if (level < 4)
-                        {
-                            this.htmlBuilder.Append("&gt;&gt;  <a class=\"addc\" href=\"Classadd.aspx?parentid=");
-                            this.htmlBuilder.Append(classId);
-                            this.htmlBuilder.Append("\">添加");
-                            this.htmlBuilder.Append(nextLevelName);
-                            this.htmlBuilder.Append("级分类</a>");
-                        }
-                        this.htmlBuilder.Append("</li>");
-                        this.Menushow(classId, level + 1);
+                        sb.Append("<dd><a href=\"" + url + "\">" + item["classname"] + "</a></dd>");
                     }
                 }
+                sb.Append("</dl>");
             }
+            return sb.ToString();
         }
     }
 }
