@@ -1,6 +1,6 @@
 namespace Obvavo.admin.cms
 {
-    public class addFieldGz
+    public partial class addFieldGZ
     {
         protected System.Web.UI.HtmlControls.HtmlForm form1;
     }
