@@ -32,16 +32,16 @@ namespace Obvavo.admin.jquery
             {
                 //如果实时库是开的话
                 string sqlstra = "select id,classname from mvc_class where parentid=@pid order by sortid  ";
-                int nuha = 0;
+                int nua = 0;
                 SqlParameter[] paraa ={ new SqlParameter("@pid", SqlDbType.Int, 0) };
                 paraa[0].Value = p;
                 SqlDataReader dra = FeiShareLibrary.DBIP.DataReader(sqlstra, paraa);
 
                 while (dra.Read())
                 {
-                    nuha = nuha + 1;
+                    nua = nua + 1;
 
-                    if (nuha == 1)
+                    if (nua == 1)
                     {
                         jsons.Append("{ \"id\": \"");
                         jsons.Append(dra[0].ToString());
