@@ -36,19 +36,19 @@ namespace Obvavo.admin.jquery
             string sql2 = "select count(id) from e_class where parentid=@pid   ";
             int num = 0;
 
-            SqlParameter[] ppp = new SqlParameter[]
+            SqlParameter[] parameters = new SqlParameter[]
                {					
 					   new SqlParameter("@pid",SqlDbType.Int,0)
 			   };
-            ppp[0].Value = myid;
+            parameters[0].Value = myid;
 
-            SqlParameter[] ppp2 = new SqlParameter[]
+            SqlParameter[] parameters_sel = new SqlParameter[]
                {					
 					   new SqlParameter("@pid",SqlDbType.Int,0)
 			   };
-            ppp2[0].Value = myid;
-            int allnum = DB.ExecuteScalar(sql2, ppp);
-            SqlDataReader dr = DB.DataReader(sql, ppp2);
+            parameters_sel[0].Value = myid;
+            int allnum = DB.ExecuteScalar(sql2, parameters);
+            SqlDataReader dr = DB.DataReader(sql, parameters_sel);
             while (dr.Read())
             {
                 num++;

@@ -52,8 +52,8 @@ namespace Obvavo.admin.jquery
             {
                 parentid = int.Parse(Request.Form["p"].ToString());
             }
-            string connstr = "select id,classname,sortid from e_pageclass where parentid=@pid  order by sortid  ";
-            string connstr2 = "select count(id) from e_pageclass where parentid=@pid  ";
+            string sqlstr = "select id,classname,sortid from e_pageclass where parentid=@pid  order by sortid  ";
+            string sqlstr2 = "select count(id) from e_pageclass where parentid=@pid  ";
             int i = 0;//计算个个数，好添加 ", " 分隔符
             SqlParameter[] pm = new SqlParameter[1] {
                     new SqlParameter("@pid", System.Data.SqlDbType.Int)};
@@ -61,9 +61,9 @@ namespace Obvavo.admin.jquery
             SqlParameter[] pm2 = new SqlParameter[1] {
                     new SqlParameter("@pid", System.Data.SqlDbType.Int)};
             pm2[0].Value = parentid;
-            int recordcount = DB.ExecuteScalar(connstr2, pm);
+            int recordcount = DB.ExecuteScalar(sqlstr2, pm);
 
-            SqlDataReader SQLdr = DB.DataReader(connstr, pm2);
+            SqlDataReader SQLdr = DB.DataReader(sqlstr, pm2);
             while (SQLdr.Read())
             {
                 i++;
