@@ -22,18 +22,15 @@ namespace Obvavo.admin.jquery
             {
                 Response.ContentEncoding = System.Text.Encoding.GetEncoding(Fun.Webcode);
 
-                string tempstr = "";
-                int pardentid = 0;
+                int parentid = 0;
                 if (Request.Form["p"] != null)
                 {
-                    pardentid = int.Parse(Request.Form["p"].ToString());
+                    parentid = int.Parse(Request.Form["p"].ToString());
                 }
 
-                Menushow(pardentid, 2, 0);
-                tempstr = htmlBuilder.ToString();
-                Response.Write(tempstr);
+                Menushow(parentid, 2, 0);
+                Response.Write(htmlBuilder.ToString());
                 htmlBuilder = null;
-                tempstr = null;
                 Response.End();
             }
         }
@@ -49,11 +46,10 @@ namespace Obvavo.admin.jquery
                         int rowcount = dt.Rows.Count;
                         string templevels = "";
                         string pp = "";
-                        int parentId;
+                        int areaid;
                         int i2;
 
-                        int level2 = level;
-                        switch (level2)
+                        switch (level)
                         {
                             case 1:
                                 templevels = "二"; break;
@@ -68,22 +64,22 @@ namespace Obvavo.admin.jquery
                             default:
                                 templevels = "二"; break;
                         }
-                        parentId = 0; i2 = 0;
+                        areaid = 0; i2 = 0;
                         string tempbr = "";
                         int p = (level - 1) * 30;
                         foreach (DataRow dr in dt.Rows)
                         {
                             i++;
                             i2++;
-                            parentId = int.Parse(dr.ItemArray[0].ToString());
+                            areaid = int.Parse(dr.ItemArray[0].ToString());
                             pp = " class=\"treeli";
                             if (i % 2 == 0 && i >= 2)
                             {
-                                pp += parentId + "\"";
+                                pp += areaid + "\"";
                             }
                             else
                             {
-                                pp += parentId + " menubg\" ";
+                                pp += areaid + " menubg\" ";
                             }
                             string tempimg = "";
                             if (level == 1)
@@ -91,17 +87,17 @@ namespace Obvavo.admin.jquery
                                 tempimg = " ";
                             }
                             tempbr = "";
-                            if (ischild(parentId))//存在子菜单
+                            if (ischild(areaid))//存在子菜单
                             {
                                 if (i2 == rowcount)
                                 {
                                     isem = 0;
-                                    tempbr = "<img id=\"img" + parentId + "\" " + tempimg + " src=\"images/tree/jian.gif\" />";
+                                    tempbr = "<img id=\"img" + areaid + "\" " + tempimg + " src=\"images/tree/jian.gif\" />";
                                 }
                                 else
                                 {
                                     isem = 1;
-                                    tempbr = "<img id=\"img" + parentId + "\" " + tempimg + "  src=\"images/tree/jian.gif\" />";
+                                    tempbr = "<img id=\"img" + areaid + "\" " + tempimg + "  src=\"images/tree/jian.gif\" />";
                                 }
                             }
                             else
@@ -109,12 +105,12 @@ namespace Obvavo.admin.jquery
                                 if (i2 == rowcount)
                                 {
                                     isem = 0;
-                                    tempbr = "<img id=\"img" + parentId + "\" " + tempimg + "  src=\"images/tree/jian.gif\" />";
+                                    tempbr = "<img id=\"img" + areaid + "\" " + tempimg + "  src=\"images/tree/jian.gif\" />";
                                 }
                                 else
                                 {
                                     isem = 1;
-                                    tempbr = "<img id=\"img" + parentId + "\" " + tempimg + "  src=\"images/tree/jian.gif\" />";
+                                    tempbr = "<img id=\"img" + areaid + "\" " + tempimg + "  src=\"images/tree/jian.gif\" />";
                                 }
                             }
                             htmlBuilder.Append("<p style=\"padding-left:");
@@ -128,15 +124,15 @@ namespace Obvavo.admin.jquery
                             htmlBuilder.Append("| <a href=\"Cityadd.aspx?action=edit&parentid=");
                             htmlBuilder.Append(parent);
                             htmlBuilder.Append("&id=");
-                            htmlBuilder.Append(parentId);
+                            htmlBuilder.Append(areaid);
                             htmlBuilder.Append("\" >");
                             htmlBuilder.Append(dr.ItemArray[1].ToString());
                             htmlBuilder.Append(" [");
-                            htmlBuilder.Append(parentId);
+                            htmlBuilder.Append(areaid);
                             htmlBuilder.Append("]</a> （<a href=\"Cityadd.aspx?action=del&id=");
-                            htmlBuilder.Append(parentId);
+                            htmlBuilder.Append(areaid);
                             htmlBuilder.Append("\"><span onclick=\"return confirm('确实要删除此城市信息吗?');\">删除</span></a>）  >>  <a class=\"addc\" href=\"Cityadd.aspx?parentid=");
-                            htmlBuilder.Append(parentId);
+                            htmlBuilder.Append(areaid);
                             htmlBuilder.Append("\">添加");
                             htmlBuilder.Append(templevels);
                             htmlBuilder.Append("级</a></p>");
@@ -144,10 +140,10 @@ namespace Obvavo.admin.jquery
                             htmlBuilder.AppendLine();
                             if (level == 1)
                             {
-                                htmlBuilder.Append("<div id=\"province" + parentId + "\" class=\"twocity twocityadd\">" + parentId + "</div>");
+                                htmlBuilder.Append("<div id=\"province" + areaid + "\" class=\"twocity twocityadd\">" + areaid + "</div>");
                             }
 
-                            Menushow(parentId, level + 1, isem);
+                            Menushow(areaid, level + 1, isem);
                         }
 
                     }
