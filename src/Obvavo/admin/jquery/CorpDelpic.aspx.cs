@@ -18,7 +18,6 @@ namespace Obvavo.admin.jquery {
             adminlg.Admincheck();
             Response.ContentEncoding = System.Text.Encoding.GetEncoding(Fun.Webcode);
             Mvcbll.Mvc_adminjbbll.Verifijquery("haodel");
-            string rqString = "";
             //获取id参数
             int pid = 0;
             string pids = "";
@@ -66,10 +65,8 @@ namespace Obvavo.admin.jquery {
                 }
             }
             
-            rqString = htmlBuilder.ToString();
-            Response.Write(rqString);
+            Response.Write(htmlBuilder.ToString());
             htmlBuilder = null;
-            rqString = null;
             Response.End();
         }
 

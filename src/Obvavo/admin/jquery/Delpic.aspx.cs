@@ -20,12 +20,11 @@ namespace Obvavo.admin.jquery
         public StringBuilder htmlBuilder = new StringBuilder();
         protected void Page_Load(object sender, EventArgs e)
         {
-            Checklogin ksks = new Checklogin();
-            ksks.Admincheck();
+            Checklogin cks = new Checklogin();
+            cks.Admincheck();
             Mvc_adminjbbll.Verifijquery("haodel", null);
             Response.ContentEncoding = System.Text.Encoding.GetEncoding(FeiShareLibrary.Fun.Webcode);
            
-            string js = "";
             int id = 0;
             string piclist = "";
             if (Request.Form["p"] != null)
@@ -37,7 +36,7 @@ namespace Obvavo.admin.jquery
                 piclist = Request.Form["ps"].ToString().Trim();
             }
            
-            string picul = "";
+            string picurl = "";
             string sql = "select picurl from mvc_infopic where id= @id ";
              SqlParameter[] sParameters = new SqlParameter[] {
                         new SqlParameter("@id",SqlDbType.Int,0)
@@ -48,16 +47,16 @@ namespace Obvavo.admin.jquery
             if (reader.Read())
             {
 
-                picul =reader[0].ToString();
+                picurl =reader[0].ToString();
                
             }
             reader.Close();
             reader.Dispose();
-            picul = Fun.Webdirectory + picul;
-            picul = Server.MapPath(picul);
-            if (File.Exists(picul))
+            picurl = Fun.Webdirectory + picurl;
+            picurl = Server.MapPath(picurl);
+            if (File.Exists(picurl))
             {
-                File.Delete(picul);
+                File.Delete(picurl);
             }
             sql = "delete from mvc_infopic where id= @id ";
             SqlParameter[] sParameters1 = new SqlParameter[] {
@@ -67,8 +66,8 @@ namespace Obvavo.admin.jquery
             sParameters1[0].Value = id;
            DB.ExecuteNonQuery(sql, sParameters1);
 
-            string[] dr = piclist.Split(',');
-            foreach (string code in dr)
+            string[] picids = piclist.Split(',');
+            foreach (string code in picids)
             {
                 if (id != int.Parse(code))
                 {
@@ -76,11 +75,8 @@ namespace Obvavo.admin.jquery
 
                 }
             }
-            js = htmlBuilder.ToString();
-            
-            Response.Write(js);
+            Response.Write(htmlBuilder.ToString());
             htmlBuilder = null;
-            js = null;
             Response.End();
         }
     }
