@@ -21,20 +21,20 @@ namespace Obvavo.admin.jquery
             Checklogin checklogin = new Checklogin();
             checklogin.Admincheck();
             Mvc_adminjbbll.Verifijquery("haodel",null);    //权限判断
-            string padvid; padvid = "";
-            if ((Request.Form["ids"] != null)) { padvid = Fun.rep(Request.Form["ids"].ToString()); }
+            string ids; ids = "";
+            if ((Request.Form["ids"] != null)) { ids = Fun.rep(Request.Form["ids"].ToString()); }
            
             Response.ContentEncoding = System.Text.Encoding.GetEncoding(Fun.Webcode);
 
             int qiid = 0;
-            if (padvid != "")
+            if (ids != "")
             {
-                string[] strArr = padvid.Split(',');
+                string[] strArr = ids.Split(',');
                 int id=0; int isdel;
                 foreach (string OneID in strArr)
                 {
-                    id = 0; id = Fun.Toint(OneID.ToString().Split(':')[0]);
-                    qiid = 0; qiid = (int)Fun.Toint(OneID.ToString().Split(':')[1]);
+                    id = 0; id = Fun.Toint(OneID.Split(':')[0]);
+                    qiid = 0; qiid = Fun.Toint(OneID.Split(':')[1]);
                     isdel = E_eacheditionbll.Deledition(id);
                     if (isdel == 1)
                     {
@@ -54,7 +54,7 @@ namespace Obvavo.admin.jquery
                         while (reader.Read())
                         {
                             nextpageids = "";nexttitles = ""; 
-                            nowhave = (int)Fun.Toint(reader[0].ToString());
+                            nowhave = Fun.Toint(reader[0].ToString());
                             issuedatenow = reader[1].ToString();
                             
                             E_eacheditionbll.EditionNext(qiid, nowhave, issuedatenow, ref nextpageids, ref nexttitles);

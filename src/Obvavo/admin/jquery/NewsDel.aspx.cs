@@ -28,10 +28,10 @@ namespace Obvavo.admin.jquery
                 int ii = 0;
                 foreach (string docid in strs)
                 {
-                    ii = Fun.Toint(docid.ToString());
+                    ii = Fun.Toint(docid);
                     E_newsbll.Delnews(ii);
                 }
-                Response.Write(("ok"));
+                Response.Write("ok");
             }
             Response.End();
         }
