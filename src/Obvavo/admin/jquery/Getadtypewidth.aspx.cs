@@ -30,19 +30,18 @@ namespace Obvavo.admin.jquery
 								new SqlParameter("@id",SqlDbType.Int),
 						};
                 parameters[0].Value = adtypeid;
-                SqlDataReader registerdt = DB.DataReader(sql, parameters);
-                if (registerdt.Read())
+                SqlDataReader dr = DB.DataReader(sql, parameters);
+                if (dr.Read())
                 {
-                    adwidth = Fun.Toint(registerdt["adwidth"].ToString());
-                    adheight = Fun.Toint(registerdt["adheight"].ToString());
+                    adwidth = Fun.Toint(dr["adwidth"].ToString());
+                    adheight = Fun.Toint(dr["adheight"].ToString());
 
                 }
-                registerdt.Close();
-                registerdt.Dispose(); 
+                dr.Close();
+                dr.Dispose(); 
             }
 
-            string dd = adwidth + "," + adheight;
-            Response.Write(dd);
+            Response.Write(adwidth + "," + adheight);
             Response.End();
              
         }

@@ -20,15 +20,15 @@ namespace Obvavo.admin.jquery
                 shenpi1 = FeiShareLibrary.Fun.Toint(Request.Form["isshen"].ToString().Trim());
             }
             Response.ContentEncoding = System.Text.Encoding.GetEncoding(FeiShareLibrary.Fun.Webcode);
-            string count = "";
-            count = "update e_ping set isshen=@isshen where id= @id ";
-            System.Data.SqlClient.SqlParameter[] parame_huiyuan ={    
+            string sqlstr = "";
+            sqlstr = "update e_ping set isshen=@isshen where id= @id ";
+            System.Data.SqlClient.SqlParameter[] parame_ping ={    
                              new System.Data.SqlClient.SqlParameter("@isshen", System.Data.SqlDbType.Int,1), 
                              new System.Data.SqlClient.SqlParameter("@id", System.Data.SqlDbType.Int, 0)  
                               };
-            parame_huiyuan[0].Value = shenpi1;
-            parame_huiyuan[1].Value = pid;
-            FeiShareLibrary.DB.ExecuteNonQuery(count, parame_huiyuan);
+            parame_ping[0].Value = shenpi1;
+            parame_ping[1].Value = pid;
+            FeiShareLibrary.DB.ExecuteNonQuery(sqlstr, parame_ping);
             Response.Write("ok");
             Response.End();
         }
