@@ -26,7 +26,7 @@ namespace Obvavo.admin.jquery
             {
                 p = Request.Form["p"].ToString();
             }
-            int qiid = 0; ;
+            int qiid = 0;
             if (Request.Form["id"] != null)
             {
                 qiid = Fun.Toint(Request.Form["id"].ToString());
@@ -101,15 +101,15 @@ namespace Obvavo.admin.jquery
 								new SqlParameter("@qiid",SqlDbType.Int),
 						};
                                 parameters1[0].Value = qiid;
-                                SqlDataReader registerdt1 = DB.DataReader(sql1, parameters1);
+                                SqlDataReader dr = DB.DataReader(sql1, parameters1);
                                 int sid = 0;
                                 string pd = "";
-                                while (registerdt1.Read())
+                                while (dr.Read())
                                 {
                                     nextid = "";
                                     nextpg = "";
-                                    sid = Fun.Toint(registerdt1[0].ToString());
-                                    pd = registerdt1[1].ToString();
+                                    sid = Fun.Toint(dr[0].ToString());
+                                    pd = dr[1].ToString();
 
                                     E_eacheditionbll.EditionNext(qiid, sid, pd, ref nextid, ref nextpg);
 
@@ -126,8 +126,8 @@ namespace Obvavo.admin.jquery
 
                                     E_eacheditionbll.Update_Edition_Href(sid, nextid, nextpg); 
                                 }
-                                registerdt1.Close();
-                                registerdt1.Dispose();
+                                dr.Close();
+                                dr.Dispose();
                             }
                         }
 
@@ -168,16 +168,16 @@ namespace Obvavo.admin.jquery
                 int ismany = 0;
                 string pcname = "";
                 string pdfname = "";
-                string mobiletname = "";
+                string mobilename = "";
                 Pagename cg = pages[i];
                 if (null != cg)
                 {
                     ismany = cg.Ismany;
                     pcname = dir + cg.Pcname;
-                    mobiletname = cg.Mobilename;
-                    if (mobiletname != "")
+                    mobilename = cg.Mobilename;
+                    if (mobilename != "")
                     {
-                        mobiletname =dir + cg.Mobilename;
+                        mobilename =dir + cg.Mobilename;
                     }
                     pdfname = cg.Pdfname;
                     if (pdfname != "")
@@ -194,9 +194,9 @@ namespace Obvavo.admin.jquery
                 string pagetitle = "Page " + pagename;
                 if(pcname.Length>10 && pagenumcount==1)
                 {
-                    E_eachqibll.UpdateDown_Qipic(pcname, mobiletname, qiid);
+                    E_eachqibll.UpdateDown_Qipic(pcname, mobilename, qiid);
                 } 
-                E_eacheditionbll.Insert(qiid, pageid, pagenumcount, pagetitle, pcname , pdfname, "", mobiletname, 0, "", language, ismany);
+                E_eacheditionbll.Insert(qiid, pageid, pagenumcount, pagetitle, pcname , pdfname, "", mobilename, 0, "", language, ismany);
                 if (ismany == 1)
                 {
                     pagenumcount++;
