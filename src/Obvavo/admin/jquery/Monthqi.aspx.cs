@@ -64,21 +64,21 @@ namespace Obvavo.admin.jquery
             
                   
                 string Strwhere = "";
-                string idd = "  desc";
+                string sortorder = "  desc";
                 if (year > 0)
                 {
-                    idd = " desc";
+                    sortorder = " desc";
                     Strwhere = " and nowyear=" + year + " ";
                     if (month > 0)
                     {
-                        idd = "";
+                        sortorder = "";
                         Strwhere += " and nowmonth=" + month + " ";
                     }
                 }
                 if (isadd == 1)
                 {
                     //增加时看增加年
-                    idd = " desc";
+                    sortorder = " desc";
                 }
                 string cmdText = "";
                 string cmdText2 = "";
@@ -90,7 +90,7 @@ namespace Obvavo.admin.jquery
                 }
 
 
-                cmdText = "select id,(N'第'+cast(totalqi as varchar) +N'期(' + CONVERT(varchar, issuedate, 111)+N')') as qi from e_eachqi where 1=1 " + Strwhere + "  order by " + sorttype + idd;
+                cmdText = "select id,(N'第'+cast(totalqi as varchar) +N'期(' + CONVERT(varchar, issuedate, 111)+N')') as qi from e_eachqi where 1=1 " + Strwhere + "  order by " + sorttype + sortorder;
                 cmdText2 = "select count(id) from e_eachqi where 1=1" + Strwhere + "   ";
 
                 //根据情况更改数据
@@ -105,7 +105,7 @@ namespace Obvavo.admin.jquery
                             Strwhere += " and a.nowmonth=" + month + " ";
                         }
                     }
-                    cmdText = "select distinct a.id,(N'第'+cast(a.totalqi as varchar) +N'期(' + CONVERT(varchar, a.issuedate, 111)+N')') as qi,a.totalqi,a.issuedate from e_eachqi as a right join e_eachedition as b on a.id=b.qiid  where 1=1 " + Strwhere + "  order by a." + sorttype + idd;
+                    cmdText = "select distinct a.id,(N'第'+cast(a.totalqi as varchar) +N'期(' + CONVERT(varchar, a.issuedate, 111)+N')') as qi,a.totalqi,a.issuedate from e_eachqi as a right join e_eachedition as b on a.id=b.qiid  where 1=1 " + Strwhere + "  order by a." + sorttype + sortorder;
                     cmdText2 = "select count(distinct a.id) from e_eachqi as a right join e_eachedition as b on a.id=b.qiid where  1=1 " + Strwhere + "";                
                 }
 
