@@ -43,7 +43,7 @@ namespace Obvavo.admin.controls
         {
             typeid = E_settingbll.Sitesetting.E_type;
 
-            this._depth = (int)E_pageclassbll.Depth();
+            this._depth = E_pageclassbll.Depth();
             
 
         }

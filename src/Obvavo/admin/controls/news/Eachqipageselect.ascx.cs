@@ -28,7 +28,7 @@ namespace Obvavo.admin.controls.news
             string values = "";
             string qiid1 = "0";
 
-            System.Text.StringBuilder div = new System.Text.StringBuilder();
+            System.Text.StringBuilder options = new System.Text.StringBuilder();
             string cmdText = "select distinct a.id,(N'第'+cast(a.totalqi as varchar) +N'期(' +   CONVERT(varchar, a.issuedate, 111)+N')') as qi,a.totalqi from e_eachqi as a right join e_eachedition as b on a.id=b.qiid   order by a.totalqi desc ";
             using (SqlDataReader dr = DB.DataReader(cmdText, null))
             {
@@ -42,16 +42,16 @@ namespace Obvavo.admin.controls.news
                         qiid1 = id;
                     }
                     values = dr[1].ToString();
-                    div.Append("<option value=\"");
-                    div.Append(id);
-                    div.Append("\"");
+                    options.Append("<option value=\"");
+                    options.Append(id);
+                    options.Append("\"");
                     if (this.Qiid.ToString() == id)
                     {
-                        div.Append(" selected=\"selected\"");
+                        options.Append(" selected=\"selected\"");
                     }
-                    div.Append(">");
-                    div.Append(values);
-                    div.Append("</option>");                  
+                    options.Append(">");
+                    options.Append(values);
+                    options.Append("</option>");                  
 
 
                 }
@@ -62,8 +62,8 @@ namespace Obvavo.admin.controls.news
            
 
 
-            this.select1 = div.ToString();
-            div = null;
+            this.select1 = options.ToString();
+            options = null;
     
 
       

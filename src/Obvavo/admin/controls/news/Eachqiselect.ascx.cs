@@ -18,28 +18,28 @@ namespace Obvavo.admin.controls.news
         protected void Page_Init(object sender, System.EventArgs e)
         {
             typeid = Mvcbll.E_settingbll.Sitesetting.E_type;
-            string countstr;
+            string sqlstr;
             //进行期刊下拉加载
-            countstr = "select id,(N'第'+cast(totalqi as varchar) +N'期(' +   CONVERT(varchar, issuedate, 111)+N')') as qi from e_eachqi  order by totalqi ";
-            System.Data.SqlClient.SqlDataReader drtuijian;
-            drtuijian = FeiShareLibrary.DB.DataReader(countstr, null);
-            DropDownList1.DataSource = drtuijian;
+            sqlstr = "select id,(N'第'+cast(totalqi as varchar) +N'期(' +   CONVERT(varchar, issuedate, 111)+N')') as qi from e_eachqi  order by totalqi ";
+            System.Data.SqlClient.SqlDataReader dr;
+            dr = FeiShareLibrary.DB.DataReader(sqlstr, null);
+            DropDownList1.DataSource = dr;
             DropDownList1.DataValueField = "id";
             DropDownList1.DataTextField = "qi";
             DropDownList1.DataBind();
-            drtuijian.Close();
-            drtuijian.Dispose();
+            dr.Close();
+            dr.Dispose();
             //获取最大期号
             string sel_qi;
             sel_qi = "0";
-            countstr = "select top 1 id from e_eachqi  order by totalqi desc ";
-            drtuijian = FeiShareLibrary.DB.DataReader(countstr, null);
-            if (drtuijian.Read())
+            sqlstr = "select top 1 id from e_eachqi  order by totalqi desc ";
+            dr = FeiShareLibrary.DB.DataReader(sqlstr, null);
+            if (dr.Read())
             {
-                sel_qi = drtuijian[0].ToString();
+                sel_qi = dr[0].ToString();
             }
-            drtuijian.Close();
-            drtuijian.Dispose();
+            dr.Close();
+            dr.Dispose();
             try
             {
                 DropDownList1.SelectedValue = sel_qi;
