@@ -28,12 +28,12 @@ namespace Obvavo.editors.uploadinc
 
             if ((Request.QueryString["w"] != null) && (Request.QueryString["w"].ToString() != ""))
             {
-                nowwidth = (int)Fun.Toint(Request.QueryString["w"].ToString());
+                nowwidth = Fun.Toint(Request.QueryString["w"].ToString());
             }
 
             if ((Request.QueryString["ispdf"] != null) && (Request.QueryString["ispdf"].ToString() != ""))
             {
-                ispdf = (int)Fun.Toint(Request.QueryString["ispdf"].ToString());
+                ispdf = Fun.Toint(Request.QueryString["ispdf"].ToString());
             }
 
 
@@ -55,11 +55,11 @@ namespace Obvavo.editors.uploadinc
                     if (widths > 0)
                     {
                         allfiles = Server.MapPath(allfiles);
-                        string content2 = Path.GetExtension(file.FileName).ToLower();
+                        string extension = Path.GetExtension(file.FileName).ToLower();
 
-                        if (content2 != ".gif")
+                        if (extension != ".gif")
                         {
-                            ap.SmallPicWidth(allfiles, widths, (int)Mvcbll.E_settingbll.Sitesetting.Qualitynum);
+                            ap.SmallPicWidth(allfiles, widths, Mvcbll.E_settingbll.Sitesetting.Qualitynum);
                         }
                     }
                     Response.Write("<script>var imgstr='" + allfileids + "';var picid=" + picid + ";window.parent.parentcfm3(imgstr,picid);</script>");
