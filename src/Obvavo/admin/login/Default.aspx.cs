@@ -40,7 +40,7 @@ namespace Obvavo.admin.login
             string msg = "";
             //数字验证码
             string checkCode = "";
-            string cookieCode = "";
+            string sessionCode = "";
             if (Request.Form["verifyCode"] == null)
             {
                 ispass = false;
@@ -62,15 +62,15 @@ namespace Obvavo.admin.login
             }
             else
             {
-                cookieCode = Session["CheckCode"].ToString();
+                sessionCode = Session["CheckCode"].ToString();
             }
-            if (cookieCode == "")
+            if (sessionCode == "")
             {
                 ispass = false;
                 msg = "您的系统禁用了Cookie，请开启Cookie!";
             }
             Session["CheckCode"] = null;
-            if (string.Compare(cookieCode, checkCode, true) != 0)
+            if (string.Compare(sessionCode, checkCode, true) != 0)
             {
                 ispass = false;
                 msg = "请输入正确的验证码!";
