@@ -48,14 +48,14 @@ namespace Obvavo.admin.cms
             String tips = "";
             if (Newsid > 0)
             {
-                Mvcmode.InCmsApiConfig modex = new Mvcmode.InCmsApiConfig();
-                modex = Mvcbll.InCmsApiConfigbll.ApiConfig;
-                String apiURL = modex.apiURL;
-                String apiVERSION = modex.apiVERSION;
-                String appkey = modex.Appkey;
-                String appsecret = modex.Appsecret;
-                string orgCode = modex.orgCode;
-                string classifyCode = modex.classifyCode;
+                Mvcmode.InCmsApiConfig apiConfig = new Mvcmode.InCmsApiConfig();
+                apiConfig = Mvcbll.InCmsApiConfigbll.ApiConfig;
+                String apiURL = apiConfig.apiURL;
+                String apiVERSION = apiConfig.apiVERSION;
+                String appkey = apiConfig.Appkey;
+                String appsecret = apiConfig.Appsecret;
+                string orgCode = apiConfig.orgCode;
+                string classifyCode = apiConfig.classifyCode;
 
 
 
@@ -98,11 +98,11 @@ namespace Obvavo.admin.cms
 
                     int timeout = 6;
 
-                    string Response = Mvccom.HttpService.Post(sArray, apiuri, true, timeout, "utf-8");
+                    string reply = Mvccom.HttpService.Post(sArray, apiuri, true, timeout, "utf-8");
 
 
                     tips = "<p class=\"succms\"><span></span>新闻删除成功！ <a href=\"" + urls + "\" >返回</a></p>";
-                    tips += "<p><br>返回提示信息：<br>" + Response + "</p>";
+                    tips += "<p><br>返回提示信息：<br>" + reply + "</p>";
                 }
                 if (savetype != "del")
                 {
@@ -281,7 +281,7 @@ namespace Obvavo.admin.cms
                     int timeout = 6;
 
 
-                    string Response = Mvccom.HttpService.Post(sArray, apiuri, true, timeout, "utf-8");
+                    string reply = Mvccom.HttpService.Post(sArray, apiuri, true, timeout, "utf-8");
 
 
 
@@ -289,7 +289,7 @@ namespace Obvavo.admin.cms
 
                     // 读取返回信息
 
-                    Dictionary<string, Object> jsonData = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, Object>>(Response);
+                    Dictionary<string, Object> jsonData = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, Object>>(reply);
 
                     if ((string)jsonData["result"] == "success" && savetype != "edit")
                     {
@@ -302,14 +302,14 @@ namespace Obvavo.admin.cms
 
 
                         tips = "<p class=\"succms\"><span></span>新闻同步添加成功！ <a href=\"" + urls + "\" >返回</a></p>";
-                        tips += "<p><br>返回提示信息：<br>" + Response + "</p>";
+                        tips += "<p><br>返回提示信息：<br>" + reply + "</p>";
 
 
                     }
                     else
                     {
                         tips = "<p class=\"succms\"><span></span>新闻同步修改成功！ <a href=\"" + urls + "\" >返回</a></p>";
-                        tips += "<p><br>返回提示信息：<br>" + Response + "</p>";
+                        tips += "<p><br>返回提示信息：<br>" + reply + "</p>";
                     }
 
                 }

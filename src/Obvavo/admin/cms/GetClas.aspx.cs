@@ -51,8 +51,7 @@ namespace Obvavo.admin.cms
                 // 发送请求，不需要做shal1加密
                 int timeout = 6;
 
-                string strHTML = HttpService.Post(dictParams, url, true, timeout, "utf-8");
-                reStr= strHTML;
+                reStr = HttpService.Post(dictParams, url, true, timeout, "utf-8");
 
                  HttpContext.Current.Cache.Insert("selClassify", reStr, null, DateTime.Now.AddDays(3), System.Web.Caching.Cache.NoSlidingExpiration);
              }

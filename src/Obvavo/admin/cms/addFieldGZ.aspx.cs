@@ -51,8 +51,7 @@ namespace Obvavo.admin.cms
 
                 string URLall = apiURL + "/api" + apiVERSION + url;
                 int timeout = 6;
-                string sourceCode2 = HttpService.Post(param, URLall, true, timeout, "utf-8");
-                cataloglist = sourceCode2;
+                cataloglist = HttpService.Post(param, URLall, true, timeout, "utf-8");
 
                 System.Web.HttpContext.Current.Cache.Insert("selClassify", cataloglist, null, DateTime.Now.AddDays(3), System.Web.Caching.Cache.NoSlidingExpiration);
 
