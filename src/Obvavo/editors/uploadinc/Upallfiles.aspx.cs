@@ -6,7 +6,7 @@ namespace Obvavo.editors.uploadinc
 
         protected void Page_Load(object sender, System.EventArgs e)
         {
-            System.Web.HttpPostedFile files;
+            System.Web.HttpPostedFile file;
 
             string extname = "jpg";
             if (Request.QueryString["extname"] != null && Request.QueryString["extname"].ToString() != "")
@@ -42,7 +42,7 @@ namespace Obvavo.editors.uploadinc
             }
             for (int i_up = 0; i_up < Request.Files.Count; i_up++)
             {
-                files = Request.Files[i_up];
+                file = Request.Files[i_up];
                 Mvccom.Funs Mvccom_Funs = new Mvccom.Funs();
                 FeiShareLibrary.Map Fn_map = new FeiShareLibrary.Map();
                 string upnames = "";
@@ -51,7 +51,7 @@ namespace Obvavo.editors.uploadinc
                 switch (extname)
                 {
                     case "jpg":
-                        upnames = Mvccom_Funs.Upallfile(files, Page, extname, 3, ref errortip);
+                        upnames = Mvccom_Funs.Upallfile(file, Page, extname, 3, ref errortip);
                         if (errortip != "")
                         {
                             FeiShareLibrary.Fun.Alertrefer(errortip);
@@ -59,7 +59,7 @@ namespace Obvavo.editors.uploadinc
                         break;
 
                     case "exe":
-                        upnames = Mvccom_Funs.Upallfile(files, Page, extname, 5, ref errortip);
+                        upnames = Mvccom_Funs.Upallfile(file, Page, extname, 5, ref errortip);
                         if (errortip != "")
                         {
                             FeiShareLibrary.Fun.Alertrefer(errortip);
@@ -67,7 +67,7 @@ namespace Obvavo.editors.uploadinc
                         break;
 
                     case "txt":
-                        upnames = Mvccom_Funs.Upallfile(files, Page, extname, 6, ref errortip);
+                        upnames = Mvccom_Funs.Upallfile(file, Page, extname, 6, ref errortip);
                         if (errortip != "")
                         {
                             FeiShareLibrary.Fun.Alertrefer(errortip);
@@ -75,10 +75,10 @@ namespace Obvavo.editors.uploadinc
                         break;
 
                     case "pdf":
-                        upnames = Mvccom_Funs.Upallfile(files, Page, extname, 7, ref errortip);
+                        upnames = Mvccom_Funs.Upallfile(file, Page, extname, 7, ref errortip);
                         break;
                     default:
-                        upnames = Mvccom_Funs.Upallfile(files, Page, extname,3, ref errortip);
+                        upnames = Mvccom_Funs.Upallfile(file, Page, extname,3, ref errortip);
                         if (errortip != "")
                         {
                             FeiShareLibrary.Fun.Alertrefer(errortip);
