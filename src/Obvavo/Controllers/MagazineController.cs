@@ -15,14 +15,14 @@ namespace Obvavo.Controllers
 {
     public class MagazineController : ApplicationController
     {
-        #region 期首首页 期首首页 期首首页 期首首页 期首首页 期首首页 期首首页 期首首页 期首首页 期首首页 期首首页 期首首页 期首首页 期首首页 期首首页 期首首页 期首首页 期首首页 期首首页 期首首页 
+        #region 期首首页
 
         /// <summary>
         /// 期首首页
         /// </summary>
         /// <returns></returns>
         /// 缓存15分钟
-        [OutputCache(Duration = (int)935, VaryByParam = "none", VaryByCustom = "usercache", Order = 2)]
+        [OutputCache(Duration = 935, VaryByParam = "none", VaryByCustom = "usercache", Order = 2)]
         public ActionResult Eachqi(string yyyy, string mm, string dd)
         {
             //忽略HTTP头Vary:*
@@ -36,7 +36,7 @@ namespace Obvavo.Controllers
                 return new EmptyResult();
             }
             //获取站点类型
-            int siteetype = Fun.Toint(ViewData["E_type"].ToString());
+            int sitetype = Fun.Toint(ViewData["E_type"].ToString());
             string webd = ViewData["Webd"].ToString();
 
             string issuedate = "";
@@ -74,8 +74,8 @@ namespace Obvavo.Controllers
             qi_column = myqiclass.e_qiclass_list(myqi.Id, 0, 0, 3);
             ViewData["qiclasslist"] = qi_column;
 
-            string skinename = ViewEngineExtension.GetSelectSkinName(HttpContext);
-            switch (skinename)
+            string skinname = ViewEngineExtension.GetSelectSkinName(HttpContext);
+            switch (skinname)
             {
 
                 case "kailin":
@@ -84,9 +84,9 @@ namespace Obvavo.Controllers
                     {
                         //每版新闻标题
                         string qiids = Mvcbll.E_eachqibll.threeqiids(myqi.Id, 4);
-                        List<E_eachedition> threeeditons=new List<E_eachedition>();
-                        E_eacheditionbll.Threeedition(qiids, ref threeeditons);
-                        ViewData["three_editions"] = threeeditons;
+                        List<E_eachedition> threeeditions=new List<E_eachedition>();
+                        E_eacheditionbll.Threeedition(qiids, ref threeeditions);
+                        ViewData["three_editions"] = threeeditions;
                     }
                     break;
            
@@ -130,19 +130,18 @@ namespace Obvavo.Controllers
             ViewData["links"] = linkdt;
             ViewData["footmenu"] = footmenu;
             ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.paper-maker.example/\" target=\"blank\">paper-maker.example</a></span>";
-            footmenu = null;
 
             return View();
         }
         #endregion
-        #region 阅读期首版 阅读期首版 阅读期首版 阅读期首版 阅读期首版 阅读期首版 阅读期首版 阅读期首版 阅读期首版 阅读期首版 阅读期首版 阅读期首版 阅读期首版 阅读期首版 阅读期首版 阅读期首版 阅读期首版
+        #region 阅读期首版
 
         /// <summary>
         /// 阅读版面
         /// </summary>
         /// <param name="pageen">版面编号</param>
         /// <returns></returns>
-        [OutputCache(Duration = (int)370, VaryByParam = "none", VaryByCustom = "usercache", Order = 2)]
+        [OutputCache(Duration = 370, VaryByParam = "none", VaryByCustom = "usercache", Order = 2)]
         public ActionResult Edition(string yyyy, string mm, string dd, string pageen)
         {
             //忽略HTTP头Vary:*
@@ -157,7 +156,7 @@ namespace Obvavo.Controllers
             }
 
             //获取站点类型
-            int siteetype = Fun.Toint(ViewData["E_type"].ToString());
+            int sitetype = Fun.Toint(ViewData["E_type"].ToString());
             string webd = ViewData["Webd"].ToString();
 
 
@@ -223,7 +222,6 @@ namespace Obvavo.Controllers
             sta.Append("</a>");
             sta.Append("<span>&gt;</span><a href=\"" + Mvcbll.Linkeachqi.eachqi(issuedate, 0) + "\">" + eachqiname + "</a><span>&gt;</span>");
             ViewData["path"] = sta.ToString();
-            sta = null;
             //在线阅报头部别报
             string strpageselect = "";
             //在线阅报
@@ -267,9 +265,9 @@ namespace Obvavo.Controllers
 
             //每版新闻标题
             string qiids = Mvcbll.E_eachqibll.threeqiids(eachqi.Id, 3);
-            List<E_eachedition> threeeditons = new List<E_eachedition>();
-            E_eacheditionbll.Threeedition(qiids, ref threeeditons);
-            ViewData["three_editions"] = threeeditons;
+            List<E_eachedition> threeeditions = new List<E_eachedition>();
+            E_eacheditionbll.Threeedition(qiids, ref threeeditions);
+            ViewData["three_editions"] = threeeditions;
 
             //读取首页菜单
             string ishome = "0";
@@ -296,7 +294,6 @@ namespace Obvavo.Controllers
             ViewData["links"] = linkdt;
             ViewData["footmenu"] = footmenu;
             ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.paper-maker.example/\" target=\"blank\">paper-maker.example</a></span>";
-            footmenu = null;
 
             string _webd = webd + "jquery/powerby";
             ViewData["copyright"] = "<script type=\"text/javascript\" src=\"" + _webd + "\"></script>";
@@ -322,13 +319,13 @@ namespace Obvavo.Controllers
             return View();
         }
         #endregion
-        #region 阅读报刊文章 阅读报刊文章 阅读报刊文章 阅读报刊文章 阅读报刊文章 阅读报刊文章 阅读报刊文章 阅读报刊文章 阅读报刊文章 阅读报刊文章 阅读报刊文章 阅读报刊文章 阅读报刊文章 阅读报刊文章 阅读报刊文章 
+        #region 阅读报刊文章
         /// <summary>
         /// 阅读报刊文章
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
-        [OutputCache(Duration = (int)136, VaryByParam = "none", VaryByCustom = "usercache", Order = 2)]
+        [OutputCache(Duration = 136, VaryByParam = "none", VaryByCustom = "usercache", Order = 2)]
         public ActionResult View(string yyyy, string mm, string dd, int id, string page)
         {
             //忽略HTTP头Vary:*
@@ -350,7 +347,7 @@ namespace Obvavo.Controllers
             ViewData["CurPage"] = mypage;
 
             //获取站点类型
-            int siteetype = Fun.Toint(ViewData["E_type"].ToString());
+            int sitetype = Fun.Toint(ViewData["E_type"].ToString());
             string webd = ViewData["Webd"].ToString();
 
 
@@ -375,8 +372,8 @@ namespace Obvavo.Controllers
                 bkinfo.Id = id;
                 bkinfo.Classname = E_classbll.Classlink(classid);
                 bkinfo.Qiid = Fun.Toint(dr[1].ToString());
-                Mvcbll.E_newsbanbll myeditionbil=new E_newsbanbll();
-                editionids = myeditionbil.Editionids(id);
+                Mvcbll.E_newsbanbll myeditionbll=new E_newsbanbll();
+                editionids = myeditionbll.Editionids(id);
 
               
 
@@ -477,13 +474,12 @@ namespace Obvavo.Controllers
                 sta.Append("</a>");
                 sta.Append("<span>&gt;</span><a href=\"" + Mvcbll.Linkeachqi.eachqi(issuedate, 0) + "\">" + eachqiname + "</a><span>&gt;</span>");
                 ViewData["path"] = sta.ToString();
-                sta = null;
                 //在线阅报
                 ViewData["fromurl"] = Request.UrlReferrer;
                 //版面导航
-                string _mp = "";
-                edition.Pagemap = Mvcbll.E_eacheditionbll.Pagemap(edition, iedition, ref _mp);
-                edition.Pagepic = _mp;
+                string pagepic = "";
+                edition.Pagemap = Mvcbll.E_eacheditionbll.Pagemap(edition, iedition, ref pagepic);
+                edition.Pagepic = pagepic;
                 if (!edition.Pagepdf.ToLower().Contains("http://") && !edition.Pagepdf.ToLower().Contains("https://"))
                 {
                     if (Fun.IsMobileWeb == "1")
@@ -560,9 +556,8 @@ namespace Obvavo.Controllers
             ViewData["links"] = linkdt;
             ViewData["footmenu"] = footmenu;
             ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.paper-maker.example/\" target=\"blank\">paper-maker.example</a></span>";
-            footmenu = null;
-            string skinename = ViewEngineExtension.GetSelectSkinName(HttpContext);
-            switch (skinename)
+            string skinname = ViewEngineExtension.GetSelectSkinName(HttpContext);
+            switch (skinname)
             {
                 case "default":
                     ViewData["issueday"] = nowstr(Fun.Totime(issuedate));
@@ -595,13 +590,13 @@ namespace Obvavo.Controllers
             return View(bkinfo);
         }
         #endregion
-        #region 阅读版面导航 阅读版面导航 阅读版面导航 阅读版面导航 阅读版面导航 阅读版面导航 阅读版面导航 阅读版面导航 阅读版面导航 阅读版面导航 阅读版面导航 阅读版面导航 阅读版面导航 阅读版面导航 阅读版面导航 阅读版面导航 阅读版面导航 阅读版面导航 阅读版面导航
+        #region 阅读版面导航
         /// <summary>
         /// 阅读版面导航
         /// </summary>
         /// <returns></returns>
         //显示当前报刊期全部版面
-        [OutputCache(Duration = (int)680, VaryByParam = "none", VaryByCustom = "skincache")]
+        [OutputCache(Duration = 680, VaryByParam = "none", VaryByCustom = "skincache")]
         public ActionResult Menu(string yyyy, string mm, string dd)
         {
             //忽略HTTP头Vary:*
@@ -616,7 +611,7 @@ namespace Obvavo.Controllers
             }
             //获取站点类型
 
-            int siteetype = Fun.Toint(ViewData["E_type"].ToString());
+            int sitetype = Fun.Toint(ViewData["E_type"].ToString());
             string webd = ViewData["Webd"].ToString();
 
             string issuedate = "";
@@ -648,7 +643,6 @@ namespace Obvavo.Controllers
             sta.Append("</a>");
             sta.Append("<span>&gt;</span><a href=\"" + Mvcbll.Linkeachqi.eachqi(issuedate, 0) + "\">" + eachqiname + "</a><span>&gt;</span>");
             ViewData["path"] = sta.ToString();
-            sta = null;
 
             //在线阅报
             string pagehtml="";
@@ -698,21 +692,20 @@ namespace Obvavo.Controllers
             ViewData["links"] = linkdt;
             ViewData["footmenu"] = footmenu;
             ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.paper-maker.example/\" target=\"blank\">paper-maker.example</a></span>";
-            footmenu = null;
             ViewData["Title"] = eachqiname + "页面导航" + "_" + ViewData["Title"];
             ViewData["Keywords"] = eachqiname + "页面导航," + ViewData["Keywords"];
             ViewData["Description"] = eachqiname + "页面导航," + ViewData["Description"];
             return View(menulist);
         }
         #endregion
-        #region 阅读报刊栏目 阅读报刊栏目 阅读报刊栏目 阅读报刊栏目 阅读报刊栏目 阅读报刊栏目 阅读报刊栏目 阅读报刊栏目 阅读报刊栏目 阅读报刊栏目 阅读报刊栏目 阅读报刊栏目 阅读报刊栏目
+        #region 阅读报刊栏目
         /// <summary>
         /// 阅读报刊栏目
         /// </summary>
         /// <param name="classen">栏目英文名称</param>
         /// <param name="id">栏目编号</param>
         /// <returns></returns>
-        [OutputCache(Duration = (int)580, VaryByParam = "pg;tl;sort", VaryByCustom = "skincache")]
+        [OutputCache(Duration = 580, VaryByParam = "pg;tl;sort", VaryByCustom = "skincache")]
         public ActionResult Catalog(string classen, int id)//栏目总览
         {
             //忽略HTTP头Vary:*
@@ -724,15 +717,15 @@ namespace Obvavo.Controllers
 
             int currentcid = id;
             //获取站点类型
-            int siteetype = Fun.Toint(ViewData["E_type"].ToString());
+            int sitetype = Fun.Toint(ViewData["E_type"].ToString());
             string webd = ViewData["Webd"].ToString();
 
 
 
             Datetimeshow datetimeshow = new Datetimeshow();
             E_classbll myclass = new E_classbll();
-            string skinename = ViewEngineExtension.GetSelectSkinName(HttpContext);
-            switch (skinename)
+            string skinname = ViewEngineExtension.GetSelectSkinName(HttpContext);
+            switch (skinname)
             {
                 case "default":
                     ViewData["today"] = datetimeshow.nowstr(1);//截取
@@ -752,19 +745,18 @@ namespace Obvavo.Controllers
                     break;
             }
 
-            string subsql = "";
+            string nowclassPath = "";
             string oneclassid = "0";
-            E_class myclassx = new E_class();
-            E_classbll.Classoutstr(id, 0, ref subsql, ref oneclassid, ref myclassx);
+            E_class eclass = new E_class();
+            E_classbll.Classoutstr(id, 0, ref nowclassPath, ref oneclassid, ref eclass);
             ViewData["oneclassid"] = oneclassid;
-            ViewData["classname"] = myclassx.Classname;
+            ViewData["classname"] = eclass.Classname;
             StringBuilder sta = new StringBuilder();
             sta.Append("<span>&gt;</span>");
-            sta.Append(subsql);
+            sta.Append(nowclassPath);
             sta.Append("<span>&gt;</span>");
 
             ViewData["path"] = sta.ToString();
-            sta = null;
 
             string classlist = "";
             classlist = myclass.Classlist(0, Fun.Toint(oneclassid), currentcid);
@@ -778,17 +770,17 @@ namespace Obvavo.Controllers
 
 
             //阅读器列表
-            string strsql = Mvcbll.Linkclass.list(classen, currentcid);
+            string prelink = Mvcbll.Linkclass.list(classen, currentcid);
 
             List<E_news> newslist = new List<E_news>();
             string pagemsg = "";
             int total = 0;
-            Mvcbll.E_newsbll.Newspagelist(myclassx.Parentpath, 0, strsql, 0, ref newslist, ref total, ref pagemsg);
+            Mvcbll.E_newsbll.Newspagelist(eclass.Parentpath, 0, prelink, 0, ref newslist, ref total, ref pagemsg);
             ViewData["pagemsg"] = pagemsg;
             ViewData["total"] = total;
             //热榜排序
             string ishome = "0";
-            switch (skinename)
+            switch (skinname)
             {
                 case "default":
                     string topmenu = "";
@@ -820,17 +812,16 @@ namespace Obvavo.Controllers
             footmenu = Mvcbll.Mvc_corp.Con_About(0);
             ViewData["footmenu"] = footmenu;
             ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a href=\"http://www.paper-maker.example/\" title=\"数字报刊解决方案提供商\" target=\"blank\">paper-maker.example</a></span>";
-            footmenu = null;
 
-            ViewData["Title"] = myclassx.Classname + "_" + ViewData["Title"];
-            ViewData["Keywords"] = myclassx.Classname + "," + ViewData["Keywords"];
-            ViewData["Description"] = myclassx.Classname + "," + ViewData["Description"];
+            ViewData["Title"] = eclass.Classname + "_" + ViewData["Title"];
+            ViewData["Keywords"] = eclass.Classname + "," + ViewData["Keywords"];
+            ViewData["Description"] = eclass.Classname + "," + ViewData["Description"];
 
             return View(newslist);
         }
         #endregion
         //公用方法
-        #region 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 公用方法 
+        #region 公用方法
         /// <summary>
         /// 计算期日
         /// </summary>
@@ -844,9 +835,7 @@ namespace Obvavo.Controllers
             s.Append(Datetimeshow.Dateshow(qitime, 4));
             s.Append(" ");
             s.Append(datetimeshow.weekday(qitime));
-            string sttstr = s.ToString();
-            s = null;
-            return sttstr;
+            return s.ToString();
         }
 
 
