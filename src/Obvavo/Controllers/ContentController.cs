@@ -69,11 +69,10 @@ namespace Obvavo.Controllers
 
             string eachqiname = E_eachqibll.eachqiname(issuedate, 0, 0);
 
-            StringBuilder CONTENTstr = new StringBuilder();
-            CONTENTstr.Append("<a href=\"" + this.ViewData["webd"] + "\" >" + this.ViewData["Sitename"] + "</a>");
-            CONTENTstr.Append("<span>&gt;</span><a href=\"" + Linkeachqi.eachqi(issuedate, 0) + "\">" + eachqiname + "</a><span>&gt;</span>");
-            this.ViewData["path"] = CONTENTstr.ToString();
-            CONTENTstr = null;
+            StringBuilder sbpath = new StringBuilder();
+            sbpath.Append("<a href=\"" + this.ViewData["webd"] + "\" >" + this.ViewData["Sitename"] + "</a>");
+            sbpath.Append("<span>&gt;</span><a href=\"" + Linkeachqi.eachqi(issuedate, 0) + "\">" + eachqiname + "</a><span>&gt;</span>");
+            this.ViewData["path"] = sbpath.ToString();
 
             string NowPagelink = Linkeachqi.eachqi(issuedate, 0);
             this.ViewData["nowpagelink"] = NowPagelink;
@@ -183,7 +182,6 @@ namespace Obvavo.Controllers
 
             this.ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.paperhost.example/\" target=\"blank\">paperhost.example</a></span>";
 
-            footmenu = null;
 
             this.ViewData["Title"] = this.ViewData["Title"] + "&lt;" + eachqiname + "&gt;";
             this.ViewData["Keywords"] = pageinfo.Pagetitle + "," + this.ViewData["Keywords"];
@@ -277,12 +275,11 @@ namespace Obvavo.Controllers
             this.ViewData["preqihref"] = preqilink;
             this.ViewData["nextqihref"] = nextqilink;
 
-            StringBuilder CONTENTstr = new StringBuilder();
+            StringBuilder sbpath = new StringBuilder();
             string eachqiname = E_eachqibll.eachqiname(issuedate, 0, 0);
-            CONTENTstr.Append("<a href=\"" + this.ViewData["webd"] + "\" >" + this.ViewData["Sitename"] + "</a>");
-            CONTENTstr.Append("<span>&gt;</span><a href=\"" + Linkeachqi.eachqi(issuedate, 0) + "\">" + eachqiname + "</a><span>&gt;</span>");
-            this.ViewData["path"] = CONTENTstr.ToString();
-            CONTENTstr = null;
+            sbpath.Append("<a href=\"" + this.ViewData["webd"] + "\" >" + this.ViewData["Sitename"] + "</a>");
+            sbpath.Append("<span>&gt;</span><a href=\"" + Linkeachqi.eachqi(issuedate, 0) + "\">" + eachqiname + "</a><span>&gt;</span>");
+            this.ViewData["path"] = sbpath.ToString();
 
             string pagepic = "";
             pageinfo.Pagemap = E_eacheditionbll.Pagemap(pageinfo, pageinfo.Id, ref pagepic);
@@ -394,7 +391,6 @@ namespace Obvavo.Controllers
 
             this.ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.paperhost.example/\" target=\"blank\">paperhost.example</a></span>";
 
-            footmenu = null;
 
 
             string zbpagename2 = pageinfo.Id + "_" + zbpageName;
@@ -556,11 +552,10 @@ namespace Obvavo.Controllers
             this.ViewData["nowpagelink"] = NowPagelink;
             string eachqiname = E_eachqibll.eachqiname(issuedate, 0, 0);
 
-            StringBuilder CONTENTstr = new StringBuilder();
-            CONTENTstr.Append("<a href=\"" + this.ViewData["webd"] + "\" >" + "首页" + "</a>");
-            CONTENTstr.Append("<span>&gt;</span><a href=\"" + Linkeachqi.eachqi(issuedate, 0) + "\">" + eachqiname + "</a><span>&gt;</span>");
-            this.ViewData["path"] = CONTENTstr.ToString();
-            CONTENTstr = null;
+            StringBuilder sbpath = new StringBuilder();
+            sbpath.Append("<a href=\"" + this.ViewData["webd"] + "\" >" + "首页" + "</a>");
+            sbpath.Append("<span>&gt;</span><a href=\"" + Linkeachqi.eachqi(issuedate, 0) + "\">" + eachqiname + "</a><span>&gt;</span>");
+            this.ViewData["path"] = sbpath.ToString();
 
             this.ViewData["fromurl"] = this.Request.UrlReferrer;
 
@@ -746,7 +741,6 @@ namespace Obvavo.Controllers
             this.ViewData["footmenu"] = footmenu;
             this.ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.paperhost.example/\" target=\"blank\">paperhost.example</a></span>";
 
-            footmenu = null;
 
             pagename = pagename.Replace("<br>","");
 
@@ -797,10 +791,10 @@ namespace Obvavo.Controllers
             int E_type = Fun.Toint(this.ViewData["E_type"].ToString());
             string webd = this.ViewData["Webd"].ToString();
 
-            DateTime nowdate01;
-            if (DateTime.TryParse(issuedate, out nowdate01))
+            DateTime nowdate;
+            if (DateTime.TryParse(issuedate, out nowdate))
             {
-                issuedate = nowdate01.ToShortDateString();
+                issuedate = nowdate.ToShortDateString();
             } 
             else
             {
@@ -887,11 +881,10 @@ namespace Obvavo.Controllers
             this.ViewData["eachqinname"] = eachqiname;
             this.ViewData["issuedate"] = issuedate;
 
-            StringBuilder CONTENTstr = new StringBuilder();
-            CONTENTstr.Append("<a href=\"" + this.ViewData["webd"] + "\" >" + this.ViewData["Sitename"] + "</a>");
-            CONTENTstr.Append("<span>&gt;</span><a href=\"" + Linkeachqi.eachqi(issuedate, 0) + "\">" + eachqiname + "</a><span>&gt;</span>");
-            this.ViewData["path"] = CONTENTstr.ToString();
-            CONTENTstr = null;
+            StringBuilder sbpath = new StringBuilder();
+            sbpath.Append("<a href=\"" + this.ViewData["webd"] + "\" >" + this.ViewData["Sitename"] + "</a>");
+            sbpath.Append("<span>&gt;</span><a href=\"" + Linkeachqi.eachqi(issuedate, 0) + "\">" + eachqiname + "</a><span>&gt;</span>");
+            this.ViewData["path"] = sbpath.ToString();
 
             string pagepic = "";
             pageinfo.Pagemap = E_eacheditionbll.Pagemap(pageinfo, pageinfo.Id, ref pagepic);
@@ -909,8 +902,8 @@ namespace Obvavo.Controllers
                 }
             }
 
-            List<E_eachedition> messageRecordList = new List<E_eachedition>();
-            messageRecordList = E_eacheditionbll.Geteditions(qi.Id);
+            List<E_eachedition> menulist = new List<E_eachedition>();
+            menulist = E_eacheditionbll.Geteditions(qi.Id);
 
             
 
@@ -939,13 +932,12 @@ namespace Obvavo.Controllers
             footmenu = Mvc_corp.Con_About(0);
             this.ViewData["footmenu"] = footmenu;
             this.ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.paperhost.example/\" target=\"blank\">paperhost.example</a></span>";
-            footmenu = null;
 
             this.ViewData["Title"] = this.ViewData["Title"] + "_" + eachqiname + pname + "";
             this.ViewData["Keywords"] = this.ViewData["Keywords"] + "," + eachqiname + pname + "";
             this.ViewData["Description"] = this.ViewData["Description"] + "," + eachqiname + pname + "";
 
-            return View(messageRecordList);
+            return View(menulist);
 
         }
 
@@ -979,12 +971,11 @@ namespace Obvavo.Controllers
 
 			this.ViewData["classname"] = eclass.Classname;
 
-            StringBuilder CONTENTstr = new StringBuilder();
-            CONTENTstr.Append("<span>&gt;</span>");
-            CONTENTstr.Append(nowclassPath);
-            CONTENTstr.Append("<span>&gt;</span>");
-            this.ViewData["path"] = CONTENTstr.ToString();
-            CONTENTstr = null;
+            StringBuilder sbpath = new StringBuilder();
+            sbpath.Append("<span>&gt;</span>");
+            sbpath.Append(nowclassPath);
+            sbpath.Append("<span>&gt;</span>");
+            this.ViewData["path"] = sbpath.ToString();
 
             string classlist = "";
             classlist = bll_E_class.Classlist(0,Fun.Toint(oneclassid) , newsclassid);
@@ -1039,7 +1030,6 @@ namespace Obvavo.Controllers
             footmenu = Mvc_corp.Con_About(0);
             this.ViewData["footmenu"] = footmenu;
             this.ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a href=\"http://www.paperhost.example/\" title=\"数字报刊解决方案提供商\" target=\"blank\">paperhost.example</a></span>";
-            footmenu = null;
 
             this.ViewData["Title"] = eclass.Classname + "_" + this.ViewData["Title"];
             this.ViewData["Keywords"] = eclass.Classname + "," + this.ViewData["Keywords"];
@@ -1049,16 +1039,13 @@ namespace Obvavo.Controllers
 
         protected string nowstr(DateTime qitime)
         {
-            StringBuilder nowstr01 = new StringBuilder();
+            StringBuilder sb = new StringBuilder();
             Datetimeshow ds = new Datetimeshow();
-            nowstr01.Append(Datetimeshow.Dateshow(qitime, 4));
-            nowstr01.Append(" ");
-            nowstr01.Append(ds.weekday(qitime));
+            sb.Append(Datetimeshow.Dateshow(qitime, 4));
+            sb.Append(" ");
+            sb.Append(ds.weekday(qitime));
 
-            string tmpstr01 = nowstr01.ToString();
-            nowstr01 = null;
-
-            return tmpstr01;
+            return sb.ToString();
         }
 
 
