@@ -45,13 +45,13 @@ namespace Obvavo.Controllers
                 fromurl = Fun.GetWeburl + "account/";
             }
 
-            string user_en = Usercookie.Getcookie("user_en", true).ToString();
+            string user_en = Usercookie.Getcookie("user_en", true);
             if (user_en != "")
             {
                 Response.Redirect(Fun.GetWeburl + "account/");
                 return new EmptyResult();
             }
-            string host = Request.Url.Host.ToLower().ToString();
+            string host = Request.Url.Host.ToLower();
             host = Fun.Encrypt(host, Fun.Encrypt_Pass());
 
             ViewData["host"] = host;
@@ -443,7 +443,7 @@ namespace Obvavo.Controllers
                 Response.Write("您的订单已生成，请不要刷新本页面！<a href=\"JavaScript:history.go(-2);\">返回</a>");
                 return new EmptyResult();
             }
-            int user_id = Fun.Toint(Usercookie.Getcookie("userid", true).ToString());
+            int user_id = Fun.Toint(Usercookie.Getcookie("userid", true));
             E_orderbll order = new E_orderbll();
             string ordernum = order.Ordernum;
             productid = mypackage.Id;
@@ -497,7 +497,7 @@ namespace Obvavo.Controllers
             ViewData["package"] = mypackage;
             ViewData["issuedate"] = E_eachqibll.Maxissuedate();
 
-            int user_id = Fun.Toint(Usercookie.Getcookie("userid", true).ToString());
+            int user_id = Fun.Toint(Usercookie.Getcookie("userid", true));
             E_order myorder = new E_order();
             myorder = E_orderbll.Getorder(ordernum);
             ViewData["moneypay"] = moneypay;
@@ -528,7 +528,7 @@ namespace Obvavo.Controllers
             E_package mypackage = E_packagebll.Getpackage(productid);
             ViewData["package"] = mypackage;
 
-            int user_id = Fun.Toint(Usercookie.Getcookie("userid", true).ToString());
+            int user_id = Fun.Toint(Usercookie.Getcookie("userid", true));
             E_order myorder = new E_order();
             myorder = E_orderbll.Getorder(ordernum);
 
@@ -608,7 +608,7 @@ namespace Obvavo.Controllers
             int totalnum = 0;
             List<E_order> list = new List<E_order>();
             string msgpage = "";
-            E_orderbll.Orderpagelist(Fun.Toint(userid), 0, orderurl, "", 1, out list, out totalnum, out msgpage);
+            E_orderbll.Orderpagelist(userid, 0, orderurl, "", 1, out list, out totalnum, out msgpage);
             ViewData["orderlist"] = list;
             ViewData["total"] = totalnum;
             ViewData["pagemsg"] = msgpage;
@@ -759,7 +759,7 @@ namespace Obvavo.Controllers
             {
                 ordernum = Fun.rep(Request.QueryString["ordernum"].ToString());
             }
-            int user_id = Fun.Toint(Usercookie.Getcookie("userid", true).ToString());
+            int user_id = Fun.Toint(Usercookie.Getcookie("userid", true));
             E_orderbll order = new E_orderbll();
             E_order myorder = new E_order();
             myorder = E_orderbll.Getorder(ordernum);
@@ -1151,8 +1151,7 @@ namespace Obvavo.Controllers
         [MemberLoginFilter(Order = 1)]
         public ActionResult Fapiaosave()
         {
-            string webDirectory = Fun.Webdirectory;
-            int userid = Fun.Toint(Usercookie.Getcookie("userid", true).ToString());
+            int userid = Fun.Toint(Usercookie.Getcookie("userid", true));
             int orderid = 0;
             if (Request.Form["orderid"] != null)
             {
@@ -1190,40 +1189,39 @@ namespace Obvavo.Controllers
             }
             if (orderid > 0 && userid > 0 && companyname.Length > 5)
             {
-                E_fapiaobll mvcnewset = new E_fapiaobll();
-                int frendlylinkid = 0;
+                E_fapiaobll fapiaobll = new E_fapiaobll();
+                int fapiaoid = 0;
                 if (E_fapiaobll.Ishaveadd(orderid))
                 {
-                    mvcnewset.UpdateOrder(userid,orderid, companyname, shuihao, contact, address, mobile, remark);
-                    E_fapiao newsft = E_fapiaobll.GetmodelOrder(orderid);
-                    frendlylinkid = newsft.Id;
+                    fapiaobll.UpdateOrder(userid,orderid, companyname, shuihao, contact, address, mobile, remark);
+                    E_fapiao fapiao = E_fapiaobll.GetmodelOrder(orderid);
+                    fapiaoid = fapiao.Id;
                 }
                 else
                 {
-                    mvcnewset.Insert(userid, orderid, companyname, shuihao, contact, address, mobile, remark);
-                    frendlylinkid = mvcnewset.Topid();
+                    fapiaobll.Insert(userid, orderid, companyname, shuihao, contact, address, mobile, remark);
+                    fapiaoid = fapiaobll.Topid();
                 }
                 remark = Fun.String2Json(remark);
-                StringBuilder netbarinfo = new StringBuilder();
-                netbarinfo.Append("{\"classtable\": [ ");
-                netbarinfo.Append("{ \"fapiaoid\": \"");
-                netbarinfo.Append(frendlylinkid);
-                netbarinfo.Append("\", \"companyname\": \"");
-                netbarinfo.Append(companyname);
-                netbarinfo.Append("\", \"shuihao\": \"");
-                netbarinfo.Append(shuihao);
-                netbarinfo.Append("\", \"contact\": \"");
-                netbarinfo.Append(contact);
-                netbarinfo.Append("\", \"address\": \"");
-                netbarinfo.Append(address);
-                netbarinfo.Append("\", \"mobile\": \"");
-                netbarinfo.Append(mobile);
-                netbarinfo.Append("\", \"remark\": \"");
-                netbarinfo.Append(remark);
-                netbarinfo.Append("\" }");
-                netbarinfo.Append(" ] }");
-                Response.Write(netbarinfo.ToString());
-                netbarinfo = null;
+                StringBuilder strtxt = new StringBuilder();
+                strtxt.Append("{\"classtable\": [ ");
+                strtxt.Append("{ \"fapiaoid\": \"");
+                strtxt.Append(fapiaoid);
+                strtxt.Append("\", \"companyname\": \"");
+                strtxt.Append(companyname);
+                strtxt.Append("\", \"shuihao\": \"");
+                strtxt.Append(shuihao);
+                strtxt.Append("\", \"contact\": \"");
+                strtxt.Append(contact);
+                strtxt.Append("\", \"address\": \"");
+                strtxt.Append(address);
+                strtxt.Append("\", \"mobile\": \"");
+                strtxt.Append(mobile);
+                strtxt.Append("\", \"remark\": \"");
+                strtxt.Append(remark);
+                strtxt.Append("\" }");
+                strtxt.Append(" ] }");
+                Response.Write(strtxt.ToString());
             }
             else
             {
@@ -1235,8 +1233,7 @@ namespace Obvavo.Controllers
         [MemberLoginFilter(Order = 1)]
         public ActionResult Showfapiao()
         {
-            string webDirectory = Fun.Webdirectory;
-            int userid = Fun.Toint(Usercookie.Getcookie("userid", true).ToString());
+            int userid = Fun.Toint(Usercookie.Getcookie("userid", true));
             int orderid = 0;
             if (Request.Form["orderid"] != null)
             {
@@ -1244,14 +1241,14 @@ namespace Obvavo.Controllers
             }
             if (orderid > 0 && userid > 0)
             {
-                E_fapiao feedbackrl = E_fapiaobll.GetmodelOrder(orderid);
+                E_fapiao fapiao = E_fapiaobll.GetmodelOrder(orderid);
                 //json序列化时忽略null和default
                 JsonSerializerSettings settings = new JsonSerializerSettings();
                 settings.NullValueHandling = NullValueHandling.Ignore;
                 settings.DefaultValueHandling = DefaultValueHandling.Ignore;
                 settings.DateFormatHandling = DateFormatHandling.MicrosoftDateFormat;
                 settings.DateFormatString = "yyyy-MM-dd HH:mm:ss";
-                string postjson = JsonConvert.SerializeObject(feedbackrl, Newtonsoft.Json.Formatting.Indented, settings);
+                string postjson = JsonConvert.SerializeObject(fapiao, Newtonsoft.Json.Formatting.Indented, settings);
                 Response.Write(postjson);
             }
             else
