@@ -279,13 +279,13 @@ namespace Obvavo.Controllers
 
         public void GetState()
         {
-            int panser = 327;
-            if (Request.QueryString["id"] != null) panser = Fun.Toint(Request.QueryString["id"].ToString());
-            if (Request.Form["id"] != null) panser = Fun.Toint(Request.Form["id"].ToString());
+            int mid = 327;
+            if (Request.QueryString["id"] != null) mid = Fun.Toint(Request.QueryString["id"].ToString());
+            if (Request.Form["id"] != null) mid = Fun.Toint(Request.Form["id"].ToString());
             string mss = "";
 
             SpeakThread sp = new SpeakThread();
-            sp.Sessionid = Session.SessionID + panser;
+            sp.Sessionid = Session.SessionID + mid;
             mss = sp.State;
             Response.AddHeader("Access-Control-Allow-Origin", "*");
             Response.Write(mss);
@@ -713,7 +713,6 @@ namespace Obvavo.Controllers
             }
             strtxt.Append(" ] }");
             Response.Write(strtxt.ToString());
-            strtxt = null;
             return new EmptyResult();
         }
         // http://localhost:2894/jquery/month?year=2017
@@ -757,7 +756,6 @@ namespace Obvavo.Controllers
             }
             strtxt.Append(" ] }");
             Response.Write(strtxt.ToString());
-            strtxt = null;
 
             return new EmptyResult();
         }
@@ -923,7 +921,6 @@ namespace Obvavo.Controllers
             dr.Dispose();
             strtxt.Append(" ] }");
             Response.Write(strtxt.ToString());
-            strtxt = null;
             return new EmptyResult();
         }
         public void GetOrderState()
