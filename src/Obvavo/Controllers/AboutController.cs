@@ -175,7 +175,7 @@ namespace Obvavo.Controllers
                     break;
             }
             ViewData["issuedate"] = E_eachqibll.Maxissuedate();
-            string classsql = "contribute";
+            string classen = "contribute";
             int classid = 0;
             string classname = "";
             string classkey = "";
@@ -185,7 +185,7 @@ namespace Obvavo.Controllers
             SqlParameter[] parameters = {
 					new SqlParameter("@classen", SqlDbType.VarChar,50)
 					};
-            parameters[0].Value = classsql;
+            parameters[0].Value = classen;
             System.Data.SqlClient.SqlDataReader dr;
             dr = FeiShareLibrary.DB.DataReader(sql, parameters);
             if (dr.Read())
@@ -464,7 +464,7 @@ namespace Obvavo.Controllers
                             case 0:
                                 if (level <= classlistlen - 1)
                                 {
-                                    ii = FeiShareLibrary.Fun.Toint(classlevellist[level].ToString());
+                                    ii = FeiShareLibrary.Fun.Toint(classlevellist[level]);
                                     if (nid == ii)
                                     {
                                         current = " class=\"hover\" ";
@@ -513,7 +513,7 @@ namespace Obvavo.Controllers
                             case 1:
                                 if (level <= classlistlen - 1)
                                 {
-                                    ii = FeiShareLibrary.Fun.Toint(classlevellist[level].ToString());
+                                    ii = FeiShareLibrary.Fun.Toint(classlevellist[level]);
                                     if (nid == ii)
                                     {
                                         current = " class=\"hover\" ";
@@ -542,7 +542,7 @@ namespace Obvavo.Controllers
                             default:
                                 if (level <= classlistlen - 1)
                                 {
-                                    ii = FeiShareLibrary.Fun.Toint(classlevellist[level].ToString());
+                                    ii = FeiShareLibrary.Fun.Toint(classlevellist[level]);
                                     if (nid == ii)
                                     {
                                         current = " class=\"hover\" ";

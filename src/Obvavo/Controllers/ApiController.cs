@@ -44,7 +44,7 @@ namespace Obvavo.Controllers
                 return new EmptyResult();
             }
 
-            string Webd = @ViewData["Webd"].ToString();
+            string Webd = ViewData["Webd"].ToString();
             //报检期
             Mvcmode.E_eachqi eachqi = new Mvcmode.E_eachqi();
             eachqi = E_eachqibll.eachqi(eachqiid);
@@ -314,7 +314,7 @@ namespace Obvavo.Controllers
         public ActionResult Weixindemo()
         {
             Request.ContentEncoding = System.Text.Encoding.GetEncoding("utf-8");
-            string Webd = @ViewData["Webd"].ToString();
+            string Webd = ViewData["Webd"].ToString();
 
             #region 忽略token响应
             if (Request["echostr"] != null)

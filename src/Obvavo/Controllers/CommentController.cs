@@ -20,7 +20,7 @@ namespace Obvavo.Controllers
             int Etype = Fun.Toint(ViewData["E_type"].ToString());
             if (E_settingbll.Sitesetting.Isping == 0)
             {
-                return new EmptyResult(); ;
+                return new EmptyResult();
             }
             string Rootpath = Fun.Webdirectory;
             int Qiid = 0;
@@ -118,7 +118,6 @@ namespace Obvavo.Controllers
             ViewData["links"] = linkitems;
             ViewData["footmenu"] = footmenu;
             ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.com/\" target=\"blank\">talvera.com</a></span>";
-            footmenu = null;
             ViewData["total"] = totalR;
             ViewData["pagemsg"] = pagemsg;
             return View(pingview);
@@ -128,7 +127,7 @@ namespace Obvavo.Controllers
         {
             if (E_settingbll.Sitesetting.Isping == 0)
             {
-                return new EmptyResult(); ;
+                return new EmptyResult();
             }
             int Etype = Fun.Toint(ViewData["E_type"].ToString());
             string Rootpath = Fun.Webdirectory;
@@ -144,7 +143,7 @@ namespace Obvavo.Controllers
         {
             if (E_settingbll.Sitesetting.Isping == 0)
             {
-                return new EmptyResult(); ;
+                return new EmptyResult();
             }
             int Etype = Fun.Toint(ViewData["E_type"].ToString());
             string Rootpath = Fun.Webdirectory;
@@ -162,7 +161,7 @@ namespace Obvavo.Controllers
         {
             if (E_settingbll.Sitesetting.Isping == 0)
             {
-                return new EmptyResult(); ;
+                return new EmptyResult();
             }
             int Etype = Fun.Toint(ViewData["E_type"].ToString());
             string Rootpath = Fun.Webdirectory;

@@ -16,7 +16,6 @@ namespace Obvavo.Controllers
     {
         public override void OnActionExecuting(ActionExecutingContext filterContext)
         {
-            string realpath = filterContext.HttpContext.Request.Url.ToString();
             //需要安装
             if (Mvcbll.E_settingbll.Issetup)
             {

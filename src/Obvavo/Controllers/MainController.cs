@@ -147,11 +147,10 @@ namespace Obvavo.Controllers
             sbpath.Append(E_eachqibll.eachqiname(issuedate, 0, 0));
             sbpath.Append("</a><span>&gt;</span>");
             ViewData["path"] = sbpath.ToString();
-            sbpath = null;
 
-            string date = "";
-            qi.Pagemap = E_eacheditionbll.Pagemap(qi, qi.Id, ref date);
-            qi.Pagepic = date;
+            string pagepic = "";
+            qi.Pagemap = E_eacheditionbll.Pagemap(qi, qi.Id, ref pagepic);
+            qi.Pagepic = pagepic;
             if (qi.Pagepdf.ToLower().Contains("http://") == false && qi.Pagepdf.ToLower().Contains("https://") == false)
             {
                 if (Fun.IsMobileWeb == "1")
@@ -211,7 +210,6 @@ namespace Obvavo.Controllers
             ViewData["footmenu"] = foot;
 
             ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.paper-vendor.example/\" target=\"blank\">paper-vendor.example</a></span>";
-            foot = null;
 
             string jpath = webd + "jquery/powerby";
             ViewData["copyright"] = "<script type=\"text/javascript\" src=\"" + jpath + "\"></script>";

@@ -40,11 +40,10 @@ namespace Obvavo.Controllers {
             path.Append("<a href=\""); path.Append(ViewData["webd"].ToString()); path.Append("\" >"); path.Append(ViewData["Sitename"].ToString()); path.Append("</a>");
             path.Append("<span>&gt;</span>");
             ViewData["path"] = path.ToString();
-            path = null;
             string pagepath = webd + "review";
 
             List<E_eachqi> list = new List<E_eachqi>();
-            string strpagemap = "";
+            string pagemsg = "";
             int total = 0;
             int natimeorder = 1;
             string skinname = MvcViewEngine.ViewEngineExtension.GetSelectSkinName(HttpContext);
@@ -58,10 +57,10 @@ namespace Obvavo.Controllers {
             int pagesize = 10;
             int pageindex = 0;
             if (Request.QueryString["y"] != null) {
-                pageindex = Fun.Toint(Fun.rep(Request.QueryString["y"].Trim().ToString()));
+                pageindex = Fun.Toint(Fun.rep(Request.QueryString["y"].Trim()));
             }
-            E_eachqibll.Qipagelist(0, pagesize, pagepath, pageindex, natimeorder, out list, out total, out strpagemap);
-            ViewData["pagemsg"] = strpagemap;
+            E_eachqibll.Qipagelist(0, pagesize, pagepath, pageindex, natimeorder, out list, out total, out pagemsg);
+            ViewData["pagemsg"] = pagemsg;
             ViewData["total"] = total;
 
             E_eachqi qimodel = E_eachqibll.Lastqi(1);
@@ -101,7 +100,6 @@ namespace Obvavo.Controllers {
 
             ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.epaper-vendor.example/\" target=\"blank\">epaper-vendor.example</a></span>";
 
-            footmenu = null;
             string jspath = webd + "jquery/powerby";
             ViewData["copyright"] = "<script type=\"text/javascript\" src=\"" + jspath + "\"></script>";
 
@@ -137,9 +135,7 @@ namespace Obvavo.Controllers {
             StringBuilder sb = new StringBuilder();
             Datetimeshow dss = new Datetimeshow();
             sb.Append(Datetimeshow.Dateshow(qitime, 4)); sb.Append(" "); sb.Append(dss.weekday(qitime));
-            string sout = sb.ToString();
-            sb = null;
-            return sout;
+            return sb.ToString();
         }
 
     }

@@ -69,7 +69,7 @@ namespace Obvavo.Controllers {
         /// 用户详细信息使用认证访问
         /// </summary>
         public ActionResult Userinfo() {
-            string host = Request.Url.Host.ToLower().ToString();
+            string host = Request.Url.Host.ToLower();
             host = Fun.Encrypt(host, Fun.Encrypt_Pass());
             ViewData["host"] = host;
 
@@ -77,7 +77,7 @@ namespace Obvavo.Controllers {
         }
 
         public ActionResult UserinfoContent() {
-            string host = Request.Url.Host.ToLower().ToString();
+            string host = Request.Url.Host.ToLower();
             host = Fun.Encrypt(host, Fun.Encrypt_Pass());
             ViewData["host"] = host;
 
