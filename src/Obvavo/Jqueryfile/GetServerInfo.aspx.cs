@@ -29,9 +29,7 @@ namespace Obvavo.Jqueryfile
             string weburl = Fun.GetWeburl;
             try
             {
-                string theRequestURL = weburl;
-
-                var request = (HttpWebRequest)WebRequest.Create(theRequestURL);
+                var request = (HttpWebRequest)WebRequest.Create(weburl);
                 request.Method = "HEAD";
                 request.Timeout = 2000;
                 request.KeepAlive = true;
@@ -60,9 +58,9 @@ namespace Obvavo.Jqueryfile
             }
           
 
-            string winystem = Environment.OSVersion.ToString();
+            string winsystem = Environment.OSVersion.ToString();
 
-            string caluseid = 
+            string sqlstr = 
            @"select serverproperty('productversion'),serverproperty('productlevel'),serverproperty('edition'),@@version";
          
 
@@ -71,7 +69,7 @@ namespace Obvavo.Jqueryfile
             string edition = "";
             string win = "";
 
-            using (SqlDataReader sdr = DB.DataReader(caluseid, null))
+            using (SqlDataReader sdr = DB.DataReader(sqlstr, null))
             {
                 if (sdr.Read())
                 {
@@ -89,7 +87,7 @@ namespace Obvavo.Jqueryfile
                          
             Response.Write("<html><title>服务器信息</title><body>");
             Response.Write("53BK数字报刊制作系统版本: " + Data.AppVersion + "<br>");
-            Response.Write("服务器版本: " + winystem + "<br>");
+            Response.Write("服务器版本: " + winsystem + "<br>");
             Response.Write("服务器区域语言：" + Request.ServerVariables["HTTP_ACCEPT_LANGUAGE"] + "<br>");
             Response.Write(".NET解释引擎版本：.NET CLR" + Environment.Version.Major + "." + Environment.Version.Minor + "." + Environment.Version.Build + "." + Environment.Version.Revision + "<br>");
             Response.Write("IISRequest: " + iisrequest + "<br>");

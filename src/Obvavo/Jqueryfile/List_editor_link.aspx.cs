@@ -19,16 +19,16 @@ namespace Obvavo.Jqueryfile
         {
             Mvcbll.Checklogin logincheck = new Mvcbll.Checklogin();
             logincheck.Admincheck();
-            int bantype = 0;           
+            int editionid = 0;           
             if (Request.QueryString["editionid"] != null)
             {
-                bantype = Fun.Toint(Request.QueryString["editionid"].ToString());
+                editionid = Fun.Toint(Request.QueryString["editionid"].ToString());
             }
             StringBuilder liststr = new StringBuilder();
             //存放地址
             string url = "";
             
-            string sql = "select a.id,a.infoid,a.classid,a.qiid,b.title,a.issuedate from  e_news as a left join mvc_info as b  on a.infoid=b.id  where  a.id  in (select newsid from e_newsban where editionid=" + bantype + ") ";
+            string sql = "select a.id,a.infoid,a.classid,a.qiid,b.title,a.issuedate from  e_news as a left join mvc_info as b  on a.infoid=b.id  where  a.id  in (select newsid from e_newsban where editionid=" + editionid + ") ";
             using (DataTable reader = FeiShareLibrary.DB.ExecuteReader(sql))
             {
                 if (reader != null && reader.Rows.Count > 0)
@@ -36,18 +36,18 @@ namespace Obvavo.Jqueryfile
                     liststr.Append("<ul>");
                     int newsid = 0;
                     string issuedate = "";
-                    string titleurl = "";
+                    string title = "";
                     for (int index = 0; index < reader.Rows.Count; index++)
                     {
                         newsid = Fun.Toint(reader.Rows[index]["id"].ToString());                       
                         issuedate = reader.Rows[index]["issuedate"].ToString();
                         url = Linknews.detail(newsid, issuedate, 1, 0);
-                        titleurl = reader.Rows[index]["title"].ToString();                        
+                        title = reader.Rows[index]["title"].ToString();                        
 
                         liststr.Append("<li><a id=\"");
                         liststr.Append(url);
                         liststr.Append("\" onclick=\"addnews(this);\" href=\"javascript:void(0);\">");
-                        liststr.Append(Fun.W3c(titleurl));
+                        liststr.Append(Fun.W3c(title));
                         liststr.Append("</a></li>");
                     }
                     liststr.Append("</ul>");
@@ -58,11 +58,7 @@ namespace Obvavo.Jqueryfile
                     liststr.Append("</ul>");
                 }
             }
-           ;
-           
-           string result=liststr.ToString();
-           liststr = null;
-           Response.Write(result); 
+           Response.Write(liststr.ToString());
            Response.End();
         }
     }
