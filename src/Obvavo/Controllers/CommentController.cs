@@ -211,12 +211,12 @@ namespace Obvavo.Controllers
             }
             Request.ContentEncoding = Encoding.GetEncoding("utf-8");
             string Rootpath = Fun.Webdirectory;
-            string griplink = Rootpath;
+            string backurl = Rootpath;
             if (Request.UrlReferrer != null)
             {
-                griplink = Request.UrlReferrer.ToString();
+                backurl = Request.UrlReferrer.ToString();
             }
-            griplink = HttpUtility.JavaScriptStringEncode(griplink);
+            backurl = HttpUtility.JavaScriptStringEncode(backurl);
             string author = Fun.rep(Fun.Urldecode(form["author1"]));
             string content = Fun.rep(Fun.Urldecode(form["content1"])).Replace("chr(13)", "\r\n");
             int qiid = Fun.Toint(Fun.Urldecode(form["qiid"]));
@@ -235,12 +235,12 @@ namespace Obvavo.Controllers
 
             if (content == "")
             {
-                Fun.Outscriptmvc("alert(\"评论内容不能为空！\");window.location.href='" + griplink + "';");
+                Fun.Outscriptmvc("alert(\"评论内容不能为空！\");window.location.href='" + backurl + "';");
                 return new EmptyResult();
             }
             if (content.Trim().Length < 1)
             {
-                Fun.Outscriptmvc("alert(\"评论内容太少！\");window.location.href='" + griplink + "';");
+                Fun.Outscriptmvc("alert(\"评论内容太少！\");window.location.href='" + backurl + "';");
                 return new EmptyResult();
             }
 
@@ -280,13 +280,13 @@ namespace Obvavo.Controllers
                 }
 
 
-                Fun.Outscriptmvc("alert(\"评论发表成功!\");window.location.href='" + griplink + "';");
+                Fun.Outscriptmvc("alert(\"评论发表成功!\");window.location.href='" + backurl + "';");
                 return new EmptyResult();
 
             }
             else
             {
-                Fun.Outscriptmvc("alert(\"请不要发表重复评论，或者稍后发表!\");window.location.href='" + griplink + "';");
+                Fun.Outscriptmvc("alert(\"请不要发表重复评论，或者稍后发表!\");window.location.href='" + backurl + "';");
                 return new EmptyResult();
             }
 
@@ -302,12 +302,12 @@ namespace Obvavo.Controllers
             }
             Request.ContentEncoding = Encoding.GetEncoding("utf-8");
             string Rootpath = Fun.Webdirectory;
-            string griplink = Rootpath;
+            string backurl = Rootpath;
             if (Request.UrlReferrer != null)
             {
-                griplink = Request.UrlReferrer.ToString();
+                backurl = Request.UrlReferrer.ToString();
             }
-            griplink = HttpUtility.JavaScriptStringEncode(griplink);
+            backurl = HttpUtility.JavaScriptStringEncode(backurl);
             string author = Fun.rep(Fun.Urldecode(form["author1"]));
             string content = Fun.rep(Fun.Urldecode(form["content1"])).Replace("chr(13)", "\r\n");
             int qiid = Fun.Toint(Fun.Urldecode(form["qiid"]));
@@ -318,18 +318,18 @@ namespace Obvavo.Controllers
 
             if (author == "")
             {
-                Fun.Outscriptmvc("alert(\"署名不能为空！\");window.location.href='" + griplink + "';");
+                Fun.Outscriptmvc("alert(\"署名不能为空！\");window.location.href='" + backurl + "';");
                 return new EmptyResult();
             }
 
             if (content == "")
             {
-                Fun.Outscriptmvc("alert(\"回复内容不能为空！\");window.location.href='" + griplink + "';");
+                Fun.Outscriptmvc("alert(\"回复内容不能为空！\");window.location.href='" + backurl + "';");
                 return new EmptyResult();
             }
             if (content.Trim().Length < 1)
             {
-                Fun.Outscriptmvc("alert(\"回复内容太少！\");window.location.href='" + griplink + "';");
+                Fun.Outscriptmvc("alert(\"回复内容太少！\");window.location.href='" + backurl + "';");
                 return new EmptyResult();
             }
 
@@ -358,13 +358,13 @@ namespace Obvavo.Controllers
 
             if (i == 1)
             {
-                Fun.Outscriptmvc("alert(\"回复发表成功!\");window.location.href='" + griplink + "';");
+                Fun.Outscriptmvc("alert(\"回复发表成功!\");window.location.href='" + backurl + "';");
                 return new EmptyResult();
 
             }
             else
             {
-                Fun.Outscriptmvc("alert(\"请不要发表重复回复，或者稍后发表!\");window.location.href='" + griplink + "';");
+                Fun.Outscriptmvc("alert(\"请不要发表重复回复，或者稍后发表!\");window.location.href='" + backurl + "';");
 
                 return new EmptyResult();
 
