@@ -223,11 +223,11 @@ namespace Obvavo.Controllers
             sta.Append("<span>&gt;</span><a href=\"" + Mvcbll.Linkeachqi.eachqi(issuedate, 0) + "\">" + eachqiname + "</a><span>&gt;</span>");
             ViewData["path"] = sta.ToString();
             //在线阅报头部别报
-            string strpageselect = "";
+            string pagepic = "";
             //在线阅报
-            myedition.Pagemap = Mvcbll.E_eacheditionbll.Pagemap(myedition, myedition.Id, ref strpageselect);
+            myedition.Pagemap = Mvcbll.E_eacheditionbll.Pagemap(myedition, myedition.Id, ref pagepic);
 
-            myedition.Pagepic = strpageselect;
+            myedition.Pagepic = pagepic;
 
             if (!myedition.Pagepdf.ToLower().Contains("http://") && !myedition.Pagepdf.ToLower().Contains("https://"))
             {
@@ -645,9 +645,9 @@ namespace Obvavo.Controllers
             ViewData["path"] = sta.ToString();
 
             //在线阅报
-            string pagehtml="";
-            myedition.Pagemap =Mvcbll.E_eacheditionbll.Pagemap(myedition, myedition.Id, ref pagehtml);
-            myedition.Pagepic = pagehtml;
+            string pagepic="";
+            myedition.Pagemap =Mvcbll.E_eacheditionbll.Pagemap(myedition, myedition.Id, ref pagepic);
+            myedition.Pagepic = pagepic;
                 
             if (!myedition.Pagepdf.ToLower().Contains("http://") && !myedition.Pagepdf.ToLower().Contains("https://"))
             {
