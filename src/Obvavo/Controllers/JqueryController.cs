@@ -873,9 +873,9 @@ namespace Obvavo.Controllers
                 totalqi = dr["totalqi"].ToString();
                 y_qi = dr["y_qi"].ToString();
                 qiname = dr["qiname"].ToString();
-                double ChMoney = Double.Parse(totalqi);
-                Money ChMoneyString = new Money(ChMoney);
-                totalqi_zh = ChMoneyString.Convert();
+                double qinum = Double.Parse(totalqi);
+                Money money = new Money(qinum);
+                totalqi_zh = money.Convert();
                 if (i == r)
                 {
                     strtxt.Append(@"{ ""id"": """);
