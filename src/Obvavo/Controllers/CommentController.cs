@@ -20,7 +20,7 @@ namespace Obvavo.Controllers
             int Etype = Fun.Toint(ViewData["E_type"].ToString());
             if (E_settingbll.Sitesetting.Isping == 0)
             {
-                return new EmptyResult(); ;
+                return new EmptyResult();
             }
             string Rootpath = Fun.Webdirectory;
             int Qiid = 0;
@@ -118,7 +118,6 @@ namespace Obvavo.Controllers
             ViewData["links"] = linkitems;
             ViewData["footmenu"] = footmenu;
             ViewData["powerby"] = "<span id=\"powerby\">制作单位：<a title=\"数字报刊解决方案提供商\" href=\"http://www.talvera.com/\" target=\"blank\">talvera.com</a></span>";
-            footmenu = null;
             ViewData["total"] = totalR;
             ViewData["pagemsg"] = pagemsg;
             return View(pingview);
@@ -128,7 +127,7 @@ namespace Obvavo.Controllers
         {
             if (E_settingbll.Sitesetting.Isping == 0)
             {
-                return new EmptyResult(); ;
+                return new EmptyResult();
             }
             int Etype = Fun.Toint(ViewData["E_type"].ToString());
             string Rootpath = Fun.Webdirectory;
@@ -144,7 +143,7 @@ namespace Obvavo.Controllers
         {
             if (E_settingbll.Sitesetting.Isping == 0)
             {
-                return new EmptyResult(); ;
+                return new EmptyResult();
             }
             int Etype = Fun.Toint(ViewData["E_type"].ToString());
             string Rootpath = Fun.Webdirectory;
@@ -162,7 +161,7 @@ namespace Obvavo.Controllers
         {
             if (E_settingbll.Sitesetting.Isping == 0)
             {
-                return new EmptyResult(); ;
+                return new EmptyResult();
             }
             int Etype = Fun.Toint(ViewData["E_type"].ToString());
             string Rootpath = Fun.Webdirectory;
@@ -212,12 +211,12 @@ namespace Obvavo.Controllers
             }
             Request.ContentEncoding = Encoding.GetEncoding("utf-8");
             string Rootpath = Fun.Webdirectory;
-            string griplink = Rootpath;
+            string backurl = Rootpath;
             if (Request.UrlReferrer != null)
             {
-                griplink = Request.UrlReferrer.ToString();
+                backurl = Request.UrlReferrer.ToString();
             }
-            griplink = HttpUtility.JavaScriptStringEncode(griplink);
+            backurl = HttpUtility.JavaScriptStringEncode(backurl);
             string author = Fun.rep(Fun.Urldecode(form["author1"]));
             string content = Fun.rep(Fun.Urldecode(form["content1"])).Replace("chr(13)", "\r\n");
             int qiid = Fun.Toint(Fun.Urldecode(form["qiid"]));
@@ -236,12 +235,12 @@ namespace Obvavo.Controllers
 
             if (content == "")
             {
-                Fun.Outscriptmvc("alert(\"评论内容不能为空！\");window.location.href='" + griplink + "';");
+                Fun.Outscriptmvc("alert(\"评论内容不能为空！\");window.location.href='" + backurl + "';");
                 return new EmptyResult();
             }
             if (content.Trim().Length < 1)
             {
-                Fun.Outscriptmvc("alert(\"评论内容太少！\");window.location.href='" + griplink + "';");
+                Fun.Outscriptmvc("alert(\"评论内容太少！\");window.location.href='" + backurl + "';");
                 return new EmptyResult();
             }
 
@@ -281,13 +280,13 @@ namespace Obvavo.Controllers
                 }
 
 
-                Fun.Outscriptmvc("alert(\"评论发表成功!\");window.location.href='" + griplink + "';");
+                Fun.Outscriptmvc("alert(\"评论发表成功!\");window.location.href='" + backurl + "';");
                 return new EmptyResult();
 
             }
             else
             {
-                Fun.Outscriptmvc("alert(\"请不要发表重复评论，或者稍后发表!\");window.location.href='" + griplink + "';");
+                Fun.Outscriptmvc("alert(\"请不要发表重复评论，或者稍后发表!\");window.location.href='" + backurl + "';");
                 return new EmptyResult();
             }
 
@@ -303,12 +302,12 @@ namespace Obvavo.Controllers
             }
             Request.ContentEncoding = Encoding.GetEncoding("utf-8");
             string Rootpath = Fun.Webdirectory;
-            string griplink = Rootpath;
+            string backurl = Rootpath;
             if (Request.UrlReferrer != null)
             {
-                griplink = Request.UrlReferrer.ToString();
+                backurl = Request.UrlReferrer.ToString();
             }
-            griplink = HttpUtility.JavaScriptStringEncode(griplink);
+            backurl = HttpUtility.JavaScriptStringEncode(backurl);
             string author = Fun.rep(Fun.Urldecode(form["author1"]));
             string content = Fun.rep(Fun.Urldecode(form["content1"])).Replace("chr(13)", "\r\n");
             int qiid = Fun.Toint(Fun.Urldecode(form["qiid"]));
@@ -319,18 +318,18 @@ namespace Obvavo.Controllers
 
             if (author == "")
             {
-                Fun.Outscriptmvc("alert(\"署名不能为空！\");window.location.href='" + griplink + "';");
+                Fun.Outscriptmvc("alert(\"署名不能为空！\");window.location.href='" + backurl + "';");
                 return new EmptyResult();
             }
 
             if (content == "")
             {
-                Fun.Outscriptmvc("alert(\"回复内容不能为空！\");window.location.href='" + griplink + "';");
+                Fun.Outscriptmvc("alert(\"回复内容不能为空！\");window.location.href='" + backurl + "';");
                 return new EmptyResult();
             }
             if (content.Trim().Length < 1)
             {
-                Fun.Outscriptmvc("alert(\"回复内容太少！\");window.location.href='" + griplink + "';");
+                Fun.Outscriptmvc("alert(\"回复内容太少！\");window.location.href='" + backurl + "';");
                 return new EmptyResult();
             }
 
@@ -359,13 +358,13 @@ namespace Obvavo.Controllers
 
             if (i == 1)
             {
-                Fun.Outscriptmvc("alert(\"回复发表成功!\");window.location.href='" + griplink + "';");
+                Fun.Outscriptmvc("alert(\"回复发表成功!\");window.location.href='" + backurl + "';");
                 return new EmptyResult();
 
             }
             else
             {
-                Fun.Outscriptmvc("alert(\"请不要发表重复回复，或者稍后发表!\");window.location.href='" + griplink + "';");
+                Fun.Outscriptmvc("alert(\"请不要发表重复回复，或者稍后发表!\");window.location.href='" + backurl + "';");
 
                 return new EmptyResult();
 
