@@ -60,11 +60,11 @@ namespace Obvavo.admin
                     Edit.Visible = true;
                     string sql = "select classname,classen,classdes,sortid from e_moban  where id= " + id + " ";
 
-                    using (DataTable aaa = DB.ExecuteReader(sql))
+                    using (DataTable dt = DB.ExecuteReader(sql))
                     {
-                        if (aaa != null && aaa.Rows.Count > 0)
+                        if (dt != null && dt.Rows.Count > 0)
                         {
-                            foreach (DataRow rows in aaa.Rows)
+                            foreach (DataRow rows in dt.Rows)
                             {
                                 classname_txt.Text = rows.ItemArray[0].ToString();
                                 classen_txt.Text = rows.ItemArray[1].ToString();

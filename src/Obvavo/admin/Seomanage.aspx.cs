@@ -45,13 +45,13 @@ namespace Obvavo.admin
 
             sql = sql + str_where + order_by;
 
-            DataSet AAA = DB.ExecuteDataset(sql);
+            DataSet ds = DB.ExecuteDataset(sql);
 
 
-            GridView1.DataSource = AAA;
+            GridView1.DataSource = ds;
             GridView1.DataBind();
 
-            int nRecords = AAA.Tables[0].Rows.Count;
+            int nRecords = ds.Tables[0].Rows.Count;
             ShowPageStatus(nRecords);
             Add.Visible = true;
             Edit.Visible = false;
