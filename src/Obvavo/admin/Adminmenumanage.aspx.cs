@@ -28,11 +28,9 @@ namespace Obvavo.admin
             Mvc_adminjbbll.Verifi("adminsee", null);
             if (!IsPostBack)
             {
-                string htmlstr = "";
                 Menushow(0, 1);
-                htmlstr = htmlBuilder.ToString();
-                menuli.Text = htmlstr;
-                htmlBuilder = null; htmlstr = null;
+                menuli.Text = htmlBuilder.ToString();
+                htmlBuilder = null;
             }
 
         }

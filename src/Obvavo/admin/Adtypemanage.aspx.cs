@@ -25,12 +25,9 @@ namespace Obvavo.admin
             if (!IsPostBack)
             {
                 add_txt.Text = " <a  href=\"Adtypeadd.aspx\">添加广告位置</a>";
-                string liclasstr = "";
                 Menushow();
-                liclasstr = htmlBuilder.ToString();
-                menuli.Text = liclasstr;
+                menuli.Text = htmlBuilder.ToString();
                 htmlBuilder = null;
-                liclasstr = null;
             }
         }
 

@@ -28,12 +28,9 @@ namespace Obvavo.admin
             if (!IsPostBack)
             {
 
-                string tempstr = "";
                 Menushow(0, 1, 0);
-                tempstr = htmlBuilder.ToString();
-                menuli.Text = tempstr;
+                menuli.Text = htmlBuilder.ToString();
                 htmlBuilder = null;
-                tempstr = null;
                 update_bu.Attributes.Add("onclick", "return confirm('确定要更改所有设置吗?');");
             }
         }

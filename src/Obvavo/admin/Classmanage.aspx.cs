@@ -28,12 +28,9 @@ namespace Obvavo.admin
         {
             if (!base.IsPostBack)
             {
-                string html = "";
                 this.Menushow(0, 1);
-                html = this.htmlBuilder.ToString();
-                this.menuli.Text = html;
+                this.menuli.Text = this.htmlBuilder.ToString();
                 this.htmlBuilder = null;
-                html = null;
             }
         }
 

@@ -26,12 +26,9 @@ namespace Obvavo.admin
         {
             if (!IsPostBack)
             {
-                string a = "";
                 Menushow(0, 1);
-                a = htmlBuilder.ToString();
-                menuli.Text = a;
+                menuli.Text = htmlBuilder.ToString();
                 htmlBuilder = null; //先清空
-                a = null;
             }
         }
         protected void Menushow(int parent, int level)

@@ -25,12 +25,9 @@ namespace Obvavo.admin
         {
             if (!IsPostBack)
             {
-                string mlis = "";
                 this.Menushow(0, 1);
-                mlis = htmlBuilder.ToString();
-                menuli.Text = mlis;
+                menuli.Text = htmlBuilder.ToString();
                 htmlBuilder = null;
-                mlis = null;
             }
         }
         public int i;

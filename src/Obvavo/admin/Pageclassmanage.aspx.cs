@@ -27,11 +27,9 @@ namespace Obvavo.admin
             typeid = Mvcbll.E_settingbll.Sitesetting.E_type;
             if (!IsPostBack)
             {
-                string htmlstr = "";
                 Menushow(0, 1);
-                htmlstr = htmlBuilder.ToString();
-                menuli.Text = htmlstr;
-                htmlBuilder = null; htmlstr = null;
+                menuli.Text = htmlBuilder.ToString();
+                htmlBuilder = null;
             }
 
         }

@@ -41,12 +41,9 @@ namespace Obvavo.admin
 			
 			if (!IsPostBack)
 			{
-				String gettable;
 				Menushow(0, 1, qiid);
-				gettable = htmlBuilder.ToString();
-				this.menuli.Text = gettable;
+				this.menuli.Text = htmlBuilder.ToString();
 				htmlBuilder = null;
-				gettable = null;
 			}
 		}
 		protected void Menushow(int parent, int level, int qiid)
