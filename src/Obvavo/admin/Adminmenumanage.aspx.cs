@@ -47,8 +47,7 @@ namespace Obvavo.admin
                     string bgcolor = "";
                     string catname = "";
                     int Strid;
-                    int intlevel = level;
-                    switch (intlevel)
+                    switch (level)
                     {
                         case 1:
                             catname = "二"; break;

@@ -52,8 +52,7 @@ namespace Obvavo.admin
                         string tempimg = "";
                         string tempindent = "";
 
-                        int level2 = level;
-                        switch (level2)
+                        switch (level)
                         {
                             case 1:
                                 templevels = "二"; break;

@@ -44,8 +44,7 @@ namespace Obvavo.admin
                     int padding = level * 60;
                     string rowClass = "";
                     string nextLevelName = "";
-                    int depth = level;
-                    switch (depth)
+                    switch (level)
                     {
                         case 1:
                             nextLevelName = "二";

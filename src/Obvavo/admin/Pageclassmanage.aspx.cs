@@ -48,9 +48,8 @@ namespace Obvavo.admin
                     string catname = "";
                     int Strid;
                     int parid;
-                    int intlevel = level;
 
-                    switch (intlevel)
+                    switch (level)
                     {
                         case 1:
                             catname = "二"; break;
