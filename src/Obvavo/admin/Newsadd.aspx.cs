@@ -131,8 +131,8 @@ namespace Obvavo.admin
             {
                 int qi;
                 string eid;
-                qi = (int)Fun.Toint(Session["qiid"].ToString());
-                eid = (string)(Session["editionid"].ToString());
+                qi = Fun.Toint(Session["qiid"].ToString());
+                eid = Session["editionid"].ToString();
                 Date_Qi1.Qi = qi;
                 Date_Qi1.Editionid = eid;
 
@@ -182,7 +182,7 @@ namespace Obvavo.admin
             nav = (ClassNews)Page.LoadControl("controls/Class.ascx");
             if ((Session["newsclassid"]) != null)
             {
-                nav.Classid = (int)Fun.Toint(Session["newsclassid"].ToString());
+                nav.Classid = Fun.Toint(Session["newsclassid"].ToString());
             }
             nav.ID = "Class1";
             PlaceHolder_newsclass.Controls.Add(nav);
@@ -338,7 +338,6 @@ namespace Obvavo.admin
             int nn = pagess.Length;
             if (nn == 1)
             {
-                pagevalue = pagevalue;
                 if (eachpage != "0")
                 {
                     pagevalue = eachpage;
@@ -412,8 +411,8 @@ namespace Obvavo.admin
                     nextinfoid = "";
                     nextnewsid = "";
                     issuedatenow = reader[0].ToString();
-                    nextid = (int)Fun.Toint(reader[1].ToString());
-                    nowhave = (int)Fun.Toint(reader[2].ToString());
+                    nextid = Fun.Toint(reader[1].ToString());
+                    nowhave = Fun.Toint(reader[2].ToString());
                     
                     E_newsbll.EnewsNext(nowpageid, nowhave, issuedatenow, ref nextinfoid, ref nextnewsid, ref nextpageid, ref nexttitle);
                     if (nextinfoid == ""){nextinfoid = "no";}

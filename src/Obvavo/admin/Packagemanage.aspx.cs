@@ -43,7 +43,7 @@ namespace Obvavo.admin {
                 pageIndex = inp;
             }
             if (Request.QueryString["tl"] != null) {
-                recordCount = (int)int.Parse(Request.QueryString["tl"].ToString());
+                recordCount = int.Parse(Request.QueryString["tl"].ToString());
             }
             string tablename = ""; string pagefield = "";
             string returnfield = "";

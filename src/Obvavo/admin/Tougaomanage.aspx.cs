@@ -106,7 +106,7 @@ namespace Obvavo.admin
 				sqlStr = "select count(" + key + ") from " + tables + " where " + strWhere;
 				CountI = DB.ExecuteScalar(sqlStr, null);
 			}
-			int Js = (Math.Abs((Int32)(CountI / page_size) * -1)) + (CountI % page_size == 0 ? 0 : 1);
+			int Js = (Math.Abs((CountI / page_size) * -1)) + (CountI % page_size == 0 ? 0 : 1);
 
 			string urlst="";
 			if(keyword!="")
