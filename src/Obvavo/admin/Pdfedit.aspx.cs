@@ -28,14 +28,14 @@ namespace Obvavo.admin
         {
             get { return (Admin)base.Master; }
         }	
-    	public int textpath;	
+    	public int typeid;	
         protected void Page_Load(object sender, EventArgs e)
         {		
     		string webD = Webd();
     		pdfpath_txt.Webd = webD;		
     		pdfpath_txt.Ispdf = "1";
     		
-    		textpath=Mvcbll.E_settingbll.Sitesetting.E_type;
+    		typeid=Mvcbll.E_settingbll.Sitesetting.E_type;
     		
             if (!IsPostBack)
             {

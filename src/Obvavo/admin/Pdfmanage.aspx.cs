@@ -26,12 +26,12 @@ namespace Obvavo.admin
         {
             get { return (Admin)base.Master; }
         }
-    	public int textpath;
+    	public int typeid;
     	
         protected void Page_Load(object sender, EventArgs e)
         {	
     	 
-    	  	textpath=Mvcbll.E_settingbll.Sitesetting.E_type;
+    	  	typeid=Mvcbll.E_settingbll.Sitesetting.E_type;
     		
             if (!IsPostBack)
             {		
