@@ -135,16 +135,16 @@ namespace Obvavo.admin
 
                                 Upmappic1.Map = dr.ItemArray[8].ToString();
                                 Uponepic1.Picurl = dr.ItemArray[9].ToString();
-                                bool isrenter = false;
+                                bool isrefer = false;
                                 if (dr.ItemArray[4] == null || dr.ItemArray[6].ToString() == "")
                                 {
-                                    isrenter = false;
+                                    isrefer = false;
                                 }
                                 else
                                 {
-                                    isrenter = Convert.ToBoolean(dr.ItemArray[6]);
+                                    isrefer = Convert.ToBoolean(dr.ItemArray[6]);
                                 }
-                                isrefer_txt.Checked = isrenter;
+                                isrefer_txt.Checked = isrefer;
                                 referurl_txt.Value = dr.ItemArray[7].ToString();
                             }
                         }
@@ -190,15 +190,15 @@ namespace Obvavo.admin
             string picurl = Uponepic1.Picurl;
             Mvc_corp cor = new Mvc_corp();
             cor.Insert(classname,classen,classkey,classdes,content,map1,picurl,parentid,depth,sortid,isshow,referurl);
-            int parent = cor.Topid();
-            cor.UpdateParentpath(parent);
+            int newid = cor.Topid();
+            cor.UpdateParentpath(newid);
 
             Mvc_corppic picall = new Mvc_corppic();
             string ids = "";
             ids = Up1.Picids;
             if (ids != "")
             {
-                picall.UpdateCorpid(parent, ids);
+                picall.UpdateCorpid(newid, ids);
             }
             
             Response.Write("<script>alert('栏目添加成功！');this.location.href='Corpmanage.aspx';</script>");

@@ -45,16 +45,16 @@ namespace Obvavo.admin {
                 int pid = 0;
 
                 bool isedition;
-                string strwhere;
+                string sql;
                 bool ischild;
                 if (action == "del" && id != 0) {
                     Mvc_adminjbbll.Verifi("admindel", "Pageclassmanage.aspx");
                     isedition = E_eacheditionbll.Isedition_pageid(id);
                     if (!isedition) {
-                        strwhere = "delete from e_pageclass where id=" + id;
+                        sql = "delete from e_pageclass where id=" + id;
                         ischild = E_pageclassbll.Ischildclass(id);
                         if (!ischild) {
-                            DB.ExecuteNonQuery(strwhere);
+                            DB.ExecuteNonQuery(sql);
                             Response.Write("<script>alert('版面删除成功！');this.location.href='Pageclassmanage.aspx';</script>");
                             Response.End();
                         }

@@ -47,7 +47,7 @@ namespace Obvavo.admin
                     string bgcolor = "";
                     string catname = "";
                     int Strid;
-                    int parid;
+                    int sortid;
 
                     switch (level)
                     {
@@ -65,13 +65,13 @@ namespace Obvavo.admin
                             catname = "二"; break;
                     }
                     Strid = 0;
-                    parid = 0;
+                    sortid = 0;
 
                     foreach (DataRow dr in dt.Rows)
                     {
                         i = i + 1;
                         Strid = int.Parse(dr.ItemArray[0].ToString());
-                        parid = int.Parse(dr.ItemArray[6].ToString());
+                        sortid = int.Parse(dr.ItemArray[6].ToString());
 
                         if (i % 2 == 0 && i >= 2)
                         {
@@ -94,7 +94,7 @@ namespace Obvavo.admin
                         htmlBuilder.Append("\" >");
                         htmlBuilder.Append(dr.ItemArray[1].ToString());
                         htmlBuilder.Append(" [");
-                        htmlBuilder.Append(parid);
+                        htmlBuilder.Append(sortid);
                         htmlBuilder.Append("](id:" + Strid + ")</a> （<a href=\"Pageclassadd.aspx?action=del&id=");
                         htmlBuilder.Append(Strid);
                         htmlBuilder.Append("\"><span onclick=\"return confirm('确实要删除此分类吗?');\">删除</span></a>)");
