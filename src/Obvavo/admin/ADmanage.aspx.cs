@@ -32,7 +32,7 @@ namespace Obvavo.admin
             int _pg = 1;
             string _sch = "";
 
-            int _id = 0;
+            int _tl = 0;
 
 
             if (Request.QueryString["pg"] != null)
@@ -48,7 +48,7 @@ namespace Obvavo.admin
 
             if (Request.QueryString["tl"] != null)
             {
-                _id = int.Parse(Request.QueryString["tl"].ToString());
+                _tl = int.Parse(Request.QueryString["tl"].ToString());
             }
 
 
@@ -86,9 +86,9 @@ namespace Obvavo.admin
             //分页大统计模块
             int _pagecount = 0; //总页数
             int _totalnum = 0;  //记录总数
-            if (_id != 0)
+            if (_tl != 0)
             {
-                _totalnum = int.Parse(_id.ToString());//如果 总数 存在 = _A 则 不再 重复统计 
+                _totalnum = int.Parse(_tl.ToString());//如果 总数 存在 = _A 则 不再 重复统计 
             }
             else
             {

@@ -40,19 +40,19 @@ namespace Obvavo.admin
 		}
 		private void DataToSource(int inp)
 		{
-			int i = 1;
-			int j = 0;
+			int page = 1;
+			int totalnum = 0;
 			if (Request.QueryString["pg"] != null)
 			{
-				i = short.Parse(Request.QueryString["pg"].ToString());
+				page = short.Parse(Request.QueryString["pg"].ToString());
 			}
 			if (inp > 0)
 			{
-				i = inp;
+				page = inp;
 			}
 			if (Request.QueryString["tl"] != null)
 			{
-				j = int.Parse(Request.QueryString["tl"].ToString());
+				totalnum = int.Parse(Request.QueryString["tl"].ToString());
 			}
 			int adminid = Fun.Toint(Session["Id"].ToString());
 
@@ -80,7 +80,7 @@ namespace Obvavo.admin
 			{
 				pagewhere = pagewhere + " and title like  N'%" + keyword.Replace("'", "''") + "%' ";
 			}
-			SqlDataReader dr = DB.mfpagedr(tablename, tablefile, tableid, pagesize, i, 1, pagewhere, "id");
+			SqlDataReader dr = DB.mfpagedr(tablename, tablefile, tableid, pagesize, page, 1, pagewhere, "id");
 
 			try
 			{
@@ -93,19 +93,19 @@ namespace Obvavo.admin
 			}
 			dr.Close();
 			dr.Dispose();
-			int pagenum = 0;
-			int num = 0;
-			if (j != 0)
+			int pagecount = 0;
+			int total = 0;
+			if (totalnum != 0)
 			{
-				num = int.Parse(j.ToString());
+				total = int.Parse(totalnum.ToString());
 			}
 			else
 			{
 				String mysql = "";
 				mysql = "select count(" + tableid + ") from " + tablename + " where " + pagewhere + "";
-				num = DB.ExecuteScalar(mysql, null);
+				total = DB.ExecuteScalar(mysql, null);
 			}
-			pagenum = Math.Abs(num / pagesize * (-1)) + ((num % pagesize == 0) ? 0 : 1);
+			pagecount = Math.Abs(total / pagesize * (-1)) + ((total % pagesize == 0) ? 0 : 1);
 			string para = "";
             if (keyword != "")
             {
@@ -116,7 +116,7 @@ namespace Obvavo.admin
 				para = para.Substring(5, para.Length - 5);
 			}
 			Showpage cls = new Showpage();
-			this.Message.Text = cls.morepages("Dingyueemailmanage.aspx", pagenum, num, i, pagesize, para);
+			this.Message.Text = cls.morepages("Dingyueemailmanage.aspx", pagecount, total, page, pagesize, para);
 		}
 		protected void Submithao_Click(object sender, EventArgs e)
 		{

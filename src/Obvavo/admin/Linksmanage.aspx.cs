@@ -109,20 +109,20 @@ namespace Obvavo.admin
             dr.Close();
             dr.Dispose();
 
-            int totlenum = 0;
-            int totlenum2 = 0;
+            int pagecount = 0;
+            int total = 0;
             if (totalnum != 0)
             {
-                totlenum2 = int.Parse(totalnum.ToString());
+                total = int.Parse(totalnum.ToString());
             }
             else
             {
                 string sqltotle = "";
                 sqltotle = "select count(" + strorder + ") from " + strtable + " where " + strwhere;
-                totlenum2 = FeiShareLibrary.DB.ExecuteScalar(sqltotle, null);
+                total = FeiShareLibrary.DB.ExecuteScalar(sqltotle, null);
             }
 
-            totlenum = Math.Abs(totlenum2 / inpagesize * -1) + (totlenum2 % inpagesize == 0 ? 0 : 1);
+            pagecount = Math.Abs(total / inpagesize * -1) + (total % inpagesize == 0 ? 0 : 1);
             string url = "";
 
             string keycode;
@@ -137,8 +137,8 @@ namespace Obvavo.admin
                 url = url.Substring(5, url.Length - 5);
             }
 
-            Showpage sb = new Showpage();
-            Message.Text = sb.morepages("Linksmanage.aspx", totlenum, totlenum2, page, inpagesize, url);
+            Showpage sp = new Showpage();
+            Message.Text = sp.morepages("Linksmanage.aspx", pagecount, total, page, inpagesize, url);
 
 
 

@@ -103,19 +103,19 @@ namespace Obvavo.admin
             dr.Close();
             dr.Dispose();
 
-            int countnum = 0;
-            int rep = 0;
+            int pagecount = 0;
+            int total = 0;
             if (tl != 0)
             {
-                rep = int.Parse(tl.ToString());
+                total = int.Parse(tl.ToString());
             }
             else
             {
                 string cmdtxt = "";
                 cmdtxt += "select count(" + bynameid + ") from " + tbname + " where " + tbwhere;
-                rep = DB.ExecuteScalar(cmdtxt, null);
+                total = DB.ExecuteScalar(cmdtxt, null);
             }
-            countnum = Math.Abs(rep / pagesize * -1) + (rep % pagesize == 0 ? 0 : 1);
+            pagecount = Math.Abs(total / pagesize * -1) + (total % pagesize == 0 ? 0 : 1);
             string parms = "";
             if (bynameshow != "qi")
             { parms += "&amp;order=" + bynameshow; }
@@ -123,7 +123,7 @@ namespace Obvavo.admin
             { parms += "&amp;sort=" + sorto; }
 
             Mvccom.Showpage show = new Mvccom.Showpage();
-            Message.Text = show.morepages("Termmanage.aspx", countnum, rep, pg, pagesize, parms);
+            Message.Text = show.morepages("Termmanage.aspx", pagecount, total, pg, pagesize, parms);
         }
         protected void Submithao_Click(object sender, EventArgs e)
         {

@@ -87,26 +87,26 @@ namespace Obvavo.admin
             reader.Close();
             reader.Dispose();
             int totalPages = 0;
-            int singlePages = 0;
+            int total = 0;
             if (temptotal != 0)
             {
-                singlePages = int.Parse(temptotal.ToString());
+                total = int.Parse(temptotal.ToString());
             }
             else
             {
                 string countsql = "";
                 countsql = "select count(" + spid + ") from " + spname + " where " + sqlstr;
-                singlePages = DB.ExecuteScalar(countsql);
+                total = DB.ExecuteScalar(countsql);
             }
 
-            totalPages = (Math.Abs(singlePages / pagesize * -1) + (singlePages % pagesize == 0 ? 0 : 1));
+            totalPages = (Math.Abs(total / pagesize * -1) + (total % pagesize == 0 ? 0 : 1));
             string parse = "";
             if (searchStr != "")
             {
                 parse += "&amp;q=" + System.Web.HttpUtility.UrlEncode(searchStr, System.Text.Encoding.GetEncoding(Fun.Webcode));
             }
             Showpage sp = new Showpage();
-            Message.Text = sp.morepages("Usermanage.aspx", totalPages, singlePages, showpg, pagesize, parse);
+            Message.Text = sp.morepages("Usermanage.aspx", totalPages, total, showpg, pagesize, parse);
         }
 
         protected void Submithao_Click(object sender, EventArgs e)
