@@ -397,10 +397,10 @@ namespace Obvavo.admin
                 sp[0].Value = pageid;
                 SqlDataReader reader;
                 reader = DB.DataReader(sql, sp);
-                int nowhave;
-                int nextid;
+                int newsid;
+                int infoid;
                 int nowpageid;
-                nowhave = 0;nextid = 0;nowpageid = Fun.Toint(pageid);
+                newsid = 0;infoid = 0;nowpageid = Fun.Toint(pageid);
                 string nextpageid = "";
                 string issuedatenow = "";
                 nextinfoid = "";
@@ -411,14 +411,14 @@ namespace Obvavo.admin
                     nextinfoid = "";
                     nextnewsid = "";
                     issuedatenow = reader[0].ToString();
-                    nextid = Fun.Toint(reader[1].ToString());
-                    nowhave = Fun.Toint(reader[2].ToString());
+                    infoid = Fun.Toint(reader[1].ToString());
+                    newsid = Fun.Toint(reader[2].ToString());
                     
-                    E_newsbll.EnewsNext(nowpageid, nowhave, issuedatenow, ref nextinfoid, ref nextnewsid, ref nextpageid, ref nexttitle);
+                    E_newsbll.EnewsNext(nowpageid, newsid, issuedatenow, ref nextinfoid, ref nextnewsid, ref nextpageid, ref nexttitle);
                     if (nextinfoid == ""){nextinfoid = "no";}
                     if (nextnewsid == "") { nextnewsid = "no"; }
 
-                    Mvc_info.Update_News_Href(nextid, nextinfoid, nextnewsid, nextpageid, nexttitle);
+                    Mvc_info.Update_News_Href(infoid, nextinfoid, nextnewsid, nextpageid, nexttitle);
                 }
                 reader.Close();
                 reader.Dispose();
@@ -450,12 +450,12 @@ namespace Obvavo.admin
                 b2.Insert(bigclassid, classid, faclassid, mvcbllnewsid);
                 
                 int fid = b2.Topid;
-                string nowcontent = "";
+                string infourl = "";
                 //单独操作非演列而来的
                 classtext = Mvc_classbll.oneclassen(classid);
-                nowcontent = b2.detail(classtext, inputtime.ToString(), fid,1, 0);
+                infourl = b2.detail(classtext, inputtime.ToString(), fid,1, 0);
 
-                b2.Update_Info(nowcontent, mvcbllnewsid);
+                b2.Update_Info(infourl, mvcbllnewsid);
                 Mvc_info.Updateinnewsid(fid, newid);
                 Mvc_info.Makepic(showtypeiid, pics, newid, mvcbllnewsid);
             }

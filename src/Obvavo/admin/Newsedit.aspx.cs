@@ -219,12 +219,12 @@ namespace Obvavo.admin
                 }
                 else if (E_settingbll.Sitesetting.Editor == "ueditor")
                 {
-                    Ueditor tinymce1 = (Ueditor)editor_div.FindControl("content_txt");
+                    Ueditor ue = (Ueditor)editor_div.FindControl("content_txt");
                     string temp = reader["content"].ToString();
                     temp = temp.Replace(apage.PageBreak_Show, "_baidu_page_break_tag_");
                     temp = temp.Replace(apage.PageBreak, "</p>_baidu_page_break_tag_<p>");
                     temp = Server.HtmlDecode(temp);
-                    tinymce1.Text = temp;
+                    ue.Text = temp;
                 }
                 string picids = Mvc_infopicbll.Picids(infoid);
                 Up1.Picids = picids;
@@ -563,10 +563,10 @@ namespace Obvavo.admin
                     edittime, infoidvalue);
 
                 mnbll.Update(classid, infoidvalue, inpartid);
-                string classen = "";
-                string dictname = Mvc_classbll.oneclassen(classid);
-                classen = mnbll.detail(dictname, edittime.ToString(), inpartid, 1, 0);
-                mnbll.Update_Info(classen, infoidvalue);
+                string infourl = "";
+                string classen = Mvc_classbll.oneclassen(classid);
+                infourl = mnbll.detail(classen, edittime.ToString(), inpartid, 1, 0);
+                mnbll.Update_Info(infourl, infoidvalue);
                 Mvc_info.Makepic(showtype, picsmall, inshowid, infoidvalue);
             }
 
