@@ -263,7 +263,6 @@ namespace Obvavo.admin
 
         public string showreply(int pingid)
         {
-            string tmpiligstr = "";
             Mvcbll.E_pingbll bll=new Mvcbll.E_pingbll();
             System.Collections.Generic.List<Mvcmode.E_ping> list1 = new System.Collections.Generic.List<Mvcmode.E_ping>();
             list1 = bll.pagereplylist(80,pingid,1);
@@ -286,8 +285,7 @@ namespace Obvavo.admin
                     str.Append("</div>");//replyshow
                 }
             }
-            tmpiligstr = str.ToString();
-            return tmpiligstr;
+            return str.ToString();
         }
     }
 }

@@ -133,7 +133,7 @@ namespace Obvavo.admin
             string chenname = "";
             string email = email_txt.Text;
             int isding = 1;
-            isding= isding = Convert.ToUInt16(isding_txt.Checked);
+            isding = Convert.ToUInt16(isding_txt.Checked);
             int issend = 0;
             issend = Convert.ToUInt16(issend_txt.Checked);
 
