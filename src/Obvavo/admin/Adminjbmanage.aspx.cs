@@ -288,7 +288,7 @@ namespace Obvavo.admin
             VersionLimit.FreeLimit("Adminjbmanage.aspx", "当前版本不支持级别权限管理!", "4");
             Mvc_adminjbbll.Verifi("ismanage");
 
-            int aa = (int)GridView1.DataKeys[e.RowIndex].Value;
+            int id = (int)GridView1.DataKeys[e.RowIndex].Value;
             //删除的语句
 
 
@@ -296,7 +296,7 @@ namespace Obvavo.admin
             
             SqlParameter[] param = new SqlParameter[1] {
                     new SqlParameter("@id", SqlDbType.Int)};
-            param[0].Value = aa;
+            param[0].Value = id;
             DB.ExecuteNonQuery(haodelstring, param);
 
             Response.Write("<script>alert('管理级别删除成功！');this.location.href='Adminjbmanage.aspx';</script>");
@@ -309,7 +309,7 @@ namespace Obvavo.admin
             VersionLimit.FreeLimit("Adminjbmanage.aspx", "当前版本不支持级别权限管理!", "4");
             Mvc_adminjbbll.Verifi("ismanage");
 
-            string stringnews = Fun.userrep(jbname_txt.Text);
+            string jbname = Fun.userrep(jbname_txt.Text);
 
             int haosee = 0;
             int haoadd = 0;
@@ -357,7 +357,7 @@ namespace Obvavo.admin
             SqlParameter[] addparam = new SqlParameter[2] {
                     new SqlParameter("@jbname", SqlDbType.NVarChar),
                     new SqlParameter("@menus", SqlDbType.VarChar)};
-            addparam[0].Value = stringnews;
+            addparam[0].Value = jbname;
             addparam[1].Value = somenus;
 
             DB.ExecuteNonQuery(addsql, addparam);
@@ -373,7 +373,7 @@ namespace Obvavo.admin
             VersionLimit.FreeLimit("Adminjbmanage.aspx", "当前版本不支持级别权限管理!", "4");
             Mvc_adminjbbll.Verifi("ismanage");
 
-            string stringnews = Fun.userrep(jbname_txt.Text);
+            string jbname = Fun.userrep(jbname_txt.Text);
 
             int haosee = 0;
             int haoadd = 0;
@@ -422,7 +422,7 @@ namespace Obvavo.admin
                     new SqlParameter("@jbname", SqlDbType.NVarChar),
                     new SqlParameter("@menus", SqlDbType.VarChar),
                     new SqlParameter("@id", SqlDbType.Int)};
-            editparam[0].Value = stringnews;
+            editparam[0].Value = jbname;
             editparam[1].Value = somenus;
             editparam[2].Value = Fun.Toint(Edit.CommandArgument);
 

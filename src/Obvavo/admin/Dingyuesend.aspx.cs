@@ -165,7 +165,7 @@ namespace Obvavo.admin
             Response.Flush();
             Response.Write("<div ><br>正在开始发送邮件，请稍候……</div><div id=\"info\">&nbsp;</div><div id=\"infonosend\">&nbsp;</div>");
             bool hadsend = true;
-            string context = "";
+            string email = "";
             string coninfo = "";
             int userid = 0;
 
@@ -188,7 +188,7 @@ namespace Obvavo.admin
                     foreach (DataRow dr in dt.Rows)
                     {
                         userid = Fun.Toint(dr.ItemArray[0].ToString());
-                        context = dr.ItemArray[1].ToString();
+                        email = dr.ItemArray[1].ToString();
                         nsum++;
                         if (nsum > 20)
                         {
@@ -205,20 +205,20 @@ namespace Obvavo.admin
                             Response.End();
                         }
 
-                        emailAsync.SendMailSmtp(body.Title, bodystr, body.Fromchen, body.Fromemail, context, "", body.Bodycode, smtp);
+                        emailAsync.SendMailSmtp(body.Title, bodystr, body.Fromchen, body.Fromemail, email, "", body.Bodycode, smtp);
                         hadsend = emailAsync.Flag;
                         if (!hadsend)
                         {
                             serinoreply++;
                             nosum++;
-                            coninfo = "<span style='color:red;'>编号：" + userid + " 第" + nosum + "封邮件没有发送成功； &nbsp; 接收人：" + HttpUtility.HtmlEncode(context) + "<br></span>";
+                            coninfo = "<span style='color:red;'>编号：" + userid + " 第" + nosum + "封邮件没有发送成功； &nbsp; 接收人：" + HttpUtility.HtmlEncode(email) + "<br></span>";
                             Response.Write("<script>document.getElementById(\"infonosend\").innerHTML=\"" + HttpUtility.JavaScriptStringEncode(coninfo) + "\";</script>");
                         }
                         else
                         {
                             serinoreply = 0;
                             susum++;
-                            coninfo = "<span style='color:green;'>编号：" + userid + "  第" + susum + "封邮件发送成功； 接收人：" + HttpUtility.HtmlEncode(context) + "<br></span>";
+                            coninfo = "<span style='color:green;'>编号：" + userid + "  第" + susum + "封邮件发送成功； 接收人：" + HttpUtility.HtmlEncode(email) + "<br></span>";
                             Response.Write("<script>document.getElementById(\"info\").innerHTML=\"" + HttpUtility.JavaScriptStringEncode(coninfo) + "\";</script>");
                         }
                     }

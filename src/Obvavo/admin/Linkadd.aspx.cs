@@ -112,8 +112,8 @@ namespace Obvavo.admin
             string name = linkname_txt.Text;
             string url = linkurl_txt.Text;
             string pic = linklogo_txt.Map;
-            int ordercode = FeiShareLibrary.Fun.Toint(linktype_txt.SelectedValue);
-            int showpage = FeiShareLibrary.Fun.Toint(linkpage_txt.SelectedValue);
+            int linktype = FeiShareLibrary.Fun.Toint(linktype_txt.SelectedValue);
+            int linkpage = FeiShareLibrary.Fun.Toint(linkpage_txt.SelectedValue);
 
             string strsuccess = "";
 
@@ -122,7 +122,7 @@ namespace Obvavo.admin
             Mvcbll.E_linkbll linkbll = new Mvcbll.E_linkbll();
 
             strsuccess = "友情链接保存成功!";
-            linkbll.Insert(name, url, pic,ordercode,showpage);
+            linkbll.Insert(name, url, pic,linktype,linkpage);
 
             string urlinfo = "";
             urlinfo = this.fromrefer.Value;

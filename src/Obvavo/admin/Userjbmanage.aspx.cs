@@ -96,7 +96,7 @@ namespace Obvavo.admin
             Label1.Visible = false;
             Label2.Visible = true;
     
-            int fc = (int)GridView1.DataKeys[e.NewEditIndex].Value;
+            int id = (int)GridView1.DataKeys[e.NewEditIndex].Value;
             string jbname;
             bool haoadd = false;
             bool haoedit = false;
@@ -106,7 +106,7 @@ namespace Obvavo.admin
             bool ismanage = false;
             bool delmanage = false;
 
-            string sqlr = "select jbname,haoadd,haoedit,haodel,haomove,haofp,ismanage,delmanage from mvc_userjb where id=" + fc + " ";
+            string sqlr = "select jbname,haoadd,haoedit,haodel,haomove,haofp,ismanage,delmanage from mvc_userjb where id=" + id + " ";
             using (DataTable rsdt = DB.ExecuteReader(sqlr, null))
             {
             foreach (DataRow row in rsdt.Rows)
@@ -184,7 +184,7 @@ namespace Obvavo.admin
                 ismanage_txt.Checked = ismanage;
                 delmanage_txt.Checked = delmanage;
 
-                Edit.CommandArgument = fc.ToString();
+                Edit.CommandArgument = id.ToString();
 
             }
             }
