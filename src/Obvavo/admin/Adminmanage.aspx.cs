@@ -96,8 +96,7 @@ namespace Obvavo.admin
             Customvalidator4.Enabled = false;
             CustomValidatoredit.Enabled = true;
             int id = (int)GridView1.DataKeys[e.NewEditIndex].Value;
-            string tempstr = "";
-            string tempstr1, tempstr2, tempstr3;
+            string jbid = "";
             string sql2 = "select jbid,adminuser,adminname,adminpass from mvc_admin where id=@id ";
             SqlParameter[] parameters2 = { new SqlParameter("@id", SqlDbType.Int, 0) };
             parameters2[0].Value = id;
@@ -105,19 +104,16 @@ namespace Obvavo.admin
             {
                 foreach (DataRow dr in dt.Rows)
                 {
-                    tempstr = dr.ItemArray[0].ToString();
-                    tempstr1 = dr.ItemArray[1].ToString();
-                    tempstr2 = dr.ItemArray[2].ToString();
-                    tempstr3 = dr.ItemArray[3].ToString();
-                    this.adminuser_txt.Text = tempstr1;
-                    this.adminname_txt.Text = tempstr2;
-                    this.adminpass_txt.Text = tempstr3;
+                    jbid = dr.ItemArray[0].ToString();
+                    this.adminuser_txt.Text = dr.ItemArray[1].ToString();
+                    this.adminname_txt.Text = dr.ItemArray[2].ToString();
+                    this.adminpass_txt.Text = dr.ItemArray[3].ToString();
                     Edit.CommandArgument = id.ToString();
-                    if (tempstr != "0")
+                    if (jbid != "0")
                     {
                         try
                         {
-                            jbid_txt.SelectedValue = tempstr;
+                            jbid_txt.SelectedValue = jbid;
                         }
                         catch
                         {

@@ -153,8 +153,8 @@ namespace Obvavo.admin
             SqlParameter[] paras = { new SqlParameter("@cnname", cnname), new SqlParameter("@pinyin", pinyin) };
             DB.ExecuteNonQuery(insqla, paras);
 
-            Mvc_area Mvcbllcitya = new Mvc_area();
-            Mvcbllcitya.UpdateParentpath(areaid);
+            Mvc_area citybll = new Mvc_area();
+            citybll.UpdateParentpath(areaid);
             insqla = null;
             Response.Write("<script>alert('地区添加成功！');this.location.href='Citymanage.aspx';</script>");
         }
@@ -177,8 +177,8 @@ namespace Obvavo.admin
                 SqlParameter[] paras = { new SqlParameter("@cnname", cnname), new SqlParameter("@pinyin", pinyin) };
                 DB.ExecuteNonQuery(insql, paras);
 
-                Mvc_area Mvcbllcit = new Mvc_area();
-                Mvcbllcit.UpdateParentpath(id);
+                Mvc_area citybll = new Mvc_area();
+                citybll.UpdateParentpath(id);
                 insql = null;
                 Response.Write("<script>alert('地区修改成功！');this.location.href='Citymanage.aspx';</script>");
             }

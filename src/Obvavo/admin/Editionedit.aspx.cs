@@ -170,11 +170,11 @@ namespace Obvavo.admin
             if (mydr.Read())
             {
                 id_txt.Value = id.ToString();
-                int thisid = 0;
-                thisid = Fun.Toint(mydr["qiid"].ToString());
-                Qiid = thisid;
-                old_qiid.Value = thisid.ToString();
-                Date_Qi1.Qi = thisid;
+                int qiid = 0;
+                qiid = Fun.Toint(mydr["qiid"].ToString());
+                Qiid = qiid;
+                old_qiid.Value = qiid.ToString();
+                Date_Qi1.Qi = qiid;
                 Pageclass1.Pageid = Fun.Toint(mydr["pageid"].ToString());
                 numberid_txt.Text = mydr["numberid"].ToString();
                 pagetitle_txt.Text = mydr["pagetitle"].ToString();
