@@ -118,16 +118,16 @@ namespace Obvavo.admin
             if (curpath != Imgroot)
             {
                 //往父目录移动
-                string tt = System.IO.Directory.GetParent(Server.MapPath(curpath)).FullName;
-                tt = (tt + "/").Replace("//", "/");
+                string strReturn = System.IO.Directory.GetParent(Server.MapPath(curpath)).FullName;
+                strReturn = (strReturn + "/").Replace("//", "/");
 
                 string webmap = Server.MapPath(Fun.Webdirectory);
-                string ccc = tt.Substring(webmap.Length - 1, tt.Length - webmap.Length + 1);
-                Curpath = ccc;
+                string toCur = strReturn.Substring(webmap.Length - 1, strReturn.Length - webmap.Length + 1);
+                Curpath = toCur;
 
                 Label2.Text = Curpath;
 
-                BindFile(ccc, inname);
+                BindFile(toCur, inname);
             }
         }
 
@@ -230,11 +230,11 @@ namespace Obvavo.admin
                 }
                 else
                 {
-                    DirectoryInfo rr = (DirectoryInfo)fs;
-                    filename = rr.Name;
+                    DirectoryInfo dir = (DirectoryInfo)fs;
+                    filename = dir.Name;
                     ext = "文件夹";
                     flstring = "&nbsp;";
-                    filetime = rr.LastWriteTime.ToString();
+                    filetime = dir.LastWriteTime.ToString();
                     img = "<img src=\"images/di.jpg\" alt=\"\" /> ";
                 }
 
@@ -242,14 +242,14 @@ namespace Obvavo.admin
 
 
                 tr = new TableRow();
-                string mams = path;
-                mams = (mams + "/").Replace("//", "/");
+                string curp = path;
+                curp = (curp + "/").Replace("//", "/");
                 if (fs is System.IO.DirectoryInfo)
                 {//如果是文件夹
 
                     hl = new HyperLink();
                     hl.Text = img + filename;
-                    hl.NavigateUrl = "FileBrowse.aspx?fpath=" + mams + filename + "&n=" + inname;
+                    hl.NavigateUrl = "FileBrowse.aspx?fpath=" + curp + filename + "&n=" + inname;
                     tc = new TableCell();
 
                     tc.Controls.Add(hl);
@@ -259,7 +259,7 @@ namespace Obvavo.admin
 
                     hl = new HyperLink();
                     hl.Text = img + filename;
-                    hl.NavigateUrl = "FileBrowse.aspx?fsel=" + mams + filename + "&n=" + inname;
+                    hl.NavigateUrl = "FileBrowse.aspx?fsel=" + curp + filename + "&n=" + inname;
                     tc = new TableCell();
                     tc.Controls.Add(hl);
 
@@ -288,7 +288,7 @@ namespace Obvavo.admin
 
                     hl = new HyperLink();
                     hl.Text = "打开";
-                    hl.NavigateUrl = "FileBrowse.aspx?fpath=" + mams + filename + "&n=" + inname;
+                    hl.NavigateUrl = "FileBrowse.aspx?fpath=" + curp + filename + "&n=" + inname;
                     tc = new TableCell();
 
                     tc.Controls.Add(hl);
@@ -299,7 +299,7 @@ namespace Obvavo.admin
 
                     hl = new HyperLink();
                     hl.Text = "选择";
-                    hl.NavigateUrl = "FileBrowse.aspx?fsel=" + mams + filename + "&n=" + inname;
+                    hl.NavigateUrl = "FileBrowse.aspx?fsel=" + curp + filename + "&n=" + inname;
 
                     tc = new TableCell();
                     tc.Controls.Add(hl);
