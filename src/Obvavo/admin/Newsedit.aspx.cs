@@ -140,26 +140,26 @@ namespace Obvavo.admin
         }
         protected void TinymceAdd()
         {
-            tinyMCE btn = (tinyMCE)this.Page.LoadControl("controls/tinyMCE.ascx");
-            btn.ID = "content_txt";
-            btn.Width = Unit.Percentage(99);
-            btn.Heightpx = "320";
-            btn.Upfile = Fun.Webdirectory + "editors/uploadinc/Up.aspx";
-            editor_div.Controls.Add(btn);
+            tinyMCE tmce = (tinyMCE)this.Page.LoadControl("controls/tinyMCE.ascx");
+            tmce.ID = "content_txt";
+            tmce.Width = Unit.Percentage(99);
+            tmce.Heightpx = "320";
+            tmce.Upfile = Fun.Webdirectory + "editors/uploadinc/Up.aspx";
+            editor_div.Controls.Add(tmce);
         }
         protected void ClassAdd()
         {
-            ClassNews btn = (ClassNews)this.Page.LoadControl("controls/Class.ascx");
-            btn.ID = "Class1";
-            PlaceHolder_newsclass.Controls.Add(btn);
+            ClassNews nav = (ClassNews)this.Page.LoadControl("controls/Class.ascx");
+            nav.ID = "Class1";
+            PlaceHolder_newsclass.Controls.Add(nav);
         }
         protected void UeditorAdd()
         {
-            Ueditor btn = (Ueditor)this.Page.LoadControl("controls/Ueditor.ascx");
-            btn.ID = "content_txt";
-            btn.Heightpx = "320";
-            btn.Upfile = Fun.Webdirectory + "editors/uploadinc/Up.aspx";
-            editor_div.Controls.Add(btn);
+            Ueditor ue = (Ueditor)this.Page.LoadControl("controls/Ueditor.ascx");
+            ue.ID = "content_txt";
+            ue.Heightpx = "320";
+            ue.Upfile = Fun.Webdirectory + "editors/uploadinc/Up.aspx";
+            editor_div.Controls.Add(ue);
         }
         protected void Showdata(int id)
         {
@@ -306,7 +306,7 @@ namespace Obvavo.admin
             innewsid_txt.Value = innewsid.ToString();
             if (E_settingbll.Sitesetting.Iscms == 0)
             {
-                ClassNews btn = (ClassNews)(PlaceHolder_newsclass.FindControl("Class1"));
+                ClassNews nav = (ClassNews)(PlaceHolder_newsclass.FindControl("Class1"));
                 if (E_settingbll.Sitesetting.Isintime == 1)
                 {
                     int classidvalue = 0;
@@ -324,13 +324,13 @@ namespace Obvavo.admin
                     }
                     reader.Close();
                     reader.Dispose();
-                    btn.Classid = classidvalue;
+                    nav.Classid = classidvalue;
                     ininfoid_txt.Value = infoidvalue.ToString();
                     return;
                 }
                 if (Share.BkType.Id == 0)
                 {
-                    btn.Classid = classid;
+                    nav.Classid = classid;
                 }
                 else
                 {
@@ -360,8 +360,8 @@ namespace Obvavo.admin
             {
                 if (E_settingbll.Sitesetting.Iscms == 0)
                 {
-                    ClassNews btn = (ClassNews)(PlaceHolder_newsclass.FindControl("Class1"));
-                    int depth = btn.Depth;
+                    ClassNews nav = (ClassNews)(PlaceHolder_newsclass.FindControl("Class1"));
+                    int depth = nav.Depth;
                     for (int i = 0; i <= depth; i++)
                     {
                         selid = "sel" + i.ToString();
