@@ -46,7 +46,7 @@ namespace Obvavo.admin
                         int rowcount = dt.Rows.Count;
                         string templevels = "";
                         string pp = "";
-                        int parentId;
+                        int areaid;
                         int i2;
                         string tempbr = "";
                         string tempimg = "";
@@ -67,7 +67,7 @@ namespace Obvavo.admin
                             default:
                                 templevels = "二"; break;
                         }
-                        parentId = 0; i2 = 0;
+                        areaid = 0; i2 = 0;
                       
                         htmlBuilder.Append("<div id=\"treeul" + parent.ToString() + "\">");
                         
@@ -95,32 +95,32 @@ namespace Obvavo.admin
                         {
                             i++;
                             i2++;
-                            parentId = int.Parse(drtree.ItemArray[0].ToString());
+                            areaid = int.Parse(drtree.ItemArray[0].ToString());
                             pp = " class=\"treeli";
                             if (i % 2 == 0 && i >= 2)
                             {
-                                pp += parentId + "\"";
+                                pp += areaid + "\"";
                             }
                             else
                             {
-                                pp += parentId + " menubg\" ";
+                                pp += areaid + " menubg\" ";
                             }
                             if (level == 1)
                             {
                                 tempimg = "class=\"treeone\"";
                             }
                             tempbr = "";
-                            if (ischild(parentId))//存在子菜单
+                            if (ischild(areaid))//存在子菜单
                             {
                                 if (i2 == rowcount)
                                 {
                                     isem = 0;
-                                    tempbr = "<img id=\"img" + parentId + "\" " + tempimg + " src=\"images/tree/jia.gif\" />";
+                                    tempbr = "<img id=\"img" + areaid + "\" " + tempimg + " src=\"images/tree/jia.gif\" />";
                                 }
                                 else
                                 {
                                     isem = 1;
-                                    tempbr = "<img id=\"img" + parentId + "\" " + tempimg + "  src=\"images/tree/jia.gif\" />";
+                                    tempbr = "<img id=\"img" + areaid + "\" " + tempimg + "  src=\"images/tree/jia.gif\" />";
                                 }
                             }
                             else
@@ -128,12 +128,12 @@ namespace Obvavo.admin
                                 if (i2 == rowcount)
                                 {
                                     isem = 0;
-                                    tempbr = "<img id=\"img" + parentId + "\" " + tempimg + "  src=\"images/tree/jia.gif\" />";
+                                    tempbr = "<img id=\"img" + areaid + "\" " + tempimg + "  src=\"images/tree/jia.gif\" />";
                                 }
                                 else
                                 {
                                     isem = 1;
-                                    tempbr = "<img id=\"img" + parentId + "\" " + tempimg + "  src=\"images/tree/jia.gif\" />";
+                                    tempbr = "<img id=\"img" + areaid + "\" " + tempimg + "  src=\"images/tree/jia.gif\" />";
                                 }
                             }
                             htmlBuilder.Append("<p");
@@ -146,18 +146,18 @@ namespace Obvavo.admin
                             htmlBuilder.Append("| <a href=\"Cityadd.aspx?action=edit&parentid=");
                              htmlBuilder.Append(parent);
                             htmlBuilder.Append("&id=");
-                             htmlBuilder.Append(parentId);
+                             htmlBuilder.Append(areaid);
                              htmlBuilder.Append("\" >");
                              htmlBuilder.Append( drtree.ItemArray[1].ToString() );
                             htmlBuilder.Append( " [" );
-                             htmlBuilder.Append(parentId );
+                             htmlBuilder.Append(areaid );
                              htmlBuilder.Append( "]</a> （<a href=\"Cityadd.aspx?action=del&id=");
-                             htmlBuilder.Append( parentId);
+                             htmlBuilder.Append( areaid);
                              htmlBuilder.Append("\"><span onclick=\"return confirm('确实要删除此城市信息吗?');\">删除</span></a>）");
                              if (level < 5)
                              {
                                  htmlBuilder.Append("&gt;&gt;   <a class=\"addc\" href=\"Cityadd.aspx?parentid=");
-                                 htmlBuilder.Append(parentId);
+                                 htmlBuilder.Append(areaid);
                                  htmlBuilder.Append("\">添加");
                                  htmlBuilder.Append(templevels);
                                  htmlBuilder.Append("级</a>"); 
@@ -166,7 +166,7 @@ namespace Obvavo.admin
                             htmlBuilder.AppendLine();
                             if (level == 1)
                             {
-                                htmlBuilder.Append("<div id=\"province" + parentId + "\" class=\"twocity twocityadd\">" + parentId + "</div>");
+                                htmlBuilder.Append("<div id=\"province" + areaid + "\" class=\"twocity twocityadd\">" + areaid + "</div>");
                             }
                         }
                         htmlBuilder.Append("</div>");
