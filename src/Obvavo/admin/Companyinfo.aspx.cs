@@ -42,24 +42,24 @@ namespace Obvavo.admin
         protected void Showdata(int id)
         {
             string sql = " select companyname,simname,address,postcode,tel,fax,email from mvc_companyinfo where id=" + id + " ";
-            SqlDataReader dr18;
-            dr18 = DB.DataReader(sql);
-            if (dr18.Read())
+            SqlDataReader dr;
+            dr = DB.DataReader(sql);
+            if (dr.Read())
             {
-                companyname_txt.Text = dr18["companyname"].ToString();
-                simname_txt.Text = dr18["simname"].ToString();
-                address_txt.Text = dr18["address"].ToString();
-                postcode_txt.Text = dr18["postcode"].ToString();
-                tel_txt.Text = dr18["tel"].ToString();
-                fax_txt.Text = dr18["fax"].ToString();
-                email_txt.Text = dr18["email"].ToString();
+                companyname_txt.Text = dr["companyname"].ToString();
+                simname_txt.Text = dr["simname"].ToString();
+                address_txt.Text = dr["address"].ToString();
+                postcode_txt.Text = dr["postcode"].ToString();
+                tel_txt.Text = dr["tel"].ToString();
+                fax_txt.Text = dr["fax"].ToString();
+                email_txt.Text = dr["email"].ToString();
                 
 
                 id_txt.Value = id.ToString();
 
             }
-            dr18.Close();
-            dr18.Dispose();
+            dr.Close();
+            dr.Dispose();
         }
 
 

@@ -204,13 +204,13 @@ namespace Obvavo.admin
             }
             string wbody = "";
             Email em = new Email();
-            string adf = Server.MapPath(FeiShareLibrary.Fun.Webdirectory + addfile);
+            string txtpath = Server.MapPath(FeiShareLibrary.Fun.Webdirectory + addfile);
             if (istxt == 1)
             {
                 wbody = "";
                 if (addfile != "")
                 {
-                    wbody = em.Bodyfromtxt(adf);
+                    wbody = em.Bodyfromtxt(txtpath);
                 }
             }
             else

@@ -129,14 +129,14 @@ namespace Obvavo.admin
             body = bodybll.Bodysingle(bodyid);
             Email eemail = new Email();
             string bodystr = "";
-            string newsnps = Server.MapPath(Fun.Webdirectory + body.Addfile);
+            string txtpath = Server.MapPath(Fun.Webdirectory + body.Addfile);
             //若为纯文本模式，则带入文本
             if (body.Istxt)
             {
                 bodystr = "";
                 if (body.Addfile != "")
                 {
-                    bodystr = eemail.Bodyfromtxt(newsnps);
+                    bodystr = eemail.Bodyfromtxt(txtpath);
                 }
             }
             else
