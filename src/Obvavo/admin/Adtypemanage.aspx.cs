@@ -34,17 +34,17 @@ namespace Obvavo.admin
         protected void Menushow()
         {
             string strSql = "select id,classname,classen,classdes,adwidth,adheight,sortid from mvc_adtype order by sortid ";
-            using (DataTable dr = FeiShareLibrary.DB.ExecuteReader(strSql, null))
+            using (DataTable dt = FeiShareLibrary.DB.ExecuteReader(strSql, null))
             {
-                if (dr != null && dr.Rows.Count > 0)
+                if (dt != null && dt.Rows.Count > 0)
                 {
                     int padding = 80;
                     string cssname = "";
                     int id = 0;
-                    foreach (DataRow dc in dr.Rows)
+                    foreach (DataRow dr in dt.Rows)
                     {
                         i++;
-                        id = int.Parse(dc.ItemArray[0].ToString());
+                        id = int.Parse(dr.ItemArray[0].ToString());
                         if (i % 2 == 0 && i >= 2)
                         {
                             cssname = "";
@@ -61,15 +61,15 @@ namespace Obvavo.admin
                         htmlBuilder.Append(" >&gt;  <a href=\"Adtypeadd.aspx?action=edit&amp;id=");
                         htmlBuilder.Append(id);
                         htmlBuilder.Append("\" >");
-                        htmlBuilder.Append(dc.ItemArray[1].ToString());
+                        htmlBuilder.Append(dr.ItemArray[1].ToString());
                         htmlBuilder.Append(" (");
-                        htmlBuilder.Append(dc.ItemArray[2].ToString());
+                        htmlBuilder.Append(dr.ItemArray[2].ToString());
                         htmlBuilder.Append(")");
 
                         htmlBuilder.Append(" (");
-                        htmlBuilder.Append(dc.ItemArray[4].ToString());
+                        htmlBuilder.Append(dr.ItemArray[4].ToString());
                         htmlBuilder.Append("-");
-                        htmlBuilder.Append(dc.ItemArray[5].ToString());
+                        htmlBuilder.Append(dr.ItemArray[5].ToString());
                         htmlBuilder.Append(")");
                         htmlBuilder.Append(" [");
                         htmlBuilder.Append(id);

@@ -46,14 +46,14 @@ namespace Obvavo.admin
                     int depth = 0;
                     string strsql =
                         "select cnname,depth,parentpath from mvc_city  where areaid= "+parentid+" ";
-                    using (DataTable dr = DB.ExecuteReader(strsql, null))
+                    using (DataTable dt = DB.ExecuteReader(strsql, null))
                     {
-                        if (dr != null && dr.Rows.Count > 0)
+                        if (dt != null && dt.Rows.Count > 0)
                         {
-                            foreach (DataRow dc in dr.Rows)
+                            foreach (DataRow dr in dt.Rows)
                             {
-                                parentcn = dc.ItemArray[0].ToString();
-                                depth = int.Parse(dc.ItemArray[1].ToString());
+                                parentcn = dr.ItemArray[0].ToString();
+                                depth = int.Parse(dr.ItemArray[1].ToString());
                                 depth++;
                                 show_txt.Text = "("+depth.ToString()+"级区域）";
                                 depth_txt.Value = depth.ToString();
@@ -82,15 +82,15 @@ namespace Obvavo.admin
                     Add.Visible = false;
                     Edit.Visible = true;
                     string strsql = "select cnname,pinyin,sortid from mvc_city  where areaid= "+id+" ";
-                    using (DataTable dr = DB.ExecuteReader(strsql, null))
+                    using (DataTable dt = DB.ExecuteReader(strsql, null))
                     {
-                        if (dr != null && dr.Rows.Count > 0)
+                        if (dt != null && dt.Rows.Count > 0)
                         {
-                            foreach (DataRow dc in dr.Rows)
+                            foreach (DataRow dr in dt.Rows)
                             {
-                                cnname_txt.Text = dc.ItemArray[0].ToString();
-                                pinyin_txt.Text = dc.ItemArray[1].ToString();
-                                sortid_txt.Text = dc.ItemArray[2].ToString();
+                                cnname_txt.Text = dr.ItemArray[0].ToString();
+                                pinyin_txt.Text = dr.ItemArray[1].ToString();
+                                sortid_txt.Text = dr.ItemArray[2].ToString();
                             }
                         }
                     }

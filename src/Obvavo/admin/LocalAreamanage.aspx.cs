@@ -35,10 +35,10 @@ namespace Obvavo.admin
         {
            
             string sql = "select areaid,cnname,pinyin,parentid,depth,parentpath,sortid from mvc_city where parentid= " + parent + "  order by sortid ";
-            using (DataTable reader = DB.ExecuteReader(sql))
+            using (DataTable dt = DB.ExecuteReader(sql))
             {
                    
-                if (reader != null && reader.Rows.Count > 0)
+                if (dt != null && dt.Rows.Count > 0)
                 {
                     int leftnum = level * 60;
                     string bgstr = "";
@@ -67,7 +67,7 @@ namespace Obvavo.admin
 
                     }
 
-                    foreach (DataRow row in reader.Rows)
+                    foreach (DataRow row in dt.Rows)
                     {
                         i++; currentid = int.Parse(row.ItemArray[0].ToString());
                         if (i % 2 == 0 && i >= 2)
