@@ -28,11 +28,9 @@ namespace Obvavo.admin
             Mvc_adminjbbll.Verifi("adminsee", null);
             if (!IsPostBack)
             {
-                string htmlstr = "";
                 Menushow(0, 1);
-                htmlstr = htmlBuilder.ToString();
-                menuli.Text = htmlstr;
-                htmlBuilder = null; htmlstr = null;
+                menuli.Text = htmlBuilder.ToString();
+                htmlBuilder = null;
             }
 
         }
@@ -49,8 +47,7 @@ namespace Obvavo.admin
                     string bgcolor = "";
                     string catname = "";
                     int Strid;
-                    int intlevel = level;
-                    switch (intlevel)
+                    switch (level)
                     {
                         case 1:
                             catname = "二"; break;

@@ -28,12 +28,9 @@ namespace Obvavo.admin
         {
             if (!base.IsPostBack)
             {
-                string html = "";
                 this.Menushow(0, 1);
-                html = this.htmlBuilder.ToString();
-                this.menuli.Text = html;
+                this.menuli.Text = this.htmlBuilder.ToString();
                 this.htmlBuilder = null;
-                html = null;
             }
         }
 
@@ -47,8 +44,7 @@ namespace Obvavo.admin
                     int padding = level * 60;
                     string rowClass = "";
                     string nextLevelName = "";
-                    int depth = level;
-                    switch (depth)
+                    switch (level)
                     {
                         case 1:
                             nextLevelName = "二";
