@@ -2,9 +2,7 @@ using System.Web.Mvc;
 using FeiShareLibrary;
 using System.Text;
 using System.Data.SqlClient;
-using Obvavo.Filters;
 using System.Web;
-using Obvavo.Models;
 using Mvcbll;
 namespace Obvavo.Controllers
 {

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data.SqlClient;
 using FeiShareLibrary;
-using PdfCode.Doc2Swf;
 
 namespace Obvavo.admin
 {
