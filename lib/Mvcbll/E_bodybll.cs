@@ -20,12 +20,12 @@ namespace Mvcbll
         }
 
         /// <summary>
-        /// 保存邮件; explain 为 1 时已 (保存并) 发送, temptype 为 1 时以附件文本为内容
+        /// 保存邮件; issend 为 1 时已 (保存并) 发送, istxt 为 1 时以附件文本为内容
         /// </summary>
-        public void Insert(int adminid, string fromemail, string fromchen, string toemail, string passwd, string titlestr, string bodystr, string txtname, string fromcode, int emailformat, int explain, int temptype)
+        public void Insert(int adminid, string fromemail, string fromchen, string toemail, string passwd, string titlestr, string bodystr, string txtname, string fromcode, int emailformat, int issend, int istxt)
         {
             DB.ExecuteNonQuery("insert into e_body (adminid,fromemail,fromchen,toemail,passwd,title,bodystr,addfile,bodycode,htmltype,issend,istxt) values (@adminid,@fromemail,@fromchen,@toemail,@passwd,@title,@bodystr,@addfile,@bodycode,@htmltype,@issend,@istxt)",
-                Parms(adminid, fromemail, fromchen, toemail, passwd, titlestr, bodystr, txtname, fromcode, emailformat, explain, temptype, 0));
+                Parms(adminid, fromemail, fromchen, toemail, passwd, titlestr, bodystr, txtname, fromcode, emailformat, issend, istxt, 0));
         }
 
         /// <summary>

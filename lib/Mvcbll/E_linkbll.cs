@@ -30,12 +30,12 @@ namespace Mvcbll
         }
 
         /// <summary>
-        /// 添加链接: ordercode 为链接类型, showpage 为显示页面
+        /// 添加链接: linktype 为链接类型, linkpage 为显示页面
         /// </summary>
-        public void Insert(string name, string url, string pic, int ordercode, int showpage)
+        public void Insert(string name, string url, string pic, int linktype, int linkpage)
         {
             DB.ExecuteNonQuery("insert into e_link (linkname,linkurl,linklogo,linktype,linkpage,addtime) values (@linkname,@linkurl,@linklogo,@linktype,@linkpage,getdate())",
-                Parms(name, url, pic, ordercode, showpage, 0));
+                Parms(name, url, pic, linktype, linkpage, 0));
         }
 
         /// <summary>

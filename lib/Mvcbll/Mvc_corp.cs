@@ -67,20 +67,20 @@ namespace Mvcbll
         }
 
         /// <summary>
-        /// 添加栏目: 大图 map1, 小图 map2, isshow 为外部链接的开关 (isrefer)
+        /// 添加栏目: 大图 map1, 小图 map2, isrefer 为外部链接的开关
         /// </summary>
-        public void Insert(string classname, string classen, string classkey, string classdes, string content, string map1, string picurl, int parentid, int depth, int sortid, int isshow, string referurl)
+        public void Insert(string classname, string classen, string classkey, string classdes, string content, string map1, string picurl, int parentid, int depth, int sortid, int isrefer, string referurl)
         {
-            DB.ExecuteNonQuery("insert into mvc_corp (classname,classen,classkey,classdes,[content],map1,map2,parentid,depth,sortid,isrefer,referurl) values (@classname,@classen,@classkey,@classdes,@content,@map1,@map2," + parentid + "," + depth + "," + sortid + "," + isshow + ",@referurl)",
+            DB.ExecuteNonQuery("insert into mvc_corp (classname,classen,classkey,classdes,[content],map1,map2,parentid,depth,sortid,isrefer,referurl) values (@classname,@classen,@classkey,@classdes,@content,@map1,@map2," + parentid + "," + depth + "," + sortid + "," + isrefer + ",@referurl)",
                 Parms(classname, classen, classkey, classdes, content, map1, picurl, referurl));
         }
 
         /// <summary>
         /// 修改栏目
         /// </summary>
-        public void Update(string classname, string classen, string classkey, string classdes, string content, string map1, string picurl, int sortid, int isshow, string referurl, int id)
+        public void Update(string classname, string classen, string classkey, string classdes, string content, string map1, string picurl, int sortid, int isrefer, string referurl, int id)
         {
-            DB.ExecuteNonQuery("update mvc_corp set classname=@classname,classen=@classen,classkey=@classkey,classdes=@classdes,[content]=@content,map1=@map1,map2=@map2,sortid=" + sortid + ",isrefer=" + isshow + ",referurl=@referurl where id=" + id,
+            DB.ExecuteNonQuery("update mvc_corp set classname=@classname,classen=@classen,classkey=@classkey,classdes=@classdes,[content]=@content,map1=@map1,map2=@map2,sortid=" + sortid + ",isrefer=" + isrefer + ",referurl=@referurl where id=" + id,
                 Parms(classname, classen, classkey, classdes, content, map1, picurl, referurl));
         }
 

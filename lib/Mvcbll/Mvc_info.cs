@@ -52,13 +52,13 @@ namespace Mvcbll
         }
 
         /// <summary>
-        /// 添加文章内容 (istop 为外部链接 isrefer, inputtime 为添加和修改时间)
+        /// 添加文章内容 (inputtime 为添加和修改时间)
         /// </summary>
-        public static void Insert(string jiantitle, string title, string subtitle, string content, string waptitle, string mcontent, string from, string fromurl, string author, string reporter, string editer, string auditor, string keyword, int hits, string refer, int istop, int istj, int ispics, int showtypeiid, string pics, string dyzid, string sdyzid, int isonepic, string tvmap, int sortid, DateTime inputtime)
+        public static void Insert(string jiantitle, string title, string subtitle, string content, string waptitle, string mcontent, string from, string fromurl, string author, string reporter, string editer, string auditor, string keyword, int hits, string refer, int isrefer, int istj, int ispics, int showtype, string pics, string dyzid, string sdyzid, int isonepic, string tvmap, int sortid, DateTime inputtime)
         {
             string fields = Fields + ",dyzid,sdyzid,isonepic,tvurl,sortid,addtime";
             DB.ExecuteNonQuery("insert into mvc_info (" + fields + ",edittime) values (@" + fields.Replace(",", ",@") + ",@addtime)",
-                Parms(fields, jiantitle, title, subtitle, content, waptitle, mcontent, from, fromurl, author, reporter, editer, auditor, keyword, hits, refer, istop, istj, ispics, showtypeiid, pics, dyzid, sdyzid, isonepic, tvmap, sortid, inputtime));
+                Parms(fields, jiantitle, title, subtitle, content, waptitle, mcontent, from, fromurl, author, reporter, editer, auditor, keyword, hits, refer, isrefer, istj, ispics, showtype, pics, dyzid, sdyzid, isonepic, tvmap, sortid, inputtime));
         }
 
         /// <summary>
@@ -126,11 +126,11 @@ namespace Mvcbll
         /// <summary>
         /// 新闻网站上文章副本的小图: 三图模式 (showtype 2) 用文章内容的前三张图片, 否则用上传的小图 pics
         /// </summary>
-        public static void Makepic(int showtypeiid, string pics, int newid, int mvcbllnewsid)
+        public static void Makepic(int showtype, string pics, int newid, int mvcbllnewsid)
         {
             List<object> p = new List<object> { pics, "", "" };
             DataRowCollection rows = DB.ExecuteReader("select top 3 picurl from mvc_infopic where infoid=" + newid + " order by id").Rows;
-            if (showtypeiid == 2 && rows.Count == 3)
+            if (showtype == 2 && rows.Count == 3)
             {
                 p = new List<object> { rows[0][0], rows[1][0], rows[2][0] };
             }

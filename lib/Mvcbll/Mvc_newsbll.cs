@@ -27,11 +27,11 @@ namespace Mvcbll
         /// <summary>
         /// 添加文章内容的副本
         /// </summary>
-        public void Insert_mvcinfo(string jiantitle, string title, string subtitle, string classname, string content, string from, string fromurl, string author, string reporter, string editer, string auditor, string keyword, string html, string refer, int istop, int istj, int ispics, int showtypeiid, string pics, string dyzid, string sdyzid, int isonepic, int cmsdepth2, int istv, string tvmap, int inputer, int lanmu_fine, int fehnewsid, DateTime inputtime)
+        public void Insert_mvcinfo(string jiantitle, string title, string subtitle, string classname, string content, string from, string fromurl, string author, string reporter, string editer, string auditor, string keyword, string infowords, string refer, int isrefer, int istj, int ispics, int showtype, string pics, string dyzid, string sdyzid, int isonepic, int cmsdepth2, int istv, string tvmap, int inputer, int lanmu_fine, int fehnewsid, DateTime inputtime)
         {
             string fields = "jiantitle,title,subtitle,classname,content,froms,fromsurl,author,reporter,editer,auditor,keywords,infowords,referurl,isrefer,istj,ispic,showtype,picsmall,dyzid,sdyzid,isonepic,cmsdepth,istv,tvurl,inputer,lanmu_fine,fehnewsid,addtime";
             DBIP.ExecuteNonQuery("insert into mvc_info (" + fields + ",edittime) values (@" + fields.Replace(",", ",@") + ",@addtime)",
-                Mvc_info.Parms(fields, jiantitle, title, subtitle, classname, content, from, fromurl, author, reporter, editer, auditor, keyword, html, refer, istop, istj, ispics, showtypeiid, pics, dyzid, sdyzid, isonepic, cmsdepth2, istv, tvmap, inputer, lanmu_fine, fehnewsid, inputtime));
+                Mvc_info.Parms(fields, jiantitle, title, subtitle, classname, content, from, fromurl, author, reporter, editer, auditor, keyword, infowords, refer, isrefer, istj, ispics, showtype, pics, dyzid, sdyzid, isonepic, cmsdepth2, istv, tvmap, inputer, lanmu_fine, fehnewsid, inputtime));
         }
 
         /// <summary>

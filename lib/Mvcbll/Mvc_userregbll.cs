@@ -108,21 +108,21 @@ namespace Mvcbll
         }
 
         /// <summary>
-        /// 添加会员资料: corptype 为地区, haoid 为会员 id, emailcheck 为 userclass, avater 为头像
+        /// 添加会员资料: haoid 为会员 id
         /// </summary>
-        public void Insert(int corptype, int haoid, string nickname, string realname, int emailcheck, string usersfz, string contact, string email, string tel, string fax, string mobile, string address, string postcode, string qq, string web, string avater, string birthday, int sex, int industry, string post, string degree)
+        public void Insert(int cityid, int haoid, string nickname, string realname, int userclass, string usersfz, string contact, string email, string tel, string fax, string mobile, string address, string postcode, string qq, string web, string userlogo, string birthday, int sex, int industry, string post, string degree)
         {
             DB.ExecuteNonQuery("insert into mvc_userreg (" + Cols + ",addtime) values (@" + Cols.Replace(",", ",@") + ",getdate())",
-                Parms(corptype, haoid, nickname, realname, emailcheck, usersfz, contact, email, tel, fax, mobile, address, postcode, qq, web, avater, birthday, sex, industry, post, degree));
+                Parms(cityid, haoid, nickname, realname, userclass, usersfz, contact, email, tel, fax, mobile, address, postcode, qq, web, userlogo, birthday, sex, industry, post, degree));
         }
 
         /// <summary>
-        /// 后台修改会员资料 id: gender 为 userclass
+        /// 后台修改会员资料 id
         /// </summary>
-        public void Update(int cityid, int userid, int id, string usernick, string realname, int gender, string usersfz, string contact, string email, string tel, string fax, string mobile, string address, string postcode, string userqq, string userweb, string userlogo, string birthday, int sex, int industry, string post, string degree)
+        public void Update(int cityid, int userid, int id, string usernick, string realname, int userclass, string usersfz, string contact, string email, string tel, string fax, string mobile, string address, string postcode, string userqq, string userweb, string userlogo, string birthday, int sex, int industry, string post, string degree)
         {
             DB.ExecuteNonQuery("update mvc_userreg set " + string.Join(",", Array.ConvertAll(Cols.Split(','), c => c + "=@" + c)) + " where id=" + id,
-                Parms(cityid, userid, usernick, realname, gender, usersfz, contact, email, tel, fax, mobile, address, postcode, userqq, userweb, userlogo, birthday, sex, industry, post, degree));
+                Parms(cityid, userid, usernick, realname, userclass, usersfz, contact, email, tel, fax, mobile, address, postcode, userqq, userweb, userlogo, birthday, sex, industry, post, degree));
         }
 
         /// <summary>
