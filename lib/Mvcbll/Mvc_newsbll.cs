@@ -63,9 +63,9 @@ namespace Mvcbll
         /// <summary>
         /// 保存文章副本在新闻网站上的网址
         /// </summary>
-        public void Update_Info(string nowcontent, int mvcbllnewsid)
+        public void Update_Info(string infourl, int mvcbllnewsid)
         {
-            DBIP.ExecuteNonQuery("update mvc_info set infourl=@infourl where id=@id", Mvc_info.Parms("infourl", nowcontent, mvcbllnewsid));
+            DBIP.ExecuteNonQuery("update mvc_info set infourl=@infourl where id=@id", Mvc_info.Parms("infourl", infourl, mvcbllnewsid));
         }
 
         /// <summary>
