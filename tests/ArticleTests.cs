@@ -91,13 +91,15 @@ namespace Obvavo.Tests
         [Fact]
         public void An_article_is_edited_with_its_page_break_and_moved_to_another_page()
         {
-            int news = News("文章测试乙");
+            int news = News("文章测试乙"), left = News("文章测试留版");
+            DB.ExecuteNonQuery("update mvc_info set prelink='" + Linknews.detail(news, Day, 1, 0) + "',pretitle=N'文章测试乙' where title=N'文章测试留版'");
             DB.ExecuteNonQuery("update mvc_info set content=N'<p>一</p><p><hr class=\"pagebreak\" /></p><p>二</p>' where title=N'文章测试乙'");
             Assert.Contains("&lt;p&gt;一&lt;/p&gt;&lt;p&gt;_tinymce_page_break_tag_&lt;/p&gt;", admin.Html("admin/Newsedit.aspx?id=" + news));
             Assert.Contains("新闻修改成功！", Post("admin/Newsedit.aspx?id=" + news, "qi_sel", qi.ToString(), "pagevalue", ed2.ToString(), "eachpage", ed1.ToString(), "sel0", cls.ToString(),
                 "P$title_txt", "文章测试丙", "P$content_txt", "<p>一</p><p>_tinymce_page_break_tag_</p><p>三</p>", "P$Add", "修改"));
             Assert.Equal("<p>一</p><p><hr class=\"pagebreak\" /></p><p>三</p>", Cell("select b.content from e_news a inner join mvc_info b on a.infoid=b.id where a.id=" + news));
             Assert.Equal("文章测试丙 " + ed1 + " " + ed1, Cell("select b.title from e_news a inner join mvc_info b on a.infoid=b.id where a.id=" + news) + " " + Cell("select editionids from e_news where id=" + news) + " " + new E_newsbanbll().Editionids(news));
+            Assert.DoesNotContain(Linknews.detail(news, Day, 1, 0), admin.Html(Linknews.detail(left, Day, 1, 0).TrimStart('/')));
         }
 
         [Fact]

@@ -253,6 +253,8 @@ namespace Mvcbll
         {
             DB.ExecuteNonQuery("update e_news set classid=@classid,qiclid=@qiclid,infoid=@infoid,qiid=@qiid,issuedate=@issuedate,editionids=@editionids where id=@id",
                 Parms(classid, qiclid, infoid, qiid, issuedate, editionids, newsid));
+            // 同版面文章存的上一篇/下一篇清空, 显示时重新计算
+            DB.ExecuteNonQuery("update mvc_info set prelink='',nextlink='',pretitle='',nexttitle='' where id in (select a.infoid from e_news as a inner join e_newsban as b on a.id=b.newsid where b.editionid in (select editionid from e_newsban where newsid=" + newsid + "))");
             Newsban(newsid, editionids);
         }
 
