@@ -114,7 +114,7 @@ namespace Obvavo.Tests
                 IEnumerable<string> best = new[] { "" };
                 for (int n = 0; n < 4; n++)
                 {
-                    best = best.SelectMany(p => chars.Select(c => p + c)).OrderByDescending(score).Take(4).ToList();
+                    best = best.SelectMany(p => chars.Select(c => p + c)).OrderByDescending(score).Take(8).ToList();
                 }
                 return best.First();
             }
