@@ -238,6 +238,14 @@ namespace Mvcbll
         }
 
         /// <summary>
+        /// 文章 id 所在版面的文章存的上一篇/下一篇清空, 显示时重新计算
+        /// </summary>
+        private static void Emptylinks(int id)
+        {
+            DB.ExecuteNonQuery("update mvc_info set prelink='',nextlink='',pretitle='',nexttitle='' where id in (select a.infoid from e_news as a inner join e_newsban as b on a.id=b.newsid where b.editionid in (select editionid from e_newsban where newsid=" + id + "))");
+        }
+
+        /// <summary>
         /// 添加文章 (内容 infoid) 所在的分类, 期目录, 期和版面
         /// </summary>
         public void Insert(int classid, int qiclid, int infoid, int qiid, DateTime issuedate, string editionids)
@@ -253,8 +261,7 @@ namespace Mvcbll
         {
             DB.ExecuteNonQuery("update e_news set classid=@classid,qiclid=@qiclid,infoid=@infoid,qiid=@qiid,issuedate=@issuedate,editionids=@editionids where id=@id",
                 Parms(classid, qiclid, infoid, qiid, issuedate, editionids, newsid));
-            // 同版面文章存的上一篇/下一篇清空, 显示时重新计算
-            DB.ExecuteNonQuery("update mvc_info set prelink='',nextlink='',pretitle='',nexttitle='' where id in (select a.infoid from e_news as a inner join e_newsban as b on a.id=b.newsid where b.editionid in (select editionid from e_newsban where newsid=" + newsid + "))");
+            Emptylinks(newsid);
             Newsban(newsid, editionids);
         }
 
@@ -264,8 +271,7 @@ namespace Mvcbll
         public static void Delnews(int id)
         {
             DB.ExecuteNonQuery("delete from mvc_info where id in (select infoid from e_news where id=" + id + ")");
-            // 同版面文章存的上一篇/下一篇清空, 显示时重新计算
-            DB.ExecuteNonQuery("update mvc_info set prelink='',nextlink='',pretitle='',nexttitle='' where id in (select a.infoid from e_news as a inner join e_newsban as b on a.id=b.newsid where b.editionid in (select editionid from e_newsban where newsid=" + id + "))");
+            Emptylinks(id);
             DB.ExecuteNonQuery("delete from e_newsban where newsid=" + id);
             DB.ExecuteNonQuery("delete from e_news where id=" + id);
         }
